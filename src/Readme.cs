@@ -1,0 +1,21 @@
+using System;
+using UnityEngine;
+
+
+/// <summary>
+/// Asset holding an icon, a title and ordered text sections.
+/// </summary>
+public class Readme : ScriptableObject
+{
+    public Texture2D icon;
+    public string title;
+    public Section[] sections;
+    public bool loadedLayout;
+
+
+    [Serializable]
+    public class Section
+    {
+        public string heading, text, linkText, url;
+    }
+}
