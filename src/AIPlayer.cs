@@ -1036,7 +1036,7 @@ public class AIPlayer : MonoBehaviour
                     else
                     {
                         // Si la carta con puntos negativos de concierto no tiene efecto activo de protección la descarta.
-                        if (card.currentProtectionLevel == CardManager.ProtectionLevel.Unprotect ||
+                        if (card.currentProtectionLevel == CardManager.ProtectionLevel.None ||
                             card.currentProtectionLevel == CardManager.ProtectionLevel.DesactiveProtect)
                         {
                             SelectAndDiscardCard(card);

@@ -1193,7 +1193,8 @@ public class CardManager : MonoBehaviour
         Romantic,
         Impressionism,
         Modernism,
-        Conductor
+        Conductor,
+        Medieval
     }
 
     public enum CardType

@@ -681,7 +681,7 @@ public partial class CardsManager : MonoBehaviour
         return count;
     }
 
-    bool FindActiveCardByCondition(CardManager.Player player, CardManager.CardType? type, CardManager.CardSubtype? subtype, CardManager.CardPeriod? period, string cardNameKey = null, string excludeCardId = null)
+    bool FindActiveCardByCondition(CardManager.Player player, CardManager.CardType? type, CardManager.CardSubtype? subtype = null, CardManager.CardPeriod? period = null, string requiredCardNameKey = null, string excludeCardId = null)
     {
         GameObject[] cardsToCheck;
 
@@ -720,7 +720,7 @@ public partial class CardsManager : MonoBehaviour
                         continue;
                     // The first active card that matches ends the search; inactive matches are
                     // passed over.
-                    if (string.IsNullOrEmpty(cardNameKey) || card.cardNameKey == cardNameKey)
+                    if (string.IsNullOrEmpty(requiredCardNameKey) || card.cardNameKey == requiredCardNameKey)
                     {
                         // Solo cuenta si la carta está activa
                         if(card.currentInGameState == CardManager.InGameState.Active)

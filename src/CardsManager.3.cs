@@ -364,7 +364,6 @@ public partial class CardsManager : MonoBehaviour
                 CardManager.CardType.Instrument,
                 CardManager.CardSubtype.Keyboard,
                 CardManager.CardPeriod.Baroque,
-                null,
                 "117"
             ))
             {
@@ -380,7 +379,6 @@ public partial class CardsManager : MonoBehaviour
                 CardManager.CardType.Instrument,
                 CardManager.CardSubtype.Woodwind,
                 CardManager.CardPeriod.Classical,
-                null,
                 "216"
             ))
             {
@@ -392,7 +390,6 @@ public partial class CardsManager : MonoBehaviour
                 CardManager.CardType.Instrument,
                 CardManager.CardSubtype.Woodwind,
                 CardManager.CardPeriod.Classical,
-                null,
                 "217"
             ))
             {
@@ -407,7 +404,6 @@ public partial class CardsManager : MonoBehaviour
                 CardManager.CardType.Instrument,
                 CardManager.CardSubtype.Percussion,
                 CardManager.CardPeriod.Romantic,
-                null,
                 "331"
             ))
             {
@@ -465,7 +461,7 @@ public partial class CardsManager : MonoBehaviour
                         {
                             instrumentCard.activateProtection(composerCard.cardId, false, CardManager.ProtectionLevel.FullProtect, 99);
                         }
-                        else if (instrumentCard.currentProtectionLevel == CardManager.ProtectionLevel.NoProtect || instrumentCard.currentProtectionLevel == CardManager.ProtectionLevel.DiscardProtect)
+                        else if (instrumentCard.currentProtectionLevel == CardManager.ProtectionLevel.None || instrumentCard.currentProtectionLevel == CardManager.ProtectionLevel.DiscardProtect)
                         {
                             instrumentCard.activateProtection(composerCard.cardId, false, CardManager.ProtectionLevel.FullProtect, 99);
                         }
@@ -498,7 +494,7 @@ public partial class CardsManager : MonoBehaviour
                     {
                         instrumentCard.activateProtection(composerCard.cardId, false, CardManager.ProtectionLevel.FullProtect, 99);
                     }
-                    else if (instrumentCard.currentProtectionLevel == CardManager.ProtectionLevel.NoProtect)
+                    else if (instrumentCard.currentProtectionLevel == CardManager.ProtectionLevel.None)
                     {
                         instrumentCard.activateProtection(composerCard.cardId, false, CardManager.ProtectionLevel.DiscardProtect, 99);
                     }
@@ -525,7 +521,7 @@ public partial class CardsManager : MonoBehaviour
                 // Primjena efekta
                 if (actionCard.currentState == CardManager.CardState.InGame)
                 {
-                    if (actionCard.currentProtectionLevel == CardManager.ProtectionLevel.NoProtect)
+                    if (actionCard.currentProtectionLevel == CardManager.ProtectionLevel.None)
                     {
                         actionCard.activateProtection(
                             composerCard.cardId,

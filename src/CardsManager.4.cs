@@ -63,7 +63,7 @@ private void ApplyInstrumentsBonus(CardManager instrumentCard)
         if (FindActiveCardByCondition(
                 instrumentCard.currentPlayer,
                 CardManager.CardType.SheetMusic,
-                requiredPeriod: CardManager.CardPeriod.Renaissance))
+                period: CardManager.CardPeriod.Renaissance))
         {
             instrumentCard.concertPoints += 1;
         }

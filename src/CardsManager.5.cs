@@ -535,7 +535,7 @@ public partial class CardsManager : MonoBehaviour
                                     // The protection is persistent full protection lasting 4. The
                                     // outer loop runs once per matching sheet music, so one
                                     // instrument can receive this call several times in one play.
-                                    instrumentManager.activateProtection(instrumentManager.cardId, isPersistent: true, level: CardManager.ProtectionLevel.FullProtect, duration: 4);
+                                    instrumentManager.activateProtection(instrumentManager.cardId, false, CardManager.ProtectionLevel.FullProtect, 4);
                                     effectApplied = true;
                                 }
                             }
@@ -582,7 +582,7 @@ public partial class CardsManager : MonoBehaviour
                                     }
                                     // The duration is 4, as in the other instrument-protection
                                     // cards.
-                                    instrumentManager.activateProtection(instrumentManager.cardId, isPersistent: true, level: CardManager.ProtectionLevel.FullProtect, duration: 4);
+                                    instrumentManager.activateProtection(instrumentManager.cardId, false, CardManager.ProtectionLevel.FullProtect, 4);
                                     effectApplied = true;
                                 }
                             }
@@ -629,7 +629,7 @@ public partial class CardsManager : MonoBehaviour
                                     }
                                     // This branch uses duration 8, twice the 4 used by the other
                                     // protection cards.
-                                    instrumentManager.activateProtection(instrumentManager.cardId, isPersistent: true, level: CardManager.ProtectionLevel.FullProtect, duration: 8);
+                                    instrumentManager.activateProtection(instrumentManager.cardId, false, CardManager.ProtectionLevel.FullProtect, 8);
                                     effectApplied = true;
                                 }
                             }
@@ -673,7 +673,7 @@ public partial class CardsManager : MonoBehaviour
                                         instrumentManager.ActivateCard(true, true);
                                         instrumentManager.UpdateCardInGameState();
                                     }
-                                    instrumentManager.activateProtection(instrumentManager.cardId, isPersistent: true, level: CardManager.ProtectionLevel.FullProtect, duration: 4);
+                                    instrumentManager.activateProtection(instrumentManager.cardId, false, CardManager.ProtectionLevel.FullProtect, 4);
                                     effectApplied = true;
                                 }
                             }
@@ -717,7 +717,7 @@ public partial class CardsManager : MonoBehaviour
                                         instrumentManager.ActivateCard(true, true);
                                         instrumentManager.UpdateCardInGameState();
                                     }
-                                    instrumentManager.activateProtection(instrumentManager.cardId, isPersistent: true, level: CardManager.ProtectionLevel.FullProtect, duration: 4);
+                                    instrumentManager.activateProtection(instrumentManager.cardId, false, CardManager.ProtectionLevel.FullProtect, 4);
                                     effectApplied = true;
                                 }
                             }
@@ -774,7 +774,7 @@ public partial class CardsManager : MonoBehaviour
                                         }
                                         // Protection is applied once per matching sheet music,
                                         // like the instrument variants.
-                                        cardManager.activateProtection(cardManager.cardId, isPersistent: true, level: CardManager.ProtectionLevel.FullProtect, duration: 4);
+                                        cardManager.activateProtection(cardManager.cardId, false, CardManager.ProtectionLevel.FullProtect, 4);
                                         effectApplied = true;
                                     }
                                 }
@@ -819,7 +819,7 @@ public partial class CardsManager : MonoBehaviour
                                         instrumentManager.ActivateCard(true, true);
                                         instrumentManager.UpdateCardInGameState();
                                     }
-                                    instrumentManager.activateProtection(instrumentManager.cardId, isPersistent: true, level: CardManager.ProtectionLevel.FullProtect, duration: 4);
+                                    instrumentManager.activateProtection(instrumentManager.cardId, false, CardManager.ProtectionLevel.FullProtect, 4);
                                     effectApplied = true;
                                 }
                             }
@@ -1030,7 +1030,7 @@ public partial class CardsManager : MonoBehaviour
                 gameManager.UpdateConcertPoints(5, 2);
             }
         }
-        selectedCard.UpdateConcertPointsTextColor();
+        actioninstantCard.UpdateConcertPointsTextColor();
         // This card always reports success, whichever swing was applied.
         actioninstantCard.ActionDoneFailCardText(true);
 

@@ -43,7 +43,7 @@ public partial class CardsManager : MonoBehaviour
             if (lastEffectTurnApplied[key] < currentRound) // Round 2 ou tour 3
             {
                 // Only the owner's own instruments are buffed here.
-                GameObject[] instrumentInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.Player1 ? currentInstrumentInGamePlayer1 : currentInstrumentInGamePlayer2;
+                GameObject[] instrumentInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.one ? currentInstrumentInGamePlayer1 : currentInstrumentInGamePlayer2;
                 foreach (var cardGameObject in instrumentInGameArray)
                 {
                     // Empty slots in the zone arrays are null and are skipped.
@@ -90,7 +90,7 @@ public partial class CardsManager : MonoBehaviour
     
             if (lastEffectTurnApplied[key] < currentRound) // Round 1 ou tour 3
             {
-                GameObject[] instrumentInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.Player1 ? currentInstrumentInGamePlayer1 : currentInstrumentInGamePlayer2;
+                GameObject[] instrumentInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.one ? currentInstrumentInGamePlayer1 : currentInstrumentInGamePlayer2;
                 foreach (var cardGameObject in instrumentInGameArray)
                 {
                     if (cardGameObject == null) continue;
@@ -156,9 +156,9 @@ public partial class CardsManager : MonoBehaviour
             if (lastEffectTurnApplied[key] < currentRound) // Round 2 ou tour 3
             {
                 // Sélectionner les tableaux appropriés
-                GameObject[] instrumentInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.Player1 ? currentInstrumentInGamePlayer1 : currentInstrumentInGamePlayer2;
-                GameObject[] composerInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.Player1 ? currentComposerInGamePlayer1 : currentComposerInGamePlayer2;
-                GameObject[] sheetMusicInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.Player1 ? currentSheetMusicInGamePlayer1 : currentSheetMusicInGamePlayer2;
+                GameObject[] instrumentInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.one ? currentInstrumentInGamePlayer1 : currentInstrumentInGamePlayer2;
+                GameObject[] composerInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.one ? currentComposerInGamePlayer1 : currentComposerInGamePlayer2;
+                GameObject[] sheetMusicInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.one ? currentSheetMusicInGamePlayer1 : currentSheetMusicInGamePlayer2;
     
                 // Parcourir les instruments en jeu
                 foreach (var cardGameObject in instrumentInGameArray)
@@ -229,7 +229,7 @@ public partial class CardsManager : MonoBehaviour
             if (lastEffectTurnApplied[key] < currentRound) // Round 2 ou tour 3
             {
                 // Sélectionner les tableaux appropriés
-                GameObject[] composerInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.Player1 ? currentComposerInGamePlayer1 : currentComposerInGamePlayer2;
+                GameObject[] composerInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.one ? currentComposerInGamePlayer1 : currentComposerInGamePlayer2;
     
                 // Parcourir les compositeurs en jeu
                 foreach (var cardGameObject in composerInGameArray)
@@ -269,7 +269,7 @@ public partial class CardsManager : MonoBehaviour
             {
                 // The ternary is reversed here: Player1's card targets Player2's instruments, and
                 // the other way round. This penalty hits only the opponent.
-                GameObject[] instrumentInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.Player1 ? currentInstrumentInGamePlayer2 : currentInstrumentInGamePlayer1;
+                GameObject[] instrumentInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.one ? currentInstrumentInGamePlayer2 : currentInstrumentInGamePlayer1;
                 foreach (var cardGameObject in instrumentInGameArray)
                 {
                     if (cardGameObject == null) continue;
@@ -308,7 +308,7 @@ public partial class CardsManager : MonoBehaviour
             if (lastEffectTurnApplied[key] < currentRound) // Round 2 ou tour 3
             {
                 // Opponent's zone, as in "040".
-                GameObject[] instrumentInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.Player1 ? currentInstrumentInGamePlayer2 : currentInstrumentInGamePlayer1;
+                GameObject[] instrumentInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.one ? currentInstrumentInGamePlayer2 : currentInstrumentInGamePlayer1;
                 foreach (var cardGameObject in instrumentInGameArray)
                 {
                     if (cardGameObject == null) continue;
@@ -341,7 +341,7 @@ public partial class CardsManager : MonoBehaviour
             if (lastEffectTurnApplied[key] < currentRound)
             {
                 // Opponent's zone.
-                GameObject[] instrumentInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.Player1 ? currentInstrumentInGamePlayer2 : currentInstrumentInGamePlayer1;
+                GameObject[] instrumentInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.one ? currentInstrumentInGamePlayer2 : currentInstrumentInGamePlayer1;
                 foreach (var cardGameObject in instrumentInGameArray)
                 {
                     if (cardGameObject == null) continue;
@@ -375,7 +375,7 @@ public partial class CardsManager : MonoBehaviour
             if (lastEffectTurnApplied[key] < currentRound)
             {
                 // Opponent's sheet music zone.
-                GameObject[] sheetMusicInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.Player1 ? currentSheetMusicInGamePlayer2 : currentSheetMusicInGamePlayer1;
+                GameObject[] sheetMusicInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.one ? currentSheetMusicInGamePlayer2 : currentSheetMusicInGamePlayer1;
                 foreach (var cardGameObject in sheetMusicInGameArray)
                 {
                     if (cardGameObject == null) continue;
@@ -410,14 +410,14 @@ public partial class CardsManager : MonoBehaviour
             {
                 // `UpdateInspirationPoints` takes the amount first, then the player as the number
                 // 1 or 2, which is mapped here from the enum.
-                gameManager.UpdateInspirationPoints(1, cardOwner == CardManager.Player.Player1 ? 1 : 2);
+                gameManager.UpdateInspirationPoints(1, cardOwner == CardManager.Player.one ? 1 : 2);
                 lastEffectTurnApplied[key] = currentRound;
             }
     
             // This part sits outside the round gate, so it runs on every call. SheetMusic cards
             // drawn mid-round are flagged on the next call. The flag is only ever set to true
             // here; nothing in this method clears it when the card leaves play.
-            var handArray = actionpassiveCard.currentPlayer == CardManager.Player.Player1 ? currentHandPlayer1 : currentHandPlayer2;
+            var handArray = actionpassiveCard.currentPlayer == CardManager.Player.one ? currentHandPlayer1 : currentHandPlayer2;
             foreach (var cardGameObject in handArray)
             {
                 if (cardGameObject != null)
@@ -452,10 +452,10 @@ public partial class CardsManager : MonoBehaviour
             {
                 // The flat +2 is granted before counting, so it applies even with no Medieval
                 // composer.
-                gameManager.UpdateInspirationPoints(2, cardOwner == CardManager.Player.Player1 ? 1 : 2);
+                gameManager.UpdateInspirationPoints(2, cardOwner == CardManager.Player.one ? 1 : 2);
                 
                 int medievalComposerCount = 0;
-                var composerInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.Player1 ? currentComposerInGamePlayer1 : currentComposerInGamePlayer2;
+                var composerInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.one ? currentComposerInGamePlayer1 : currentComposerInGamePlayer2;
                 // Only Active composers count, and InGame is not checked here.
                 foreach (var cardGameObject in composerInGameArray)
                 {
@@ -473,7 +473,7 @@ public partial class CardsManager : MonoBehaviour
                 {
                     // Each Medieval composer adds 2. Example: 2 Active Medieval composers give 2 +
                     // 2×2 = 6 inspiration in that round.
-                    gameManager.UpdateInspirationPoints(2 * medievalComposerCount, cardOwner == CardManager.Player.Player1 ? 1 : 2);
+                    gameManager.UpdateInspirationPoints(2 * medievalComposerCount, cardOwner == CardManager.Player.one ? 1 : 2);
                 }
                 lastEffectTurnApplied[key] = currentRound;
             }
@@ -498,10 +498,10 @@ public partial class CardsManager : MonoBehaviour
             {
                 // Flat +1, plus 1 for each Active Romantic composer the owner has. Example: 3 such
                 // composers give 1 + 3 = 4.
-                gameManager.UpdateInspirationPoints(1, cardOwner == CardManager.Player.Player1 ? 1 : 2);
+                gameManager.UpdateInspirationPoints(1, cardOwner == CardManager.Player.one ? 1 : 2);
     
                 int romanticComposerCount = 0;
-                var composerInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.Player1 ? currentComposerInGamePlayer1 : currentComposerInGamePlayer2;
+                var composerInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.one ? currentComposerInGamePlayer1 : currentComposerInGamePlayer2;
                 foreach (var cardGameObject in composerInGameArray)
                 {
                     if (cardGameObject != null)
@@ -515,7 +515,7 @@ public partial class CardsManager : MonoBehaviour
                 }
                 if (romanticComposerCount > 0)
                 {
-                    gameManager.UpdateInspirationPoints(romanticComposerCount, cardOwner == CardManager.Player.Player1 ? 1 : 2);
+                    gameManager.UpdateInspirationPoints(romanticComposerCount, cardOwner == CardManager.Player.one ? 1 : 2);
                 }
                 lastEffectTurnApplied[key] = currentRound;
             }
@@ -538,10 +538,10 @@ public partial class CardsManager : MonoBehaviour
             if (lastEffectTurnApplied[key] < currentRound) // Round 2 ou tour 3
             {
                 // Flat +1, plus 1 for each Active Impressionism composer the owner has.
-                gameManager.UpdateInspirationPoints(1, cardOwner == CardManager.Player.Player1 ? 1 : 2);
+                gameManager.UpdateInspirationPoints(1, cardOwner == CardManager.Player.one ? 1 : 2);
     
                 int impressionismComposerCount = 0;
-                var composerInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.Player1 ? currentComposerInGamePlayer1 : currentComposerInGamePlayer2;
+                var composerInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.one ? currentComposerInGamePlayer1 : currentComposerInGamePlayer2;
                 foreach (var cardGameObject in composerInGameArray)
                 {
                     if (cardGameObject != null)
@@ -555,7 +555,7 @@ public partial class CardsManager : MonoBehaviour
                 }
                 if (impressionismComposerCount > 0)
                 {
-                    gameManager.UpdateInspirationPoints(impressionismComposerCount, cardOwner == CardManager.Player.Player1 ? 1 : 2);
+                    gameManager.UpdateInspirationPoints(impressionismComposerCount, cardOwner == CardManager.Player.one ? 1 : 2);
                 }
                 lastEffectTurnApplied[key] = currentRound;
             }
@@ -581,10 +581,10 @@ public partial class CardsManager : MonoBehaviour
             {
                 // Flat +1, plus 1 for each Active Modernism composer the owner has. Example: 2
                 // such composers give 3.
-                gameManager.UpdateInspirationPoints(1, cardOwner == CardManager.Player.Player1 ? 1 : 2);
+                gameManager.UpdateInspirationPoints(1, cardOwner == CardManager.Player.one ? 1 : 2);
     
                 int modernismComposerCount = 0;
-                var composerInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.Player1 ? currentComposerInGamePlayer1 : currentComposerInGamePlayer2;
+                var composerInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.one ? currentComposerInGamePlayer1 : currentComposerInGamePlayer2;
                 foreach (var cardGameObject in composerInGameArray)
                 {
                     if (cardGameObject != null)
@@ -598,7 +598,7 @@ public partial class CardsManager : MonoBehaviour
                 }
                 if (modernismComposerCount > 0)
                 {
-                    gameManager.UpdateInspirationPoints(modernismComposerCount, cardOwner == CardManager.Player.Player1 ? 1 : 2);
+                    gameManager.UpdateInspirationPoints(modernismComposerCount, cardOwner == CardManager.Player.one ? 1 : 2);
                 }
                 lastEffectTurnApplied[key] = currentRound;
             }
@@ -621,13 +621,13 @@ public partial class CardsManager : MonoBehaviour
             {
                 // Both the loss and the count apply to the opponent; the owner's inspiration is
                 // not touched.
-                CardManager.Player opponent = cardOwner == CardManager.Player.Player1 ? CardManager.Player.Player2 : CardManager.Player.Player1;
+                CardManager.Player opponent = cardOwner == CardManager.Player.one ? CardManager.Player.two : CardManager.Player.one;
                 // A negative amount lowers the opponent's inspiration. Any floor is left to
                 // `UpdateInspirationPoints`.
-                gameManager.UpdateInspirationPoints(-1, opponent == CardManager.Player.Player1 ? 1 : 2);
+                gameManager.UpdateInspirationPoints(-1, opponent == CardManager.Player.one ? 1 : 2);
     
                 int baroqueComposerCount = 0;
-                var composerInGameArray = opponent == CardManager.Player.Player1 ? currentComposerInGamePlayer1 : currentComposerInGamePlayer2;
+                var composerInGameArray = opponent == CardManager.Player.one ? currentComposerInGamePlayer1 : currentComposerInGamePlayer2;
                 foreach (var cardGameObject in composerInGameArray)
                 {
                     if (cardGameObject != null)
@@ -643,7 +643,7 @@ public partial class CardsManager : MonoBehaviour
                 {
                     // Example: the opponent has 2 Active Baroque composers, so they lose 1 + 2 = 3
                     // in that round.
-                    gameManager.UpdateInspirationPoints(-1 * baroqueComposerCount, opponent == CardManager.Player.Player1 ? 1 : 2);
+                    gameManager.UpdateInspirationPoints(-1 * baroqueComposerCount, opponent == CardManager.Player.one ? 1 : 2);
                 }
                 lastEffectTurnApplied[key] = currentRound;
             }
@@ -666,11 +666,11 @@ public partial class CardsManager : MonoBehaviour
             {
                 // The penalty goes to the opponent: a flat -1, then -1 for each of their Active
                 // Classical composers.
-                CardManager.Player opponent = cardOwner == CardManager.Player.Player1 ? CardManager.Player.Player2 : CardManager.Player.Player1;
-                gameManager.UpdateInspirationPoints(-1, opponent == CardManager.Player.Player1 ? 1 : 2);
+                CardManager.Player opponent = cardOwner == CardManager.Player.one ? CardManager.Player.two : CardManager.Player.one;
+                gameManager.UpdateInspirationPoints(-1, opponent == CardManager.Player.one ? 1 : 2);
     
                 int classicalComposerCount = 0;
-                var composerInGameArray = opponent == CardManager.Player.Player1 ? currentComposerInGamePlayer1 : currentComposerInGamePlayer2;
+                var composerInGameArray = opponent == CardManager.Player.one ? currentComposerInGamePlayer1 : currentComposerInGamePlayer2;
                 foreach (var cardGameObject in composerInGameArray)
                 {
                     if (cardGameObject != null)
@@ -684,7 +684,7 @@ public partial class CardsManager : MonoBehaviour
                 }
                 if (classicalComposerCount > 0)
                 {
-                    gameManager.UpdateInspirationPoints(-1 * classicalComposerCount, opponent == CardManager.Player.Player1 ? 1 : 2);
+                    gameManager.UpdateInspirationPoints(-1 * classicalComposerCount, opponent == CardManager.Player.one ? 1 : 2);
                 }
                 lastEffectTurnApplied[key] = currentRound;
             }
@@ -705,14 +705,14 @@ public partial class CardsManager : MonoBehaviour
     
             if (lastEffectTurnApplied[key] < currentRound)
             {
-                CardManager.Player opponent = cardOwner == CardManager.Player.Player1 ? CardManager.Player.Player2 : CardManager.Player.Player1;
+                CardManager.Player opponent = cardOwner == CardManager.Player.one ? CardManager.Player.two : CardManager.Player.one;
                 // The base loss is 2 here, not 1, and it is applied before counting.
-                gameManager.UpdateInspirationPoints(-2, opponent == CardManager.Player.Player1 ? 1 : 2);
+                gameManager.UpdateInspirationPoints(-2, opponent == CardManager.Player.one ? 1 : 2);
     
                 int classicalInstrumentCount = 0;
                 // Counts cards in the opponent's composer zone whose type is Instrument and whose
                 // period is Classical, and each one costs an extra point.
-                var composerInGameArray = opponent == CardManager.Player.Player1 ? currentComposerInGamePlayer1 : currentComposerInGamePlayer2;
+                var composerInGameArray = opponent == CardManager.Player.one ? currentComposerInGamePlayer1 : currentComposerInGamePlayer2;
                 foreach (var cardGameObject in composerInGameArray)
                 {
                     if (cardGameObject != null)
@@ -726,7 +726,7 @@ public partial class CardsManager : MonoBehaviour
                 }
                 if (classicalInstrumentCount > 0)
                 {
-                    gameManager.UpdateInspirationPoints(-1 * classicalInstrumentCount, opponent == CardManager.Player.Player1 ? 1 : 2);
+                    gameManager.UpdateInspirationPoints(-1 * classicalInstrumentCount, opponent == CardManager.Player.one ? 1 : 2);
                 }
                 lastEffectTurnApplied[key] = currentRound;
             }
@@ -755,7 +755,7 @@ public partial class CardsManager : MonoBehaviour
         {
             // Only the owner's sheet music decides this lock; the opponent's Renaissance sheets
             // have no effect.
-            GameObject[] sheetMusicInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.Player1 ? currentSheetMusicInGamePlayer1 : currentSheetMusicInGamePlayer2;
+            GameObject[] sheetMusicInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.one ? currentSheetMusicInGamePlayer1 : currentSheetMusicInGamePlayer2;
             if (sheetMusicInGameArray.Any(cardGameObject => cardGameObject != null && cardManagers[cardGameObject].currentType == CardManager.CardType.SheetMusic && cardManagers[cardGameObject].currentPeriod == CardManager.CardPeriod.Renaissance))
             {
                 // Lock le tempo
@@ -875,7 +875,7 @@ public partial class CardsManager : MonoBehaviour
         {
             // Runs on every call without a round gate. Only the owner's composers are affected,
             // and only those InGame; their Active state is not required.
-            GameObject[] composerInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.Player1 ? currentComposerInGamePlayer1 : currentComposerInGamePlayer2;
+            GameObject[] composerInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.one ? currentComposerInGamePlayer1 : currentComposerInGamePlayer2;
             foreach (var cardGameObject in composerInGameArray)
             {
                 if (cardGameObject == null) continue;
@@ -891,7 +891,7 @@ public partial class CardsManager : MonoBehaviour
                     {
                         card.activateProtection(actionpassiveCard.cardId, false, CardManager.ProtectionLevel.FullProtect, 99);
                     }
-                    else if (card.currentProtectionLevel == CardManager.ProtectionLevel.Unprotect)
+                    else if (card.currentProtectionLevel == CardManager.ProtectionLevel.None)
                     {
                         card.activateProtection(actionpassiveCard.cardId, false, CardManager.ProtectionLevel.DiscardProtect, 99);
                     }
@@ -903,7 +903,7 @@ public partial class CardsManager : MonoBehaviour
         // 611 Feuillets de musique verrouillés sont déverrouillés
         if (actionpassiveCard.cardNameKey == "611" && actionpassiveCard.currentInGameState == InGameState.Active)
         {
-            GameObject[] sheetMusicInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.Player1 ? currentSheetMusicInGamePlayer1 : currentSheetMusicInGamePlayer2;
+            GameObject[] sheetMusicInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.one ? currentSheetMusicInGamePlayer1 : currentSheetMusicInGamePlayer2;
             foreach (var cardGameObject in sheetMusicInGameArray)
             {
                 if (cardGameObject == null) continue;
@@ -927,7 +927,7 @@ public partial class CardsManager : MonoBehaviour
                     {
                         card.activateProtection(actionpassiveCard.cardId, false, CardManager.ProtectionLevel.FullProtect, 99);
                     }
-                    else if (card.currentProtectionLevel == CardManager.ProtectionLevel.Unprotect)
+                    else if (card.currentProtectionLevel == CardManager.ProtectionLevel.None)
                     {
                         card.activateProtection(actionpassiveCard.cardId, false, CardManager.ProtectionLevel.DiscardProtect, 99);
                     }
@@ -940,8 +940,8 @@ public partial class CardsManager : MonoBehaviour
         {
             // This block only acts through sheets the owner has in play whose name key appears in
             // `activationMap`. With no such sheet, nothing happens.
-            GameObject[] instrumentInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.Player1 ? currentInstrumentInGamePlayer1 : currentInstrumentInGamePlayer2;
-            GameObject[] sheetMusicInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.Player1 ? currentSheetMusicInGamePlayer1 : currentSheetMusicInGamePlayer2;
+            GameObject[] instrumentInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.one ? currentInstrumentInGamePlayer1 : currentInstrumentInGamePlayer2;
+            GameObject[] sheetMusicInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.one ? currentSheetMusicInGamePlayer1 : currentSheetMusicInGamePlayer2;
     
             foreach (var cardGameObject in sheetMusicInGameArray)
             {
@@ -976,7 +976,7 @@ public partial class CardsManager : MonoBehaviour
                                 {
                                     instrumentCard.activateProtection(actionpassiveCard.cardId, false, CardManager.ProtectionLevel.FullProtect, 99);
                                 }
-                                else if (instrumentCard.currentProtectionLevel == CardManager.ProtectionLevel.Unprotect)
+                                else if (instrumentCard.currentProtectionLevel == CardManager.ProtectionLevel.None)
                                 {
                                     instrumentCard.activateProtection(actionpassiveCard.cardId, false, CardManager.ProtectionLevel.DesactiveProtect, 99);
                                 }
@@ -989,8 +989,8 @@ public partial class CardsManager : MonoBehaviour
         // Same as "043" but for String instruments.
         if (actionpassiveCard.cardNameKey == "143" && actionpassiveCard.currentInGameState == InGameState.Active)
         {
-            GameObject[] instrumentInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.Player1 ? currentInstrumentInGamePlayer1 : currentInstrumentInGamePlayer2;
-            GameObject[] sheetMusicInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.Player1 ? currentSheetMusicInGamePlayer1 : currentSheetMusicInGamePlayer2;
+            GameObject[] instrumentInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.one ? currentInstrumentInGamePlayer1 : currentInstrumentInGamePlayer2;
+            GameObject[] sheetMusicInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.one ? currentSheetMusicInGamePlayer1 : currentSheetMusicInGamePlayer2;
     
             foreach (var cardGameObject in sheetMusicInGameArray)
             {
@@ -1016,7 +1016,7 @@ public partial class CardsManager : MonoBehaviour
                                 {
                                     instrumentCard.activateProtection(actionpassiveCard.cardId, false, CardManager.ProtectionLevel.FullProtect, 99);
                                 }
-                                else if (instrumentCard.currentProtectionLevel == CardManager.ProtectionLevel.Unprotect)
+                                else if (instrumentCard.currentProtectionLevel == CardManager.ProtectionLevel.None)
                                 {
                                     instrumentCard.activateProtection(actionpassiveCard.cardId, false, CardManager.ProtectionLevel.DesactiveProtect, 99);
                                 }
@@ -1029,8 +1029,8 @@ public partial class CardsManager : MonoBehaviour
         // Same as "043" but for Woodwind instruments.
         if (actionpassiveCard.cardNameKey == "243" && actionpassiveCard.currentInGameState == InGameState.Active)
         {
-            GameObject[] instrumentInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.Player1 ? currentInstrumentInGamePlayer1 : currentInstrumentInGamePlayer2;
-            GameObject[] sheetMusicInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.Player1 ? currentSheetMusicInGamePlayer1 : currentSheetMusicInGamePlayer2;
+            GameObject[] instrumentInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.one ? currentInstrumentInGamePlayer1 : currentInstrumentInGamePlayer2;
+            GameObject[] sheetMusicInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.one ? currentSheetMusicInGamePlayer1 : currentSheetMusicInGamePlayer2;
     
             foreach (var cardGameObject in sheetMusicInGameArray)
             {
@@ -1056,7 +1056,7 @@ public partial class CardsManager : MonoBehaviour
                                 {
                                     instrumentCard.activateProtection(actionpassiveCard.cardId, false, CardManager.ProtectionLevel.FullProtect, 99);
                                 }
-                                else if (instrumentCard.currentProtectionLevel == CardManager.ProtectionLevel.Unprotect)
+                                else if (instrumentCard.currentProtectionLevel == CardManager.ProtectionLevel.None)
                                 {
                                     instrumentCard.activateProtection(actionpassiveCard.cardId, false, CardManager.ProtectionLevel.DesactiveProtect, 99);
                                 }
@@ -1069,8 +1069,8 @@ public partial class CardsManager : MonoBehaviour
         // Same as "043" but for Brass instruments.
         if (actionpassiveCard.cardNameKey == "344" && actionpassiveCard.currentInGameState == InGameState.Active)
         {
-            GameObject[] instrumentInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.Player1 ? currentInstrumentInGamePlayer1 : currentInstrumentInGamePlayer2;
-            GameObject[] sheetMusicInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.Player1 ? currentSheetMusicInGamePlayer1 : currentSheetMusicInGamePlayer2;
+            GameObject[] instrumentInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.one ? currentInstrumentInGamePlayer1 : currentInstrumentInGamePlayer2;
+            GameObject[] sheetMusicInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.one ? currentSheetMusicInGamePlayer1 : currentSheetMusicInGamePlayer2;
     
             foreach (var cardGameObject in sheetMusicInGameArray)
             {
@@ -1096,7 +1096,7 @@ public partial class CardsManager : MonoBehaviour
                                 {
                                     instrumentCard.activateProtection(actionpassiveCard.cardId, false, CardManager.ProtectionLevel.FullProtect, 99);
                                 }
-                                else if (instrumentCard.currentProtectionLevel == CardManager.ProtectionLevel.Unprotect)
+                                else if (instrumentCard.currentProtectionLevel == CardManager.ProtectionLevel.None)
                                 {
                                     instrumentCard.activateProtection(actionpassiveCard.cardId, false, CardManager.ProtectionLevel.DesactiveProtect, 99);
                                 }
@@ -1112,7 +1112,7 @@ public partial class CardsManager : MonoBehaviour
         {
             // The owner's InGame composers are reactivated and protected on every call, with no
             // sheet or period condition.
-            GameObject[] composerInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.Player1 ? currentComposerInGamePlayer1 : currentComposerInGamePlayer2;
+            GameObject[] composerInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.one ? currentComposerInGamePlayer1 : currentComposerInGamePlayer2;
             foreach (var cardGameObject in composerInGameArray)
             {
                 if (cardGameObject == null) continue;
@@ -1130,7 +1130,7 @@ public partial class CardsManager : MonoBehaviour
                     {
                         card.activateProtection(actionpassiveCard.cardId, false, CardManager.ProtectionLevel.FullProtect, 99);
                     }
-                    else if (card.currentProtectionLevel == CardManager.ProtectionLevel.Unprotect)
+                    else if (card.currentProtectionLevel == CardManager.ProtectionLevel.None)
                     {
                         card.activateProtection(actionpassiveCard.cardId, false, CardManager.ProtectionLevel.DesactiveProtect, 99);
                     }
@@ -1141,9 +1141,9 @@ public partial class CardsManager : MonoBehaviour
         // 443 Instruments/SheetMusic/Composer Impressionism activés et protégés contre discard
         if (actionpassiveCard.cardNameKey == "443" && actionpassiveCard.currentInGameState == InGameState.Active)
         {
-            GameObject[] instrumentInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.Player1 ? currentInstrumentInGamePlayer1 : currentInstrumentInGamePlayer2;
-            GameObject[] composerInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.Player1 ? currentComposerInGamePlayer1 : currentComposerInGamePlayer2;
-            GameObject[] sheetMusicInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.Player1 ? currentSheetMusicInGamePlayer1 : currentSheetMusicInGamePlayer2;
+            GameObject[] instrumentInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.one ? currentInstrumentInGamePlayer1 : currentInstrumentInGamePlayer2;
+            GameObject[] composerInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.one ? currentComposerInGamePlayer1 : currentComposerInGamePlayer2;
+            GameObject[] sheetMusicInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.one ? currentSheetMusicInGamePlayer1 : currentSheetMusicInGamePlayer2;
     
             // Impressionism instruments are handled only when at least one owner sheet is in
             // `activationMap`. They are reprocessed once for each such sheet. Composers and sheets
@@ -1171,7 +1171,7 @@ public partial class CardsManager : MonoBehaviour
                             {
                                 instrumentCard.activateProtection(actionpassiveCard.cardId, false, CardManager.ProtectionLevel.FullProtect, 99);
                             }
-                            else if (instrumentCard.currentProtectionLevel == CardManager.ProtectionLevel.Unprotect)
+                            else if (instrumentCard.currentProtectionLevel == CardManager.ProtectionLevel.None)
                             {
                                 instrumentCard.activateProtection(actionpassiveCard.cardId, false, CardManager.ProtectionLevel.DesactiveProtect, 99);
                             }
@@ -1195,7 +1195,7 @@ public partial class CardsManager : MonoBehaviour
                     {
                         composerCard.activateProtection(actionpassiveCard.cardId, false, CardManager.ProtectionLevel.FullProtect, 99);
                     }
-                    else if (composerCard.currentProtectionLevel == CardManager.ProtectionLevel.Unprotect)
+                    else if (composerCard.currentProtectionLevel == CardManager.ProtectionLevel.None)
                     {
                         composerCard.activateProtection(actionpassiveCard.cardId, false, CardManager.ProtectionLevel.DesactiveProtect, 99);
                     }
@@ -1218,7 +1218,7 @@ public partial class CardsManager : MonoBehaviour
                     {
                         sheetCard.activateProtection(actionpassiveCard.cardId, false, CardManager.ProtectionLevel.FullProtect, 99);
                     }
-                    else if (sheetCard.currentProtectionLevel == CardManager.ProtectionLevel.Unprotect)
+                    else if (sheetCard.currentProtectionLevel == CardManager.ProtectionLevel.None)
                     {
                         sheetCard.activateProtection(actionpassiveCard.cardId, false, CardManager.ProtectionLevel.DesactiveProtect, 99);
                     }
@@ -1230,8 +1230,8 @@ public partial class CardsManager : MonoBehaviour
         if (actionpassiveCard.cardNameKey == "543" && actionpassiveCard.currentInGameState == InGameState.Active)
         {
             // Same as "043" but for Percussion instruments.
-            GameObject[] instrumentInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.Player1 ? currentInstrumentInGamePlayer1 : currentInstrumentInGamePlayer2;
-            GameObject[] sheetMusicInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.Player1 ? currentSheetMusicInGamePlayer1 : currentSheetMusicInGamePlayer2;
+            GameObject[] instrumentInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.one ? currentInstrumentInGamePlayer1 : currentInstrumentInGamePlayer2;
+            GameObject[] sheetMusicInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.one ? currentSheetMusicInGamePlayer1 : currentSheetMusicInGamePlayer2;
     
             foreach (var cardGameObject in sheetMusicInGameArray)
             {
@@ -1257,7 +1257,7 @@ public partial class CardsManager : MonoBehaviour
                                 {
                                     instrumentCard.activateProtection(actionpassiveCard.cardId, false, CardManager.ProtectionLevel.FullProtect, 99);
                                 }
-                                else if (instrumentCard.currentProtectionLevel == CardManager.ProtectionLevel.Unprotect)
+                                else if (instrumentCard.currentProtectionLevel == CardManager.ProtectionLevel.None)
                                 {
                                     instrumentCard.activateProtection(actionpassiveCard.cardId, false, CardManager.ProtectionLevel.DesactiveProtect, 99);
                                 }
@@ -1272,7 +1272,7 @@ public partial class CardsManager : MonoBehaviour
         if (actionpassiveCard.cardNameKey == "044" && actionpassiveCard.currentInGameState == InGameState.Active)
         {
             // Protection only: no reactivation, and no check of the Active state.
-            GameObject[] instrumentInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.Player1 ? currentInstrumentInGamePlayer1 : currentInstrumentInGamePlayer2;
+            GameObject[] instrumentInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.one ? currentInstrumentInGamePlayer1 : currentInstrumentInGamePlayer2;
     
             foreach (var cardGameObject in instrumentInGameArray)
             {
@@ -1286,7 +1286,7 @@ public partial class CardsManager : MonoBehaviour
                     {
                         card.activateProtection(actionpassiveCard.cardId, false, CardManager.ProtectionLevel.FullProtect, 99);
                     }
-                    else if (card.currentProtectionLevel == CardManager.ProtectionLevel.Unprotect)
+                    else if (card.currentProtectionLevel == CardManager.ProtectionLevel.None)
                     {
                         card.activateProtection(actionpassiveCard.cardId, false, CardManager.ProtectionLevel.DiscardProtect, 99);
                     }
@@ -1298,7 +1298,7 @@ public partial class CardsManager : MonoBehaviour
         if (actionpassiveCard.cardNameKey == "144" && actionpassiveCard.currentInGameState == InGameState.Active)
         {
             // Same as "044" for String instruments.
-            GameObject[] instrumentInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.Player1 ? currentInstrumentInGamePlayer1 : currentInstrumentInGamePlayer2;
+            GameObject[] instrumentInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.one ? currentInstrumentInGamePlayer1 : currentInstrumentInGamePlayer2;
     
             foreach (var cardGameObject in instrumentInGameArray)
             {
@@ -1310,7 +1310,7 @@ public partial class CardsManager : MonoBehaviour
                     {
                         card.activateProtection(actionpassiveCard.cardId, false, CardManager.ProtectionLevel.FullProtect, 99);
                     }
-                    else if (card.currentProtectionLevel == CardManager.ProtectionLevel.Unprotect)
+                    else if (card.currentProtectionLevel == CardManager.ProtectionLevel.None)
                     {
                         card.activateProtection(actionpassiveCard.cardId, false, CardManager.ProtectionLevel.DiscardProtect, 99);
                     }
@@ -1322,7 +1322,7 @@ public partial class CardsManager : MonoBehaviour
         if (actionpassiveCard.cardNameKey == "244" && actionpassiveCard.currentInGameState == InGameState.Active)
         {
             // Same as "044" for Woodwind instruments.
-            GameObject[] instrumentInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.Player1 ? currentInstrumentInGamePlayer1 : currentInstrumentInGamePlayer2;
+            GameObject[] instrumentInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.one ? currentInstrumentInGamePlayer1 : currentInstrumentInGamePlayer2;
     
             foreach (var cardGameObject in instrumentInGameArray)
             {
@@ -1334,7 +1334,7 @@ public partial class CardsManager : MonoBehaviour
                     {
                         card.activateProtection(actionpassiveCard.cardId, false, CardManager.ProtectionLevel.FullProtect, 99);
                     }
-                    else if (card.currentProtectionLevel == CardManager.ProtectionLevel.Unprotect)
+                    else if (card.currentProtectionLevel == CardManager.ProtectionLevel.None)
                     {
                         card.activateProtection(actionpassiveCard.cardId, false, CardManager.ProtectionLevel.DiscardProtect, 99);
                     }
@@ -1346,7 +1346,7 @@ public partial class CardsManager : MonoBehaviour
         if (actionpassiveCard.cardNameKey == "345" && actionpassiveCard.currentInGameState == InGameState.Active)
         {
             // Same as "044" for Brass instruments.
-            GameObject[] instrumentInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.Player1 ? currentInstrumentInGamePlayer1 : currentInstrumentInGamePlayer2;
+            GameObject[] instrumentInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.one ? currentInstrumentInGamePlayer1 : currentInstrumentInGamePlayer2;
     
             foreach (var cardGameObject in instrumentInGameArray)
             {
@@ -1358,7 +1358,7 @@ public partial class CardsManager : MonoBehaviour
                     {
                         card.activateProtection(actionpassiveCard.cardId, false, CardManager.ProtectionLevel.FullProtect, 99);
                     }
-                    else if (card.currentProtectionLevel == CardManager.ProtectionLevel.Unprotect)
+                    else if (card.currentProtectionLevel == CardManager.ProtectionLevel.None)
                     {
                         card.activateProtection(actionpassiveCard.cardId, false, CardManager.ProtectionLevel.DiscardProtect, 99);
                     }
@@ -1371,9 +1371,9 @@ public partial class CardsManager : MonoBehaviour
         {
             // Same as "044" for the owner's Impressionism cards in the instrument, composer and
             // sheet zones, with no sheet condition.
-            GameObject[] instrumentInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.Player1 ? currentInstrumentInGamePlayer1 : currentInstrumentInGamePlayer2;
-            GameObject[] composerInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.Player1 ? currentComposerInGamePlayer1 : currentComposerInGamePlayer2;
-            GameObject[] sheetMusicInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.Player1 ? currentSheetMusicInGamePlayer1 : currentSheetMusicInGamePlayer2;
+            GameObject[] instrumentInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.one ? currentInstrumentInGamePlayer1 : currentInstrumentInGamePlayer2;
+            GameObject[] composerInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.one ? currentComposerInGamePlayer1 : currentComposerInGamePlayer2;
+            GameObject[] sheetMusicInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.one ? currentSheetMusicInGamePlayer1 : currentSheetMusicInGamePlayer2;
     
             foreach (var cardGameObject in instrumentInGameArray)
             {
@@ -1385,7 +1385,7 @@ public partial class CardsManager : MonoBehaviour
                     {
                         card.activateProtection(actionpassiveCard.cardId, false, CardManager.ProtectionLevel.FullProtect, 99);
                     }
-                    else if (card.currentProtectionLevel == CardManager.ProtectionLevel.Unprotect)
+                    else if (card.currentProtectionLevel == CardManager.ProtectionLevel.None)
                     {
                         card.activateProtection(actionpassiveCard.cardId, false, CardManager.ProtectionLevel.DiscardProtect, 99);
                     }
@@ -1401,7 +1401,7 @@ public partial class CardsManager : MonoBehaviour
                     {
                         card.activateProtection(actionpassiveCard.cardId, false, CardManager.ProtectionLevel.FullProtect, 99);
                     }
-                    else if (card.currentProtectionLevel == CardManager.ProtectionLevel.Unprotect)
+                    else if (card.currentProtectionLevel == CardManager.ProtectionLevel.None)
                     {
                         card.activateProtection(actionpassiveCard.cardId, false, CardManager.ProtectionLevel.DiscardProtect, 99);
                     }
@@ -1417,7 +1417,7 @@ public partial class CardsManager : MonoBehaviour
                     {
                         card.activateProtection(actionpassiveCard.cardId, false, CardManager.ProtectionLevel.FullProtect, 99);
                     }
-                    else if (card.currentProtectionLevel == CardManager.ProtectionLevel.Unprotect)
+                    else if (card.currentProtectionLevel == CardManager.ProtectionLevel.None)
                     {
                         card.activateProtection(actionpassiveCard.cardId, false, CardManager.ProtectionLevel.DiscardProtect, 99);
                     }
@@ -1429,7 +1429,7 @@ public partial class CardsManager : MonoBehaviour
         if (actionpassiveCard.cardNameKey == "544" && actionpassiveCard.currentInGameState == InGameState.Active)
         {
             // Only the owner's passive zone is affected.
-            GameObject[] actionPassiveInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.Player1 ? currentActionPassiveInGamePlayer1 : currentActionPassiveInGamePlayer2;
+            GameObject[] actionPassiveInGameArray = actionpassiveCard.currentPlayer == CardManager.Player.one ? currentActionPassiveInGamePlayer1 : currentActionPassiveInGamePlayer2;
     
             foreach (var cardGameObject in actionPassiveInGameArray)
             {
@@ -1443,7 +1443,7 @@ public partial class CardsManager : MonoBehaviour
                     {
                         card.activateProtection(actionpassiveCard.cardId, false, CardManager.ProtectionLevel.FullProtect, 99);
                     }
-                    else if (card.currentProtectionLevel == CardManager.ProtectionLevel.Unprotect)
+                    else if (card.currentProtectionLevel == CardManager.ProtectionLevel.None)
                     {
                         card.activateProtection(actionpassiveCard.cardId, false, CardManager.ProtectionLevel.DiscardProtect, 99);
                     }

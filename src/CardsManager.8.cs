@@ -237,7 +237,7 @@ public partial class CardsManager : MonoBehaviour
         {
             // Dvorak asks for an active Baroque sheet music card of the playing side; the named
             // arguments skip subtype, so any subtype matches.
-            if (FindActiveCardByCondition(selectedCard.currentPlayer, cardType: CardManager.CardType.SheetMusic, period: CardManager.CardPeriod.Baroque))
+            if (FindActiveCardByCondition(selectedCard.currentPlayer, type: CardManager.CardType.SheetMusic, period: CardManager.CardPeriod.Baroque))
             {
                 selectedCard.permanentBonusConcertPoints += 1;
                 selectedCard.UpdateConcertPointsTextColor();

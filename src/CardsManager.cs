@@ -65,6 +65,7 @@ public partial class CardsManager : MonoBehaviour
     private bool isEffectApplying545 = false;
 
     #region Tempo Bonus System
+#if OLD_KEY_SCHEME // kept out of the build: CardsManager.10.cs holds these maps in the catalogue's keys
     /// <summary>
     /// Maps card keys to the tempo condition under which they activate. "any" means every tempo
     /// state.
@@ -313,6 +314,7 @@ public partial class CardsManager : MonoBehaviour
             }
         },
     };
+#endif
     #endregion
 
     #region Sheet Music and Composers
@@ -389,6 +391,7 @@ public partial class CardsManager : MonoBehaviour
         }
     };
 
+#if OLD_KEY_SCHEME // kept out of the build: CardsManager.10.cs holds these maps in the catalogue's keys
     private static readonly HashSet<string> instantActionCardsRequireTarget = new()
         {
             "1050453", // Autotune
@@ -419,6 +422,7 @@ public partial class CardsManager : MonoBehaviour
         "1050546", // Maestro
         "1050147"  // Posse
     };
+#endif
     #endregion
 
     public int cardsInDeckPlayer1, cardsInDeckPlayer2;
@@ -899,7 +903,7 @@ public partial class CardsManager : MonoBehaviour
             selectedCard = card;
 
             // Cards in the discard pile can be selected silently, without the select sound.
-            if (selectedCard.currentState != CardManager.CardState.Discarded && selectedCard.currentState != CardManager.CardState.InDiscard)
+            if (selectedCard.currentState != CardManager.CardState.InDiscard && selectedCard.currentState != CardManager.CardState.InDiscard)
             {
                 selectedCard.SelectCardSfx();
             }
@@ -964,7 +968,7 @@ public partial class CardsManager : MonoBehaviour
     /// </summary>
     public bool DoesInstantActionCardRequireTarget(string cardNameKey)
     {
-        bool requiresTarget = instantActionCardsThatRequireTarget.Contains(cardNameKey);
+        bool requiresTarget = instantActionCardsRequireTarget.Contains(cardNameKey);
         selectOpponentCardsTarget = false;
 
         if (selectableOpponentCardsTarget.Contains(cardNameKey))
@@ -1083,8 +1087,8 @@ public partial class CardsManager : MonoBehaviour
 
         if (gameManager.currentState == GameManager.GameState.Player1GamePhase || gameManager.currentState == GameManager.GameState.Player2GamePhase)
         {
-            if ((selectedCard.currentPlayer == CardManager.Player.one && selectedCard.currentState != CardManager.CardState.Discarded && selectedCard.currentState != CardManager.CardState.InDiscard) ||
-                (selectedCard.currentPlayer == CardManager.Player.two && selectedCard.currentState != CardManager.CardState.Discarded && selectedCard.currentState != CardManager.CardState.InDiscard))
+            if ((selectedCard.currentPlayer == CardManager.Player.one && selectedCard.currentState != CardManager.CardState.InDiscard && selectedCard.currentState != CardManager.CardState.InDiscard) ||
+                (selectedCard.currentPlayer == CardManager.Player.two && selectedCard.currentState != CardManager.CardState.InDiscard && selectedCard.currentState != CardManager.CardState.InDiscard))
             {
 
                 // An in-game card frees its slot in its line array. The slot is set to null, not
@@ -1319,8 +1323,8 @@ public partial class CardsManager : MonoBehaviour
                 }
                 if (card.currentSubtype == CardManager.CardSubtype.Instant)
                 {
-                    return card.currentPlayer == CardManager.Player.one && cardsInActionInstantPlayer1 < MaxActionPassive ||
-                           card.currentPlayer == CardManager.Player.two && cardsInActionInstantPlayer2 < MaxActionPassive;
+                    return card.currentPlayer == CardManager.Player.one && cardsInActionInstantPlayer1 < MaxActionInstant ||
+                           card.currentPlayer == CardManager.Player.two && cardsInActionInstantPlayer2 < MaxActionInstant;
                 }
                 break;
         }

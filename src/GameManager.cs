@@ -1100,6 +1100,7 @@ public class GameManager : MonoBehaviour
         Player2ScoringPhase = 7,
         Player2GamePhase = 8,
         Player2EndPhase = 9,
-        GameOver = 10
+        GameOver = 10,
+        MainMenu = 11
     }
 }

@@ -4,7 +4,6 @@ using FMODUnity;
 using UnityEngine;
 using TMPro;
 using UnityEngine.UI;
-using MultiMuse_Utils;
 
 
 public class L_AiNamesAvatar : MonoBehaviour

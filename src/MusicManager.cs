@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using FMOD;
 using FMOD.Studio;
 using FMODUnity;
 
@@ -248,7 +249,7 @@ public class MusicManager : MonoBehaviour
         {
             foreach (GameObject instrument in cardsManager.currentInstrumentInGamePlayer1)
             {
-                if (instrument != null && instrument.GetComponent<CardManager>().currentInGameState == CardManager.InGameState.InMelody)
+                if (instrument != null && instrument.GetComponent<CardManager>().currentInGameState == CardManager.InGameState.Active)
                 {
                     count++;
                 }
@@ -258,7 +259,7 @@ public class MusicManager : MonoBehaviour
         {
             foreach (GameObject instrument in cardsManager.currentInstrumentInGamePlayer2)
             {
-                if (instrument != null && instrument.GetComponent<CardManager>().currentInGameState == CardManager.InGameState.InMelody)
+                if (instrument != null && instrument.GetComponent<CardManager>().currentInGameState == CardManager.InGameState.Active)
                 {
                     count++;
                 }
@@ -493,7 +494,7 @@ public class MusicManager : MonoBehaviour
             {
                 if (card != null && cardsManager.cardManagers.TryGetValue(card, out CardManager cardManager))
                 {
-                    if (cardManager.currentInGameState == CardManager.InGameState.InMelody)
+                    if (cardManager.currentInGameState == CardManager.InGameState.Active)
                     {
                         RuntimeManager.StudioSystem.setParameterByName("Vol" + cardManager.cardNameKey, 1f);
 

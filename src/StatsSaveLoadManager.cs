@@ -277,7 +277,7 @@ public static class Texture2DExtensions
     }
 
     // Method to convert byte array back to Texture2D using Unity's PNG decoding
-    public static Texture2D FromByteArray(byte[] data)
+    public static Texture2D FromByteArray(this byte[] data)
     {
         if (data == null || data.Length == 0)
         {

@@ -189,7 +189,7 @@ public class SyncManager : MonoBehaviour
             if (this != null)
             { 
                 gameManager = FindFirstObjectByType<GameManager>();
-                if (gameManager != null && gameManager.currentState == GameState.Preparation)
+                if (gameManager != null && gameManager.currentState == GameManager.GameState.WaitingForPlayers)
                 {
                     Debug.Log("SyncManager CheckIfBothReady - GameManager found, starting match");
                     gameManager.StartMatch();

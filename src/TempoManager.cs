@@ -74,7 +74,7 @@ public class TempoManager : MonoBehaviour
     /// <summary>
     /// Known tempo states in the game.
     /// </summary>
-    public enum TempoState { Adagio, Andante, Moderato, Allegro, Presto }
+    public enum TempoState { Adagio, Andante, Moderato, Allegro, Presto, None }
 
     /// <summary>
     /// Remaining turns for tempo lock.

@@ -157,7 +157,7 @@ public class UI_AudioManager : MonoBehaviour
             // Negative levels fall to the default branch and keep this 0.
             int playlistInstance = 0;
 
-            CampaignData data = CampaignSaveLoadManager.LoadCampaign();
+            PlayerCampaign data = CampaignSaveLoadManager.LoadCampaign();
             int gameLevel = data.gameLevel;
 
             switch (gameLevel)

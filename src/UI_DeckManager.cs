@@ -229,7 +229,7 @@ public class UI_DeckManager : MonoBehaviour
         {
             string deckName = selectedDeck.GetDeckName();
 
-            CampaignData campaignData = CampaignSaveLoadManager.LoadCampaign();
+            PlayerCampaign campaignData = CampaignSaveLoadManager.LoadCampaign();
             if (campaignData.selectedCampaignDeck == deckName)
             {
                 Debug.LogWarning("El mazo seleccionado está en uso en la campaña y no se puede eliminar.");

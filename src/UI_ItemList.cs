@@ -364,7 +364,7 @@ public class UI_ItemList : MonoBehaviour
                     model = motetPrefab,
                     quantity = 1,
                     requirement = string.Format(LeanLocalization.GetTranslationText("Requireshavingmorethan40cards"), LeanLocalization.GetTranslationText("Renaissance")),
-                    requirementPeriod = (int)Coordinates.Period.Renaissance,
+                    requirementPeriod = (int)CardManager.CardPeriod.Renaissance,
                     requirementCardAmount = 100
                         
                 },
@@ -377,7 +377,7 @@ public class UI_ItemList : MonoBehaviour
                     model = fuguePrefab,
                     quantity = 1,
                     requirement = string.Format(LeanLocalization.GetTranslationText("Requireshavingmorethan40cards"), LeanLocalization.GetTranslationText("Baroque")),
-                    requirementPeriod = (int)Coordinates.Period.Baroque,
+                    requirementPeriod = (int)CardManager.CardPeriod.Baroque,
                     requirementCardAmount = 100
                 },
                 new Item
@@ -389,7 +389,7 @@ public class UI_ItemList : MonoBehaviour
                     model = sonataPrefab,
                     quantity = 1,
                     requirement = string.Format(LeanLocalization.GetTranslationText("Requireshavingmorethan40cards"), LeanLocalization.GetTranslationText("Classical")),
-                    requirementPeriod = (int)Coordinates.Period.Classical,
+                    requirementPeriod = (int)CardManager.CardPeriod.Classical,
                     requirementCardAmount = 100
                 },
                 new Item
@@ -401,7 +401,7 @@ public class UI_ItemList : MonoBehaviour
                     model = liedPrefab,
                     quantity = 1,
                     requirement = string.Format(LeanLocalization.GetTranslationText("Requireshavingmorethan40cards"), LeanLocalization.GetTranslationText("Romantic")),
-                    requirementPeriod = (int)Coordinates.Period.Romantic,
+                    requirementPeriod = (int)CardManager.CardPeriod.Romantic,
                     requirementCardAmount = 100
                 },
                 new Item
@@ -413,7 +413,7 @@ public class UI_ItemList : MonoBehaviour
                     model = branchPrefab,
                     quantity = 1,
                     requirement = string.Format(LeanLocalization.GetTranslationText("Requireshavingmorethan40cards"), LeanLocalization.GetTranslationText("Impressionism")),
-                    requirementPeriod = (int)Coordinates.Period.Impressionism,
+                    requirementPeriod = (int)CardManager.CardPeriod.Impressionism,
                     requirementCardAmount = 100
                 },
                 new Item
@@ -425,7 +425,7 @@ public class UI_ItemList : MonoBehaviour
                     model = leitmotivPrefab,
                     quantity = 1,
                     requirement = string.Format(LeanLocalization.GetTranslationText("Requireshavingmorethan40cards"), LeanLocalization.GetTranslationText("Modernism")),
-                    requirementPeriod = (int)Coordinates.Period.Modernism,
+                    requirementPeriod = (int)CardManager.CardPeriod.Modernism,
                     requirementCardAmount = 100
                 }
             }
@@ -450,7 +450,7 @@ public class UI_ItemList : MonoBehaviour
                     model = boardRenaissancePrefab,
                     quantity = 1,
                     requirement = string.Format(LeanLocalization.GetTranslationText("Requireshavingmorethan50cards"), LeanLocalization.GetTranslationText("Renaissance")),
-                    requirementPeriod = (int)Coordinates.Period.Renaissance,
+                    requirementPeriod = (int)CardManager.CardPeriod.Renaissance,
                     requirementCardAmount = 250
                 },
                 new Item
@@ -462,7 +462,7 @@ public class UI_ItemList : MonoBehaviour
                     model = boardBaroquePrefab,
                     quantity = 1,
                     requirement = string.Format(LeanLocalization.GetTranslationText("Requireshavingmorethan50cards"), LeanLocalization.GetTranslationText("Baroque")),
-                    requirementPeriod = (int)Coordinates.Period.Baroque,
+                    requirementPeriod = (int)CardManager.CardPeriod.Baroque,
                     requirementCardAmount = 250
                 },
                 new Item
@@ -474,7 +474,7 @@ public class UI_ItemList : MonoBehaviour
                     model = boardClassicalPrefab,
                     quantity = 1,
                     requirement = string.Format(LeanLocalization.GetTranslationText("Requireshavingmorethan50cards"), LeanLocalization.GetTranslationText("Classical")),
-                    requirementPeriod = (int)Coordinates.Period.Classical,
+                    requirementPeriod = (int)CardManager.CardPeriod.Classical,
                     requirementCardAmount = 250
                 },
                 new Item
@@ -486,7 +486,7 @@ public class UI_ItemList : MonoBehaviour
                     model = boardRomanticPrefab,
                     quantity = 1,
                     requirement = string.Format(LeanLocalization.GetTranslationText("Requireshavingmorethan50cards"), LeanLocalization.GetTranslationText("Romantic")),
-                    requirementPeriod = (int)Coordinates.Period.Romantic,
+                    requirementPeriod = (int)CardManager.CardPeriod.Romantic,
                     requirementCardAmount = 250
                 },
                 new Item
@@ -498,7 +498,7 @@ public class UI_ItemList : MonoBehaviour
                     model = boardImpresionismPrefab,
                     quantity = 1,
                     requirement = string.Format(LeanLocalization.GetTranslationText("Requireshavingmorethan50cards"), LeanLocalization.GetTranslationText("Impressionism")),
-                    requirementPeriod = (int)Coordinates.Period.Impressionism,
+                    requirementPeriod = (int)CardManager.CardPeriod.Impressionism,
                     requirementCardAmount = 250
                 },
             }

@@ -76,7 +76,7 @@ public class UI_MenuController : MonoBehaviour
         // Leaves any running Mirror host or client and the Steam lobby before the menu is shown.
         CloseLobby();
         // Check if playerStats.sav has less than 40 cards when the game starts
-        string playerStatsFilePath = Application.persistentDataPath + "/playerStats.sav";
+        string playerStatsFilePath = Application.persistentDataPath + "/PlayerStats.sav";
         if (System.IO.File.Exists(playerStatsFilePath))
         {
             PlayerStats stats = StatsSaveLoadManager.LoadStats();
@@ -477,7 +477,7 @@ public class UI_MenuController : MonoBehaviour
         if (totalCards < 40)
         {
             // Delete the existing playerStats file if it has less than 40 cards
-            string playerStatsFilePath = Application.persistentDataPath + "/playerStats.sav";
+            string playerStatsFilePath = Application.persistentDataPath + "/PlayerStats.sav";
             if (System.IO.File.Exists(playerStatsFilePath))
             {
                 System.IO.File.Delete(playerStatsFilePath);

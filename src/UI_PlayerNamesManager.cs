@@ -303,12 +303,12 @@ public class UI_PlayerNamesManager : MonoBehaviour
         float totalCardsProgress = ((float)totalPlayerCards / maxTotalCards) * 100;
         stats.totalCards = Mathf.RoundToInt(totalCardsProgress);
         totalCards.text = string.Format("{0}% ({1}/{2})", Mathf.Clamp(Mathf.RoundToInt(totalCardsProgress), 0, 100), totalPlayerCards, maxTotalCards);
-        if(collectionProgress >= 50)
+        if(totalCardsProgress >= 50)
         {
             SteamUserStats.SetAchievement("ACH_50_CARD_COLLECTION");
             SteamUserStats.StoreStats();
         }
-        if(collectionProgress >= 100)
+        if(totalCardsProgress >= 100)
         {
             SteamUserStats.SetAchievement("ACH_100_CARD_COLLECTION");
             SteamUserStats.StoreStats();
