@@ -28,7 +28,7 @@ public static class Program
         float waitUntil = 0f;
         while (!Application.quitRequested)
         {
-            if (Time.time >= waitUntil)
+            if (Time.unscaledTime >= waitUntil)
             {
                 if (commands.TryTake(out string command))
                 {
@@ -67,7 +67,7 @@ public static class Program
         Steamworks.SteamAPI.RunCallbacks();
     }
 
-    /// <summary>Applies one typed command before the next frame; returns the game time until which the next one waits.</summary>
+    /// <summary>Applies one typed command before the next frame; returns the unscaled game time until which the next one waits (a paused game still waits).</summary>
     public static float Run(string command, float waitUntil)
     {
         string[] words = command.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
@@ -77,7 +77,7 @@ public static class Program
         {
             switch (words[0])
             {
-                case "wait": return Time.time + float.Parse(rest, CultureInfo.InvariantCulture);
+                case "wait": return Time.unscaledTime + float.Parse(rest, CultureInfo.InvariantCulture);
                 case "click": Click(rest); break;
                 case "hover": Hover(Find(rest)); break;
                 case "key": Input.PressKey(Enum.Parse<KeyCode>(rest, true)); break;

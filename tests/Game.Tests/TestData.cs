@@ -1,6 +1,10 @@
 using System;
 using System.IO;
 using System.Runtime.CompilerServices;
+using Xunit;
+
+// The engine stand-in is one static world: the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Game.Tests
 {
@@ -17,6 +21,7 @@ namespace Game.Tests
         {
             Directory.CreateDirectory(Folder);
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Folder);
+            Environment.SetEnvironmentVariable("STEAM_SHARED_DIR", Path.Combine(Folder, "steam"));
         }
     }
 }

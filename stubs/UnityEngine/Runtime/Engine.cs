@@ -460,8 +460,11 @@ namespace UnityEngine
             if (!typeof(Object).IsAssignableFrom(t) || depth >= 4) return null;
             if (typeof(Component).IsAssignableFrom(t) && t != typeof(Transform) && t != typeof(RectTransform))
             {
-                var found = owner.GetComponent(t) ?? scene.FirstOrDefault(c => !c.destroyed && t.IsInstanceOfType(c));
-                if (found != null) return found;
+                // A stand-in's widget is wired from its own object, else gets its own placeholder; a game
+                // script's reference finds the scene's component, else stays unwired (null) as Unity leaves it.
+                bool game = t.Assembly != stubs;
+                var found = owner.GetComponent(t) ?? (game ? scene.FirstOrDefault(c => !c.destroyed && t.IsInstanceOfType(c)) : null);
+                if (found != null || game) return found;
             }
             var o = Placeholder(t, name, owner);
             if (o is Component pc) foreach (var c in pc.go.comps.ToArray()) FillObject(c, pc.go, scene, depth + 1);
