@@ -101,6 +101,7 @@ public static class Program
         bool right = args.EndsWith(" right");
         GameObject target = Find(right ? args.Substring(0, args.Length - 6).Trim() : args);
         Hover(target);
+        target = hovered;
         Input.PressMouseButton(right ? 1 : 0);
         var data = Pointer(target, right);
         ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler);
@@ -110,6 +111,8 @@ public static class Program
 
     static void Hover(GameObject target)
     {
+        // The pointer reaches no object whose collider is switched off, as the engine's raycasts miss it.
+        if (target.GetComponent<Collider>() is Collider collider && !collider.enabled) target = null;
         if (hovered != null && hovered != target) ExecuteEvents.ExecuteHierarchy(hovered, Pointer(hovered, false), ExecuteEvents.pointerExitHandler);
         if (target != hovered) ExecuteEvents.ExecuteHierarchy(target, Pointer(target, false), ExecuteEvents.pointerEnterHandler);
         hovered = target;

@@ -950,16 +950,14 @@ public class AIPlayer : MonoBehaviour
                 // Si hay una carta propia con puntos de concierto negativos, la usa como objetivo
                 if (targetCardToExchangePlayer2 != null && attempts < maxAttempts)
                 {
-                    SelectAndPlayCard(card);
-                    SelectTargetForCard(targetCardToExchangePlayer2);
+                    SelectAndPlayCard(card, targetCardToExchangePlayer2);
                     yield return new WaitForSeconds(Random.Range(0.5f, 1.5f));  // Simular retraso
                     attempts++;
                 }
                 else if (lowestCost != null && attempts < maxAttempts && highestCostInHand != null)
                 {
                     // Si no, cambia el instrumento de menor coste en juego si hay en mano una carta de coste alto
-                    SelectAndPlayCard(card);
-                    SelectTargetForCard(lowestCost);
+                    SelectAndPlayCard(card, lowestCost);
                     yield return new WaitForSeconds(Random.Range(0.5f, 1.5f));  // Simular retraso
                     attempts++;
                 }
@@ -986,8 +984,7 @@ public class AIPlayer : MonoBehaviour
                 // the opponent's strongest active sheet music.
                 foreach (var card in cardRequiringTargetPlayer1)
                 {
-                    SelectAndPlayCard(card);
-                    SelectTargetForCard(scoringCardTargetPlayer2);  // Seleccionar el objetivo
+                    SelectAndPlayCard(card, scoringCardTargetPlayer2);  // Seleccionar el objetivo
                     yield return new WaitForSeconds(Random.Range(0.5f, 1.5f));  // Simular retraso
                     break;
                 }
@@ -1107,14 +1104,14 @@ public class AIPlayer : MonoBehaviour
         cardsManager.DiscardSelectedCard(); // Descarta la carta seleccionada
     }
 
-    private void SelectAndPlayCard(CardManager card)
+    private void SelectAndPlayCard(CardManager card, CardManager target = null)
     {
         cardsManager.SelectCard(card); // Selecciona la carta para jugar
 
         // Si la carta requiere una acción con un objetivo, selecciona un objetivo
         if (cardsManager.DoesInstantActionCardRequireTarget(card.cardNameKey))
         {
-            SelectTargetForCard(card); // Selecciona un objetivo para la carta si es necesario
+            SelectTargetForCard(card, target); // Selecciona un objetivo para la carta si es necesario
         }
         // Si la carta está en mano, la juega directamente
         else if (card.currentState == CardManager.CardState.InHand)
@@ -1125,7 +1122,7 @@ public class AIPlayer : MonoBehaviour
 
     // Método para seleccionar un objetivo de carta solo si el objetivo está activo y no está profundamente desactivado
     // Toma en cuenta el nivel de protección de las cartas y si pueden ser afectadas o no
-    private void SelectTargetForCard(CardManager card)
+    private void SelectTargetForCard(CardManager card, CardManager target = null)
     {
         var possibleTargets = new List<CardManager>();
 
@@ -1181,6 +1178,9 @@ public class AIPlayer : MonoBehaviour
                     || (c.currentInGameState == CardManager.InGameState.Desactive && c.deepDeactivated))
                 .OrderBy(c => c.concertPoints));
         }
+
+        // A target chosen by the caller is tried first when it is one the card may take.
+        if (possibleTargets.Remove(target)) possibleTargets.Insert(0, target);
 
         if (exchangeCards.Contains(card.cardNameKey))
         {

@@ -194,20 +194,20 @@ public class C_DeckManager : MonoBehaviour
             if (playerStats.playerDeckCards.ContainsKey(selectedDeck))
             {
                 // Cards are copied only the first time a deck joins the campaign. Later stats
-                // edits do not change a deck already copied, and player1CardKeys is left as it was
-                // when returning to such a deck.
+                // edits do not change a deck already copied; returning to such a deck plays its
+                // campaign copy.
                 if (!campaignData.campaignDeckCards.ContainsKey(selectedDeck))
                 {
                     // Crear una copia de las cartas del mazo
                     campaignData.campaignDeckCards[selectedDeck] = playerStats.playerDeckCards[selectedDeck]
                         .ToDictionary(entry => entry.Key, entry => entry.Value);
-
-                    PlayerDecks player = DeckSaveLoadManager.LoadDecks();
-                    player.player1CardKeys = campaignData.campaignDeckCards[selectedDeck].
-                        SelectMany(kv => Enumerable.Repeat(kv.Key, kv.Value)).ToList();
-
-                    DeckSaveLoadManager.SaveDecks(player);
                 }
+
+                PlayerDecks player = DeckSaveLoadManager.LoadDecks();
+                player.player1CardKeys = campaignData.campaignDeckCards[selectedDeck].
+                    SelectMany(kv => Enumerable.Repeat(kv.Key, kv.Value)).ToList();
+
+                DeckSaveLoadManager.SaveDecks(player);
             }
             else
             {

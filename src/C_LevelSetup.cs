@@ -104,7 +104,7 @@ public class C_LevelSetup : MonoBehaviour, IPointerEnterHandler, IPointerExitHan
         // was this node. Both must hold, or every level would grant a reward after any win.
         if (campaign.matchWin > campaign.previousMatchWin && campaign.currentOpponent == gameObject.name)
         {
-            StartReward();
+            StartReward(campaign);
         }
 
         // Update level state
@@ -562,7 +562,7 @@ public class C_LevelSetup : MonoBehaviour, IPointerEnterHandler, IPointerExitHan
     /// random key. It also unlocks that opponent's achievement. Unknown names grant nothing and
     /// show no panel.
     /// </summary>
-    private void StartReward()
+    private void StartReward(PlayerCampaign savedCampaign)
     {
         bool showReward = false;
 
@@ -854,8 +854,7 @@ public class C_LevelSetup : MonoBehaviour, IPointerEnterHandler, IPointerExitHan
             SteamUserStats.SetAchievement("ACH_BEAT_MAESTRO");
             SteamUserStats.StoreStats();
 
-            // Finish the campaign
-            PlayerCampaign savedCampaign = CampaignSaveLoadManager.LoadCampaign();
+            // Finish the campaign (in LevelState's copy, which it saves after this)
             savedCampaign.campaignFinished = true;
             CampaignSaveLoadManager.SaveCampaign(savedCampaign);
 

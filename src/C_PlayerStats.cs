@@ -13,7 +13,7 @@ public class C_PlayerStats : MonoBehaviour
     public TextMeshProUGUI[] clapsText;
 
     private SyncManager syncManager;
-    private CSteamID createdLobbyID;
+    private CSteamID createdLobbyID { get => L_MatchMaking.createdLobbyID; set => L_MatchMaking.createdLobbyID = value; }
 
     private void Start()
     {

@@ -197,7 +197,7 @@ public class C_Rewards : MonoBehaviour
     }
 
     /// <summary>
-    /// Turns a period number (0-5) into the name used in background sprite paths; any other value
+    /// Turns a period number (0-6) into the name used in background sprite paths; any other value
     /// gives "Unknown".
     /// </summary>
     private string GetPeriodName(int periodN)
@@ -216,6 +216,8 @@ public class C_Rewards : MonoBehaviour
                 return "Impressionism";
             case 5:
                 return "Modernism";
+            case 6:
+                return "Conductor";
             default:
                 return "Unknown";
         }

@@ -53,8 +53,8 @@ public class ConnectionManager : MonoBehaviour
             enabled = false;
         }
 
-        // Marks the start time so the first timeout window is measured from scene start rather
-        // than from zero.
+        // Marks the start time; the first timeout window starts again when the check is switched
+        // on, since no heartbeat arrives before sending begins.
         lastHeartbeatReceived = Time.time;
 
         // Registrar los manejadores de mensajes cuando la red esté activa
@@ -62,8 +62,8 @@ public class ConnectionManager : MonoBehaviour
         {
             NetworkServer.RegisterHandler<HeartbeatMessage>(ServerOnHeartbeatReceived, true);
             NetworkServer.RegisterHandler<ConcertPointsMessage>(ServerOnConcertPointsReceived, true);
-            // Sending starts 60 s after start, and the timeout check at 61 s, so heartbeats are
-            // already flowing when checking begins.
+            // Sending starts 60 s after start (the first heartbeat at 65 s), and the timeout check
+            // at 61 s, whose first window is counted from then.
             StartCoroutine(StartAfterDelay(60.0f));
         }
         else if (NetworkClient.active)
@@ -161,6 +161,7 @@ public class ConnectionManager : MonoBehaviour
     {
         yield return new WaitForSeconds(delay);
         isConnectionCheckDelayed = true; // Habilitar la verificación de la conexión
+        lastHeartbeatReceived = Time.time;
     }
 
     void Update()

@@ -121,9 +121,9 @@ public class DiceRoller : MonoBehaviour
             default: faceRotation = Quaternion.identity; break;
         }
 
-        // The rotation is set at once here; targetRotation is never assigned, so the slerp in
-        // AdjustRotation turns toward its default value.
+        // The rotation is set at once here, and AdjustRotation keeps it on the same face.
         transform.rotation = faceRotation;
+        targetRotation = faceRotation;
     }
     
     void AdjustRotation()

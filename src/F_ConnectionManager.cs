@@ -111,10 +111,10 @@ public class F_ConnectionManager : MonoBehaviour
 
     void Update()
     {
-        // Nothing ever resets this condition, so HandleDisconnect is called every frame while the
-        // timeout holds.
+        // isReady is cleared on a timeout, so HandleDisconnect is called once for it.
         if (isReady && Time.time - lastHeartbeatReceived > timeoutInterval)
         {
+            isReady = false;
             HandleDisconnect();
         }
     }

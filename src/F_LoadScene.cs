@@ -15,7 +15,7 @@ public class F_LoadScene : MonoBehaviour
 {
     public Button cancelButton;
     public F_LobbyManager lobbyManager;
-    private CSteamID createdLobbyID;
+    private CSteamID createdLobbyID { get => L_MatchMaking.createdLobbyID; set => L_MatchMaking.createdLobbyID = value; }
     public bool isSceneLoading = false;
     public SyncManager syncManager;
 

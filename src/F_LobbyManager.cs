@@ -23,7 +23,7 @@ public class F_LobbyManager : MonoBehaviour
     private Callback<LobbyCreated_t> lobbyCreated;
     private Callback<LobbyEnter_t> lobbyEntered;
     private Callback<LobbyChatUpdate_t> lobbyChatUpdate;
-    private CSteamID lobbyID;
+    private CSteamID lobbyID { get => L_MatchMaking.createdLobbyID; set => L_MatchMaking.createdLobbyID = value; }
     private bool isAnimating = false;
     public bool isSearching = true;
 

@@ -15,6 +15,7 @@ public class FriendInvitation : MonoBehaviour
     public GameObject acceptButton;
     private Callback<GameLobbyJoinRequested_t> gameLobbyJoinRequested;
     private CSteamID invitedLobbyID;
+    private CSteamID createdLobbyID { get => L_MatchMaking.createdLobbyID; set => L_MatchMaking.createdLobbyID = value; }
     public bool isSceneLoading = false;
     public TMP_Text invitationText;
 
@@ -103,7 +104,6 @@ public class FriendInvitation : MonoBehaviour
 
     private IEnumerator CloseCurrentLobbyAndJoinNew()
     {
-        // Copied first because invitedLobbyID is cleared below, before the join.
         CSteamID newLobbyID = invitedLobbyID;
 
         // Detener el servidor y cerrar el lobby actual
@@ -119,12 +119,11 @@ public class FriendInvitation : MonoBehaviour
         }
 
         // Dejar el lobby si está activo
-        if (invitedLobbyID.IsValid())
+        if (createdLobbyID.IsValid())
         {
-            // Leaves the invited lobby, not the one currently in use, and then clears the ID.
-            SteamMatchmaking.LeaveLobby(invitedLobbyID);
+            SteamMatchmaking.LeaveLobby(createdLobbyID);
             Debug.Log("Se dejó el lobby creado.");
-            invitedLobbyID = CSteamID.Nil; // Reinicia el ID del lobby
+            createdLobbyID = CSteamID.Nil; // Reinicia el ID del lobby
         }
 
         // Cerrar completamente y reiniciar Mirror
@@ -198,6 +197,7 @@ public class FriendInvitation : MonoBehaviour
         // when connecting.
         if (!NetworkClient.active)
         {
+            NetworkManager.singleton.networkAddress = SteamMatchmaking.GetLobbyData(invitedLobbyID, "host_steam_id");
             NetworkManager.singleton.StartClient();
         }
     }

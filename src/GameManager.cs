@@ -108,7 +108,7 @@ public class GameManager : MonoBehaviour
         campaign = loadedDecks.campaign;
 
         // Randomize table
-        if (NetworkServer.active && !aiPlayer.player2IsAI) // Server materials random
+        if (NetworkServer.active && !loadedDecks.player2IsAI) // Server materials random
         {
             Material[] materials = Resources.LoadAll<Material>("Materials/Table");
             if (materials.Length > 0)
@@ -118,7 +118,7 @@ public class GameManager : MonoBehaviour
                 multiplayerManager.mainTableMaterialName = randomMaterial.name;
             }
         }
-        else if (NetworkClient.active && !aiPlayer.player2IsAI) // Client receive material name from server
+        else if (NetworkClient.active && !loadedDecks.player2IsAI) // Client receive material name from server
         {
             NetworkClient.Send(new ReadyToReceiveMaterialMessage());
         }

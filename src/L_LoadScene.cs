@@ -18,7 +18,7 @@ public class L_LoadScene : MonoBehaviour
 {
     public Button cancelButton;
     public L_MatchMaking matchMaking;  // Referencia al script L_MatchMaking
-    private CSteamID createdLobbyID;   // Para almacenar el ID del lobby creado
+    private CSteamID createdLobbyID { get => L_MatchMaking.createdLobbyID; set => L_MatchMaking.createdLobbyID = value; }   // Para almacenar el ID del lobby creado
     public bool isSceneLoading = false;
     public SyncManager syncManager;    // Referencia al SyncManager
 

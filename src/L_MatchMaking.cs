@@ -29,7 +29,7 @@ public class L_MatchMaking : MonoBehaviour
 
     private CallResult<LobbyMatchList_t> callResult; // Declare a CallResult for async operations
 
-    private CSteamID createdLobbyID; // Store the ID of the lobby you create
+    public static CSteamID createdLobbyID; // Store the ID of the lobby you create or join (left by the scene that closes it)
 
     private float searchTime;        // Random search time between 45 and 75 seconds.
     private float averageWaitTime;   // Random display text value between 22 and 53 seconds.
@@ -400,6 +400,7 @@ public class L_MatchMaking : MonoBehaviour
         }
 
         Debug.Log($"Lobby entrado: {result.m_ulSteamIDLobby}");
+        createdLobbyID = new CSteamID(result.m_ulSteamIDLobby);
 
         // Obtener el SteamID del host desde los datos del lobby
         string hostSteamID = SteamMatchmaking.GetLobbyData(new CSteamID(result.m_ulSteamIDLobby), "host_steam_id");

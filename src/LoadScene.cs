@@ -28,7 +28,7 @@ public class LoadScene : MonoBehaviour
     [FMODUnity.EventRef]
     public string mainThemeEventPath = "event:/Music/MainTheme";
     EventInstance mainThemeInstance;
-    CSteamID createdLobbyID;
+    CSteamID createdLobbyID { get => L_MatchMaking.createdLobbyID; set => L_MatchMaking.createdLobbyID = value; }
     /// <summary>
     /// Set by every scene-loading entry point so repeated clicks start only one load.
     /// LoadSceneAsync clears it again when the load finishes.

@@ -234,10 +234,8 @@ public class UI_CardDeckCollectionAssignmentManager : MonoBehaviour
 
         // Ensure the event listener is added only once
 
-        if (deckDropdown.onValueChanged.GetPersistentEventCount() == 0)
-        {
-            deckDropdown.onValueChanged.AddListener(DeckDropdownChanged);
-        }
+        deckDropdown.onValueChanged.RemoveListener(DeckDropdownChanged);
+        deckDropdown.onValueChanged.AddListener(DeckDropdownChanged);
 
         RestoreLastSelectedDeck();
         SaveCurrentDeck();
@@ -274,7 +272,7 @@ public class UI_CardDeckCollectionAssignmentManager : MonoBehaviour
             int lastDeckIndex = deckDropdown.options.FindIndex(option => option.text == playerStats.lastSelectedDeckName);
             if (lastDeckIndex != -1)
             {
-                deckDropdown.value = lastDeckIndex;
+                deckDropdown.SetValueWithoutNotify(lastDeckIndex);
                 deckDropdown.RefreshShownValue();
                 DeckDropdownChanged(lastDeckIndex);
             }
@@ -282,7 +280,7 @@ public class UI_CardDeckCollectionAssignmentManager : MonoBehaviour
 
         else if (deckDropdown.options.Count > 0)
         {
-            deckDropdown.value = 0;
+            deckDropdown.SetValueWithoutNotify(0);
             deckDropdown.RefreshShownValue();
             DeckDropdownChanged(0);
         }
@@ -657,7 +655,6 @@ public class UI_CardDeckCollectionAssignmentManager : MonoBehaviour
             UI_CardDetail cardDetail = deckCardObject.GetComponent<UI_CardDetail>();
             SetupCard(card, cardDetail, false);
             deckCardObject.SetActive(true);
-            instantiatedDeckCards.Add(deckCardObject);
             AddCardEventTriggers(deckCardObject);
             Button cardButton = cardDetail.GetComponent<Button>();
             cardButton.onClick.RemoveAllListeners();

@@ -72,10 +72,10 @@ public class UI_DeckManager : MonoBehaviour
             playerStats.playerDeckCards = new Dictionary<string, Dictionary<string, int>>();
         }
 
-        // Selects the first deck only when nothing is selected yet.
+        // Selects the last selected deck, else the first, only when nothing is selected yet.
         if (decks.Count > 0 && selectedDeck == null)
         {
-            SelectDeck(decks[0]);
+            SelectDeck(GetDeckByName(playerStats.lastSelectedDeckName) ?? decks[0]);
         }
 
         foreach (var deck in decks)
@@ -203,15 +203,19 @@ public class UI_DeckManager : MonoBehaviour
                 }
 
                 string oldDeckName = selectedDeck.GetDeckName();
+                playerStats.playerDecks[newDeckName] = playerStats.playerDecks[oldDeckName];
                 playerStats.playerDecks.Remove(oldDeckName);
-                playerStats.playerDecks[newDeckName] = selectedDeck.GetDeckCards();
                 // Copy the card counts to the new key before removing the old key. Doing it in the
                 // other order would lose them.
                 playerStats.playerDeckCards[newDeckName] = playerStats.playerDeckCards[oldDeckName];
                 playerStats.playerDeckCards.Remove(oldDeckName);
+                if (playerStats.lastSelectedDeckName == oldDeckName) playerStats.lastSelectedDeckName = newDeckName;
 
                 selectedDeck.SetDeckName(newDeckName);
                 StatsSaveLoadManager.SaveStats(playerStats);
+                StartCoroutine(UpdateDeckUI(newDeckName));
+                // The play dropdown lists only 40-card decks; one listed under the old name is relisted.
+                if (deckAssignmentManager.deckDropdown.options.Exists(option => option.text == oldDeckName)) deckAssignmentManager.UpdateDeckDropdown();
 
                 SetLogText(string.Format(LeanLocalization.GetTranslationText("Deck_UpdatedName"), oldDeckName, newDeckName));
             }
@@ -259,6 +263,7 @@ public class UI_DeckManager : MonoBehaviour
 
             selectedDeck = null;
             deckAssignmentManager.DeselectDeck();
+            deckAssignmentManager.UpdateDeckDropdown();
         }
     }
 
@@ -275,8 +280,8 @@ public class UI_DeckManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Destroys every row and rebuilds the list from saved stats. Selection is kept only if
-    /// selectedDeck is still set.
+    /// Destroys every row and rebuilds the list from saved stats, selecting a deck among the new
+    /// rows.
     /// </summary>
     public void RefreshDecksList()
     {
@@ -286,6 +291,7 @@ public class UI_DeckManager : MonoBehaviour
         }
 
         decks.Clear();
+        selectedDeck = null;
         LoadDecksFromStats();
     }
 

@@ -41,7 +41,7 @@ public class UI_MenuController : MonoBehaviour
     public Image storeButton;
     public Image settingsButton;
 
-    CSteamID createdLobbyID;
+    CSteamID createdLobbyID { get => L_MatchMaking.createdLobbyID; set => L_MatchMaking.createdLobbyID = value; }
 
     // Animators
     public Animator cameraUIAnimator;

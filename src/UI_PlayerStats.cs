@@ -15,7 +15,7 @@ public class UI_PlayerStats : MonoBehaviour
     [SerializeField] TextMeshProUGUI versionText; // Reference to Version TextMeshProUGUI component
     private PlayerStats stats;
     SyncManager syncManager;
-    private CSteamID createdLobbyID;
+    private CSteamID createdLobbyID { get => L_MatchMaking.createdLobbyID; set => L_MatchMaking.createdLobbyID = value; }
 
     void Awake()
     {

@@ -451,14 +451,17 @@ public class UI_StoreManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Refreshes are spread across frames, one step per frame: first the deck list, then the card
-    /// collection, then the deck collection.
+    /// Refreshes are spread across frames, one step per frame: first the deck list and the play
+    /// dropdown, then the card collection, then the deck collection.
     /// </summary>
     private IEnumerator UpdateCards()
     {
         Debug.Log("Has comprado un mazo. actualizando cartas.");
 
         cardDeckCollectionManager.deckManager.RefreshDecksList();
+        yield return null;
+
+        cardDeckCollectionManager.UpdateDeckDropdown();
         yield return null;
 
         cardCollectionManager.UpdateCardsCollection();

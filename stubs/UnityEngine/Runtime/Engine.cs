@@ -246,6 +246,7 @@ namespace UnityEngine
                 if (y is IEnumerator ie && !(y is CustomYieldInstruction)) { c.stack.Push(ie); continue; }
                 if (y is Coroutine other && other.done) continue;
                 c.wait = y;
+                if (y is CustomYieldInstruction && Ready(c)) continue; // as in Unity: a condition already met goes on at once
                 if (y is WaitForSeconds w) c.resumeAt = Time.t + w.seconds;
                 break;
             }
@@ -280,7 +281,7 @@ namespace UnityEngine
         static void MouseEvents()
         {
             var h = Input.objectUnderMouse;
-            if (h == null || !h.activeInHierarchy) h = null;
+            if (h == null || !h.activeInHierarchy || h.GetComponent<Collider>() is Collider off && !off.enabled) h = null;
             if (h != hovered) { if (hovered != null) SendAll(hovered, "OnMouseExit"); hovered = h; if (h != null) SendAll(h, "OnMouseEnter"); }
             if (h != null) SendAll(h, "OnMouseOver");
             if (Input.GetMouseButtonDown(0) || Input.GetMouseButtonDown(1)) { pressed = h; if (h != null) SendAll(h, "OnMouseDown"); }

@@ -145,7 +145,9 @@ namespace UnityEngine
         public static string version { get; set; } = "1.0.0";
         public static bool isPlaying => true;
         public static SystemLanguage systemLanguage { get; set; } = SystemDefault();
-        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+        public static NetworkReachability internetReachability { get; set; } = Reachability();
+        // The setting UNITY_OFFLINE=1 plays a machine without a connection.
+        static NetworkReachability Reachability() => Environment.GetEnvironmentVariable("UNITY_OFFLINE") == "1" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
         static SystemLanguage SystemDefault() => CultureInfo.CurrentUICulture.TwoLetterISOLanguageName switch
         {
             "es" => SystemLanguage.Spanish, "fr" => SystemLanguage.French, "de" => SystemLanguage.German,
@@ -153,7 +155,7 @@ namespace UnityEngine
         };
         internal static void ResetSettings()
         {
-            systemLanguage = SystemDefault(); internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; quitRequested = false;
+            systemLanguage = SystemDefault(); internetReachability = Reachability(); quitRequested = false;
         }
         public static bool quitRequested { get; internal set; }
         public static void Quit() => quitRequested = true;
@@ -289,7 +291,7 @@ namespace UnityEngine
             var go = Input.objectUnderMouse;
             if (go == null || !go.activeInHierarchy) return false;
             var col = go.GetComponent<Collider>();
-            if (col == null) return false;
+            if (col == null || !col.enabled) return false;
             hitInfo.collider = col; hitInfo.point = go.transform.position;
             hitInfo.distance = (go.transform.position - ray.origin).magnitude;
             return true;
