@@ -9,8 +9,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Points the game's data folder (Application.persistentDataPath) at a fresh temporary folder
-    /// before any save manager reads it.
+    /// Gives the test process its own data folder (Application.persistentDataPath), Steam folder and
+    /// network port before anything reads them.
     /// </summary>
     public static class TestData
     {
@@ -22,6 +22,11 @@ namespace Game.Tests
             Directory.CreateDirectory(Folder);
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Folder);
             Environment.SetEnvironmentVariable("STEAM_SHARED_DIR", Path.Combine(Folder, "steam"));
+            // A port of its own, so that test runs side by side don't meet each other.
+            var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            probe.Start();
+            Environment.SetEnvironmentVariable("MIRROR_PORT", ((System.Net.IPEndPoint)probe.LocalEndpoint).Port.ToString());
+            probe.Stop();
         }
     }
 }
