@@ -156,10 +156,8 @@ namespace Steamworks
         public static bool SetStat(string pchName, int nData) { Shared.Start(); Shared.Stats["stat:" + pchName] = nData.ToString(CultureInfo.InvariantCulture); return true; }
         public static bool SetStat(string pchName, float fData) { Shared.Start(); Shared.Stats["stat:" + pchName] = Shared.F(fData); return true; }
         public static bool GetStat(string pchName, out int pData) { Shared.Start(); pData = 0; return Shared.Stats.TryGetValue("stat:" + pchName, out var v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out pData); }
-        public static bool GetStat(string pchName, out float pData) { Shared.Start(); pData = 0; return Shared.Stats.TryGetValue("stat:" + pchName, out var v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out pData); }
         public static bool GetAchievement(string pchName, out bool pbAchieved) { Shared.Start(); pbAchieved = Shared.Stats.ContainsKey("ach:" + pchName); return true; }
         public static bool SetAchievement(string pchName) { Shared.Start(); Shared.Stats["ach:" + pchName] = "1"; return true; }
-        public static bool ClearAchievement(string pchName) { Shared.Start(); Shared.Stats.Remove("ach:" + pchName); return true; }
         public static bool StoreStats() { Shared.Start(); Shared.StoreStats(); return true; }
 
         private static string Board(SteamLeaderboard_t h)
