@@ -448,6 +448,7 @@ public partial class CardsManager : MonoBehaviour
     private TutorialManager tutorialManager;
 
     public Dictionary<GameObject, CardManager> cardManagers;
+    private List<string> instantActionCardsThatRequireTarget;
 
     /// <summary>
     /// Subscribes to tempo changes here. OnDestroy removes the handler again so a destroyed manager

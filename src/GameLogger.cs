@@ -147,7 +147,13 @@ public class GameLogger : MonoBehaviour
             stringBuilder.AppendLine(log.text);
         }
         // Messages still waiting to be shown (the winner among them) are saved too.
-        lock (logLock) foreach (string pending in pendingLogs) stringBuilder.AppendLine(pending);
+        lock (logLock)
+        {
+            foreach (string pending in pendingLogs)
+            {
+                stringBuilder.AppendLine(pending);
+            }
+        }
 
         File.WriteAllText(filePath, stringBuilder.ToString(), Encoding.UTF8);
     }

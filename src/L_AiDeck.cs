@@ -1086,7 +1086,7 @@ public class L_AiDeck : MonoBehaviour
             {   
                 { "402", 4 },   // The Last Warrior From Another Planet
                 { "404", 2 },   // Blindly Loyal Goblin
-                { "408", 6 },   // Necroface
+                { "408", 4 },   // Necroface
                 { "420", 3 },   // Fatal Abacus
                 { "419", 2 },   // Familiar-Possessed - Hiita
                 { "517", 2 },   // Kiryu

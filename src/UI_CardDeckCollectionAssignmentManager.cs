@@ -1090,6 +1090,10 @@ public class UI_CardDeckCollectionAssignmentManager : MonoBehaviour
                 {
                     DeckSaveLoadManager.SaveDecks(playerDecks);
                     Debug.Log($"Mazo '{selectedDeckName}' guardado con 40 cartas.");
+                    if (!deckDropdown.options.Exists(option => option.text == selectedDeckName))
+                    {
+                        UpdateDeckDropdown();
+                    }
                 }
                 else
                 {
