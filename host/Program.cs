@@ -1,6 +1,7 @@
 // The start: plays the engine's part for the game. Loads scene 0, runs the frames and turns typed commands into input.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
@@ -20,7 +21,15 @@ public static class Program
     {
         bool fast = Environment.GetEnvironmentVariable("HOST_FAST") == "1";
         var commands = new BlockingCollection<string>();
-        new Thread(() => { string line; while ((line = Console.ReadLine()) != null) commands.Add(line); commands.CompleteAdding(); }) { IsBackground = true }.Start();
+        new Thread(() =>
+        {
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                commands.Add(line);
+            }
+            commands.CompleteAdding();
+        }) { IsBackground = true }.Start();
 
         Boot();
         var clock = Stopwatch.StartNew();
@@ -44,7 +53,10 @@ public static class Program
             if (!fast)
             {
                 long due = (long)(frame * 1000 / 60.0) - clock.ElapsedMilliseconds;
-                if (due > 0) Thread.Sleep((int)due);
+                if (due > 0)
+                {
+                    Thread.Sleep((int)due);
+                }
             }
         }
         EngineLoop.Shutdown();
@@ -71,22 +83,47 @@ public static class Program
     public static float Run(string command, float waitUntil)
     {
         string[] words = command.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
-        if (words.Length == 0 || words[0].StartsWith("#")) return waitUntil;
+        if (words.Length == 0 || words[0].StartsWith("#"))
+        {
+            return waitUntil;
+        }
         string rest = words.Length > 1 ? words[1].Trim() : "";
         try
         {
             switch (words[0])
             {
-                case "wait": return Time.unscaledTime + float.Parse(rest, CultureInfo.InvariantCulture);
-                case "click": Click(rest); break;
-                case "hover": Hover(Find(rest)); break;
-                case "key": Input.PressKey(Enum.Parse<KeyCode>(rest, true)); break;
-                case "type": TypeText(rest); break;
-                case "set": SetValue(rest); break;
-                case "call": Call(rest); break;
-                case "show": Show(rest); break;
-                case "quit": Application.Quit(); break;
-                default: Console.WriteLine("Unknown command: " + words[0]); break;
+                case "wait":
+                    return Time.unscaledTime + float.Parse(rest, CultureInfo.InvariantCulture);
+                case "click":
+                    Click(rest);
+                    break;
+                case "hover":
+                    Hover(Find(rest));
+                    break;
+                case "drag":
+                    Drag(rest);
+                    break;
+                case "key":
+                    Input.PressKey(Enum.Parse<KeyCode>(rest, true));
+                    break;
+                case "type":
+                    TypeText(rest);
+                    break;
+                case "set":
+                    SetValue(rest);
+                    break;
+                case "call":
+                    Call(rest);
+                    break;
+                case "show":
+                    Show(rest);
+                    break;
+                case "quit":
+                    Application.Quit();
+                    break;
+                default:
+                    Console.WriteLine("Unknown command: " + words[0]);
+                    break;
             }
         }
         catch (Exception e)
@@ -112,11 +149,32 @@ public static class Program
     static void Hover(GameObject target)
     {
         // The pointer reaches no object whose collider is switched off, as the engine's raycasts miss it.
-        if (target.GetComponent<Collider>() is Collider collider && !collider.enabled) target = null;
-        if (hovered != null && hovered != target) ExecuteEvents.ExecuteHierarchy(hovered, Pointer(hovered, false), ExecuteEvents.pointerExitHandler);
-        if (target != hovered) ExecuteEvents.ExecuteHierarchy(target, Pointer(target, false), ExecuteEvents.pointerEnterHandler);
+        if (target.GetComponent<Collider>() is Collider collider && !collider.enabled)
+        {
+            target = null;
+        }
+        if (hovered != null && hovered != target)
+        {
+            ExecuteEvents.ExecuteHierarchy(hovered, Pointer(hovered, false), ExecuteEvents.pointerExitHandler);
+        }
+        if (target != hovered)
+        {
+            ExecuteEvents.ExecuteHierarchy(target, Pointer(target, false), ExecuteEvents.pointerEnterHandler);
+        }
         hovered = target;
         Input.objectUnderMouse = target;
+    }
+
+    // Pointer down on NAME, then a drag with the pointer at ONTO's position, as a mouse drag does.
+    static void Drag(string args)
+    {
+        string[] parts = args.Split(' ', 2);
+        GameObject from = Find(parts[0]);
+        var data = new PointerEventData(EventSystem.current) { position = Find(parts[1].Trim()).transform.position };
+        ExecuteEvents.Execute(from, data, ExecuteEvents.pointerDownHandler);
+        ExecuteEvents.Execute(from, data, ExecuteEvents.beginDragHandler);
+        ExecuteEvents.Execute(from, data, ExecuteEvents.dragHandler);
+        ExecuteEvents.Execute(from, data, ExecuteEvents.endDragHandler);
     }
 
     static PointerEventData Pointer(GameObject target, bool right) => new PointerEventData(EventSystem.current)
@@ -139,14 +197,28 @@ public static class Program
         string[] parts = args.Split(' ', 2);
         GameObject target = Find(parts[0]);
         string value = parts.Length > 1 ? parts[1].Trim() : "";
-        if (target.GetComponent<Toggle>() is Toggle toggle) toggle.isOn = bool.Parse(value);
-        else if (target.GetComponent<Slider>() is Slider slider) slider.value = float.Parse(value, CultureInfo.InvariantCulture);
+        // A widget that is not interactable refuses the player, as a button does.
+        if (target.GetComponent<Selectable>() is Selectable widget && !widget.IsInteractable())
+        {
+            throw new InvalidOperationException(parts[0] + " is not interactable");
+        }
+        if (target.GetComponent<Toggle>() is Toggle toggle)
+        {
+            toggle.isOn = bool.Parse(value);
+        }
+        else if (target.GetComponent<Slider>() is Slider slider)
+        {
+            slider.value = float.Parse(value, CultureInfo.InvariantCulture);
+        }
         else if (target.GetComponent<TMP_Dropdown>() is TMP_Dropdown dropdown)
         {
             int index = dropdown.options.FindIndex(o => o.text == value);
             dropdown.value = index >= 0 ? index : int.Parse(value);
         }
-        else throw new InvalidOperationException(parts[0] + " has no toggle, slider or dropdown");
+        else
+        {
+            throw new InvalidOperationException(parts[0] + " has no toggle, slider or dropdown");
+        }
     }
 
     static void Call(string args)
@@ -159,7 +231,10 @@ public static class Program
             .First(m => m.Name == parts[0].Substring(dot + 1) && m.GetParameters().Length == values.Length);
         object[] arguments = method.GetParameters().Select((p, i) => Convert(values[i], p.ParameterType)).ToArray();
         object result = method.Invoke(component, arguments);
-        if (result is System.Collections.IEnumerator routine && component is MonoBehaviour behaviour) behaviour.StartCoroutine(routine);
+        if (result is System.Collections.IEnumerator routine && component is MonoBehaviour behaviour)
+        {
+            behaviour.StartCoroutine(routine);
+        }
     }
 
     static object Convert(string value, Type type) =>
@@ -179,9 +254,14 @@ public static class Program
         Console.WriteLine("---");
     }
 
-    /// <summary>An object's name (or path), or TYPE.FIELD for the object that a component's field points at.</summary>
+    /// <summary>An object's name (or path), NAME#N for the Nth active one in hierarchy order, or TYPE.FIELD for the object that a component's field points at.</summary>
     public static GameObject Find(string name)
     {
+        int hash = name.LastIndexOf('#');
+        if (hash > 0 && int.TryParse(name.Substring(hash + 1), out int nth))
+        {
+            return Named(name.Substring(0, hash)).ElementAtOrDefault(nth - 1) ?? throw new InvalidOperationException("no active object " + name);
+        }
         GameObject found = GameObject.Find(name);
         int dot = name.LastIndexOf('.');
         if (found == null && dot > 0 && FirstActive(name.Substring(0, dot)) is Component owner)
@@ -190,6 +270,20 @@ public static class Program
             found = value as GameObject ?? (value as Component)?.gameObject;
         }
         return found ?? throw new InvalidOperationException("no active object " + name);
+    }
+
+    // The active objects whose path ends with NAME (a name or a path), in hierarchy order.
+    static IEnumerable<GameObject> Named(string name) =>
+        UnityEngine.Object.FindObjectsByType<GameObject>(FindObjectsSortMode.None).Where(g => PathOf(g).EndsWith("/" + name.TrimStart('/')));
+
+    static string PathOf(GameObject target)
+    {
+        string path = "";
+        for (Transform t = target.transform; t != null; t = t.parent)
+        {
+            path = "/" + t.name + path;
+        }
+        return path;
     }
 
     static Component FirstActive(string typeName) =>

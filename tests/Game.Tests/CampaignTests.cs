@@ -139,8 +139,7 @@ namespace Game.Tests
             Assert.Equal(Keys(DeckB), DeckSaveLoadManager.LoadDecks().player1CardKeys);
             Assert.False(UnityEngine.Object.FindFirstObjectByType<C_DeckManager>().deckDropdown.interactable);
 
-            saved.playerChangeDeck = 1;                      // a token picked up meanwhile
-            CampaignSaveLoadManager.SaveCampaign(saved);
+            Reenter(c => c.playerChangeDeck = 1);              // a token picked up meanwhile
             TestHost.Command("set deckDropdown Deck A");       // back to a deck the campaign already holds
             Assert.Equal("Deck A", Saved.selectedCampaignDeck);
             Assert.Equal(Keys(DeckA), DeckSaveLoadManager.LoadDecks().player1CardKeys);
@@ -286,6 +285,8 @@ namespace Game.Tests
             Assert.True(rewards.acceptButton.interactable);
             Assert.Equal(owned + 1, StatsSaveLoadManager.LoadStats().playerCards[rewards.cardKey2]);
             Assert.False(rewards.card3.GetComponent<UnityEngine.UI.Button>().interactable);
+            TestHost.Command("click AcceptRewardButton");
+            Assert.False(rewards.card2.transform.parent.gameObject.activeSelf);
 
             int finished = StatsSaveLoadManager.LoadStats().campaignFinished;
             Reenter(c => { c.matchWin = 2; c.previousMatchWin = 1; c.currentOpponent = "Maestro"; });

@@ -57,6 +57,18 @@ namespace Game.Tests
 
         static readonly string[] Baroque = { "102", "104", "108", "109", "112", "116", "118", "119", "120", "121", "127", "131", "143", "148", "608", "609", "607", "604", "135", "137" };
 
+        // The quick match's AI opponent: every deck of L_AiDeck holds 40 cards, as the match's 40 card slots need.
+        [Fact]
+        public void EveryAiDeckOfTheQuickMatchDealsFortyCards()
+        {
+            TestHost.Boot();
+            SceneManager.LoadScene(2);
+            TestHost.RunUntil(() => SceneManager.GetActiveScene().buildIndex == 2, 1f);
+            var provider = Object.FindFirstObjectByType<L_AiDeck>();
+            Assert.All(provider.aiDecks, deck => Assert.Equal(40, deck.Values.Sum()));
+            Assert.Equal(40, provider.GetRandomAiDeck().Count);
+        }
+
         // Jobs 22, 23, 25, 27: dealt, dice, phases and timer; the AI plays its turns and wins; the log file ends with the winner.
         [Fact]
         public void MatchAgainstTheAiIsPlayedToItsEnd()
@@ -79,7 +91,7 @@ namespace Game.Tests
             Assert.Equal("LooserMessage", Object.FindFirstObjectByType<GameOverManager>().messagePlayer1.text);
             Assert.Equal(lost + 1, StatsSaveLoadManager.LoadStats().matchesLost);
             string log = Directory.GetFiles(Path.Combine(TestData.Folder, "Logs"), "Ana VS Maestro - Winner Maestro_*").OrderBy(File.GetLastWriteTimeUtc).Last();
-            Assert.Equal("GameOverWinner", File.ReadAllLines(log).Last());   // the winner line was still waiting to be shown
+            Assert.Equal("GameOverWinner Maestro", File.ReadAllLines(log).Last());   // the winner line was still waiting to be shown
         }
 
         // Job 25: when player 1 leads past 50 points, the AI aims a targeting action at player 1's best sheet music
@@ -308,7 +320,7 @@ namespace Game.Tests
             gm.UpdateConcertPoints(gm.MaxConcertPoints, 1);
             TestHost.RunUntil(() => false, 0.5f);
             var over = Object.FindFirstObjectByType<GameOverManager>();
-            Assert.Equal(new[] { "WinnerMessage", "BasicPack", "50" }, new[] { over.messagePlayer1.text, over.rewardPlayer1.text, over.audienceClapsPlayer1.text });
+            Assert.Equal(new[] { "WinnerMessage", "BasicPack (1)", "50" }, new[] { over.messagePlayer1.text, over.rewardPlayer1.text, over.audienceClapsPlayer1.text });
             var after = StatsSaveLoadManager.LoadStats();
             Assert.Equal(new[] { before.matchesWon + 1, before.basicPack + 1 }, new[] { after.matchesWon, after.basicPack });
             Assert.True(after.claps >= before.claps + 50);

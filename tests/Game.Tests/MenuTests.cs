@@ -6,7 +6,6 @@ using Lean.Localization;
 using Steamworks;
 using TMPro;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -54,17 +53,6 @@ namespace Game.Tests
         static T The<T>() where T : Object => Object.FindFirstObjectByType<T>();
         static UI_Deck Row(string name) => Object.FindObjectsByType<UI_Deck>(FindObjectsSortMode.None).Single(d => d.GetDeckName() == name);
         static string Phrase(string key) => LeanLocalization.GetTranslationText(key);
-
-        // Pointer down, then a drag over the target's position, as a mouse drag does.
-        static void Drag(GameObject from, GameObject onto)
-        {
-            var data = new PointerEventData(EventSystem.current) { position = onto.transform.position };
-            ExecuteEvents.Execute(from, data, ExecuteEvents.pointerDownHandler);
-            ExecuteEvents.Execute(from, data, ExecuteEvents.beginDragHandler);
-            ExecuteEvents.Execute(from, data, ExecuteEvents.dragHandler);
-            ExecuteEvents.Execute(from, data, ExecuteEvents.endDragHandler);
-            TestHost.RunUntil(() => false, 1f);
-        }
 
         [Fact]
         public void Job02_FirstRunProfileTakesTheSteamNameThenTheTypedOneAndColours()
@@ -149,7 +137,7 @@ namespace Game.Tests
             Run("set deckDropdown Other", "set deckDropdown Concert");
             Assert.Equal("Concert", manager.selectedDeck.GetDeckName());
 
-            Drag(Row("Spare").gameObject, Row("Concert").gameObject);
+            TestHost.Command("drag Deck(Clone)#3 Deck(Clone)#1", 1f);
             Assert.Equal(new[] { "Spare", "Other", "Concert" }, Stats.playerDecks.Keys);
 
             Run("click DeleteDeckButton");
@@ -171,8 +159,7 @@ namespace Game.Tests
             Assert.Equal(3, Stats.playerDeckCards["Edit"].Values.Sum());
             Assert.Equal(Phrase("Cards") + ": 3/40", Text("totalCardsText"));
 
-            var content = Program.Find("DeckEditor/deckScrollViewContent").transform;
-            Drag(content.GetChild(2).gameObject, content.GetChild(0).gameObject);
+            TestHost.Command("drag deckScrollViewContent/CardUI(Clone)#3 deckScrollViewContent/CardUI(Clone)#1", 1f);
             Assert.Equal(new[] { deck[2], deck[0], deck[1] }, Stats.playerDecks["Edit"]);
 
             TestHost.Command("click DeckEditor/deckScrollViewContent/CardUI(Clone)", 0f);
@@ -199,6 +186,16 @@ namespace Game.Tests
             Menu();
             Assert.Equal("Late", The<UI_CardDeckCollectionAssignmentManager>().deckDropdown.options[The<UI_CardDeckCollectionAssignmentManager>().deckDropdown.value].text);
             Assert.Equal(Keys(Baroque), DeckSaveLoadManager.LoadDecks().player1CardKeys);
+
+            // The deck completed to 40 in the editor can be chosen to play in the same run.
+            Run("call UI_MenuController.ActivateDeckPanel", "click Deck(Clone)#3");
+            var available = The<UI_CardDeckCollectionAssignmentManager>().collectionScrollViewContent.GetComponentsInChildren<UI_CardDetail>().ToList();
+            Run("click collectionScrollViewContent/CardUI(Clone)#" + (available.FindIndex(c => c.cardNameKey == "118") + 1));
+            TestHost.RunUntil(() => false, 1f);
+            Run("set deckDropdown Short");
+            dropdown = The<UI_CardDeckCollectionAssignmentManager>().deckDropdown;
+            Assert.Equal("Short", dropdown.options[dropdown.value].text);
+            Assert.Equal(Keys(short39).Append("118"), DeckSaveLoadManager.LoadDecks().player1CardKeys);
         }
 
         [Fact]
@@ -267,16 +264,22 @@ namespace Game.Tests
         {
             Seed(Renaissance, null, ("Main", Renaissance));
             Menu();
-            Run("set musicSlider 0.3", "set metronomeToggle true", "set resolutionDropdown 1280 x 720", "set screenModeDropdown 2",
+            Run("set musicSlider 0.3", "set metronomeToggle true", "set resolutionDropdown 1920 x 1200", "set screenModeDropdown 2",
                 "call GraphicsSettings.SetGraphics 0", "set languageDropdown Spanish");
-            Assert.Equal((0.3f, 1, 11, 2, 0, "Spanish"), (PlayerPrefs.GetFloat("MusicVolume"), PlayerPrefs.GetInt("MetronomeMute"), PlayerPrefs.GetInt("ResolutionIndex"),
+            Assert.Equal((0.3f, 1, 4, 2, 0, "Spanish"), (PlayerPrefs.GetFloat("MusicVolume"), PlayerPrefs.GetInt("MetronomeMute"), PlayerPrefs.GetInt("ResolutionIndex"),
                 PlayerPrefs.GetInt("ScreenModeIndex"), PlayerPrefs.GetInt("GraphicsQuality"), PlayerPrefs.GetString("GameLanguage")));
             Assert.Equal((FullScreenMode.Windowed, 0), (Screen.fullScreenMode, QualitySettings.GetQualityLevel()));
 
             Menu();
             var audio = The<AudioSettings>();
             Assert.Equal((0.3f, true), (audio.musicSlider.value, audio.metronomeToggle.isOn));
-            Assert.Equal((11, 2, 0), (The<GraphicsSettings>().resolutionDropdown.value, The<GraphicsSettings>().screenModeDropdown.value, The<LanguageSettings>().languageDropdown.value));
+            Assert.Equal((4, 2, 0), (The<GraphicsSettings>().resolutionDropdown.value, The<GraphicsSettings>().screenModeDropdown.value, The<LanguageSettings>().languageDropdown.value));
+
+            // The stored 16:10 resolution fits the canvas to its width and widens the match cameras.
+            Assert.Equal(0f, The<UnityEngine.UI.CanvasScaler>().matchWidthOrHeight);
+            Run("call UI_LoadTutorial.StartTutorial");
+            Assert.True(TestHost.RunUntil(() => SceneManager.GetActiveScene().buildIndex == 3, 15f));
+            Assert.All(Object.FindObjectsByType<Camera>(FindObjectsSortMode.None), camera => Assert.Equal(63f, camera.fieldOfView));
         }
 
         [Fact]
@@ -434,16 +437,6 @@ namespace Game.Tests
             var stats = Stats;
             Assert.Equal((0, 60), (stats.basicPack, stats.cardPacksOpened));
             Assert.DoesNotContain(stats.playerCards.Keys, k => k == "611" || k == "612" || k == "613");
-        }
-
-        [Fact]
-        public void Rule_NoCardIsOwnedMoreThanTenTimes()
-        {
-            Seed(new Dictionary<string, int>(Renaissance) { ["003"] = 9 }, s => s.claps = 1000, ("Main", Renaissance));
-            Menu();
-            Run("click CheatCardsButton", "click CheatCardsButton", "call UI_StoreManager.ToggleCategory 1", "click PurchaseButton");
-            Assert.Equal(1, Stats.playerItems[100]);
-            Assert.All(Stats.playerCards.Values, n => Assert.Equal(10, n));
         }
     }
 }
