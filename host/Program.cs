@@ -59,6 +59,7 @@ public static class Program
                 }
             }
         }
+
         EngineLoop.Shutdown();
         return 0;
     }
@@ -87,6 +88,7 @@ public static class Program
         {
             return waitUntil;
         }
+
         string rest = words.Length > 1 ? words[1].Trim() : "";
         try
         {
@@ -130,6 +132,7 @@ public static class Program
         {
             Console.WriteLine("Command failed: " + command + ": " + (e.InnerException ?? e).Message);
         }
+
         return waitUntil;
     }
 
@@ -153,14 +156,17 @@ public static class Program
         {
             target = null;
         }
+
         if (hovered != null && hovered != target)
         {
             ExecuteEvents.ExecuteHierarchy(hovered, Pointer(hovered, false), ExecuteEvents.pointerExitHandler);
         }
+
         if (target != hovered)
         {
             ExecuteEvents.ExecuteHierarchy(target, Pointer(target, false), ExecuteEvents.pointerEnterHandler);
         }
+
         hovered = target;
         Input.objectUnderMouse = target;
     }
@@ -202,6 +208,7 @@ public static class Program
         {
             throw new InvalidOperationException(parts[0] + " is not interactable");
         }
+
         if (target.GetComponent<Toggle>() is Toggle toggle)
         {
             toggle.isOn = bool.Parse(value);
@@ -262,6 +269,7 @@ public static class Program
         {
             return Named(name.Substring(0, hash)).ElementAtOrDefault(nth - 1) ?? throw new InvalidOperationException("no active object " + name);
         }
+
         GameObject found = GameObject.Find(name);
         int dot = name.LastIndexOf('.');
         if (found == null && dot > 0 && FirstActive(name.Substring(0, dot)) is Component owner)
@@ -269,6 +277,7 @@ public static class Program
             object value = owner.GetType().GetField(name.Substring(dot + 1), BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(owner);
             found = value as GameObject ?? (value as Component)?.gameObject;
         }
+
         return found ?? throw new InvalidOperationException("no active object " + name);
     }
 
@@ -283,6 +292,7 @@ public static class Program
         {
             path = "/" + t.name + path;
         }
+
         return path;
     }
 

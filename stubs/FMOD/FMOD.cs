@@ -7,12 +7,12 @@ namespace FMOD
 
     public struct VECTOR { public float x, y, z; }
 
-    public struct ATTRIBUTES_3D { public VECTOR position, velocity, forward, up; }
+    public struct ATTRIBUTES_3D { public VECTOR position, forward, up; }
 }
 
 namespace FMOD.Studio
 {
-    public enum PLAYBACK_STATE { PLAYING, SUSTAINING, STOPPED, STARTING, STOPPING }
+    public enum PLAYBACK_STATE { PLAYING, SUSTAINING, STOPPED }
 
     public enum STOP_MODE { ALLOWFADEOUT, IMMEDIATE }
 
@@ -31,7 +31,9 @@ namespace FMOD.Studio
 
         internal void Stop()
         {
-            playing = false; basePos = 0; pendingPos = 0;
+            playing = false;
+            basePos = 0;
+            pendingPos = 0;
             Playing.Remove(this);
             if (released) freed = true;
         }
@@ -40,14 +42,21 @@ namespace FMOD.Studio
     public struct EventInstance
     {
         internal EventState s;
-        internal EventInstance(string path) { s = new EventState { path = path }; }
+
+        internal EventInstance(string path)
+        {
+            s = new EventState { path = path };
+        }
 
         public bool isValid() => s != null && !s.freed;
 
         public RESULT start()
         {
             if (!isValid()) return RESULT.ERR_INVALID_HANDLE;
-            s.basePos = s.pendingPos; s.pendingPos = 0; s.startTime = EventState.Now; s.playing = true;
+            s.basePos = s.pendingPos;
+            s.pendingPos = 0;
+            s.startTime = EventState.Now;
+            s.playing = true;
             EventState.Playing.Add(s);
             return RESULT.OK;
         }
@@ -83,7 +92,15 @@ namespace FMOD.Studio
         public RESULT setTimelinePosition(int position)
         {
             if (!isValid()) return RESULT.ERR_INVALID_HANDLE;
-            if (s.playing) { s.basePos = position; s.startTime = EventState.Now; } else s.pendingPos = position;
+            if (s.playing)
+            {
+                s.basePos = position;
+                s.startTime = EventState.Now;
+            }
+            else
+            {
+                s.pendingPos = position;
+            }
             return RESULT.OK;
         }
 
@@ -100,7 +117,11 @@ namespace FMOD.Studio
     {
         static readonly Dictionary<string, float> volumes = new Dictionary<string, float>();
         internal string path;
-        internal Bus(string path) { this.path = path; }
+
+        internal Bus(string path)
+        {
+            this.path = path;
+        }
 
         public RESULT setVolume(float volume)
         {
@@ -120,7 +141,10 @@ namespace FMOD.Studio
         public RESULT stopAllEvents(STOP_MODE mode)
         {
             if (path == null) return RESULT.ERR_INVALID_HANDLE;
-            if (path == "bus:/") foreach (var e in new List<EventState>(EventState.Playing)) e.Stop();
+            if (path == "bus:/")
+            {
+                foreach (var e in new List<EventState>(EventState.Playing)) e.Stop();
+            }
             return RESULT.OK;
         }
     }
@@ -133,12 +157,6 @@ namespace FMOD.Studio
         public RESULT setParameterByName(string name, float value)
         {
             parameters[name] = value;
-            return RESULT.OK;
-        }
-
-        public RESULT getParameterByName(string name, out float value)
-        {
-            parameters.TryGetValue(name, out value);
             return RESULT.OK;
         }
     }

@@ -12,7 +12,7 @@ namespace Mirror
     public struct ObjectSpawnStartedMessage : NetworkMessage { }
     public struct ObjectSpawnFinishedMessage : NetworkMessage { }
 
-    public enum SceneOperation : byte { Normal, LoadAdditive, UnloadAdditive }
+    public enum SceneOperation : byte { Normal }
 
     public struct SceneMessage : NetworkMessage
     {
@@ -87,21 +87,47 @@ namespace Mirror
         public uint netId { get; private set; }
         public NetworkBehaviour[] NetworkBehaviours => GetComponents<NetworkBehaviour>();
 
-        void Awake() { netId = ++lastId; spawned[netId] = this; }
+        void Awake()
+        {
+            netId = ++lastId;
+            spawned[netId] = this;
+        }
+
         void OnDestroy() => spawned.Remove(netId);
     }
 
     public class NetworkBehaviour : MonoBehaviour
     {
         public NetworkIdentity netIdentity => GetComponent<NetworkIdentity>();
-        public uint netId { get { var i = netIdentity; return i == null ? 0 : i.netId; } }
-        public byte ComponentIndex { get { var i = netIdentity; return i == null ? (byte)0 : (byte)Array.IndexOf(i.NetworkBehaviours, this); } }
+
+        public uint netId
+        {
+            get
+            {
+                var i = netIdentity;
+                return i == null ? 0 : i.netId;
+            }
+        }
+
+        public byte ComponentIndex
+        {
+            get
+            {
+                var i = netIdentity;
+                return i == null ? (byte)0 : (byte)Array.IndexOf(i.NetworkBehaviours, this);
+            }
+        }
     }
 
     public readonly struct NetworkBehaviourSyncVar
     {
         public readonly uint netId;
         public readonly byte componentIndex;
-        public NetworkBehaviourSyncVar(uint netId, byte componentIndex) { this.netId = netId; this.componentIndex = componentIndex; }
+
+        public NetworkBehaviourSyncVar(uint netId, byte componentIndex)
+        {
+            this.netId = netId;
+            this.componentIndex = componentIndex;
+        }
     }
 }

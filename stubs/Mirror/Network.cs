@@ -21,7 +21,11 @@ namespace Mirror
         public static ushort StableHash(string s)
         {
             uint h = 2166136261;
-            foreach (char c in s) { h ^= c; h *= 16777619; }
+            foreach (char c in s)
+            {
+                h ^= c;
+                h *= 16777619;
+            }
             return (ushort)(h ^ (h >> 16));
         }
 
@@ -40,10 +44,19 @@ namespace Mirror
             {
                 var reader = new NetworkReader(packet);
                 ushort id = reader.ReadUShort();
-                if (handlers.TryGetValue(id, out var handler)) handler(conn, reader);
-                else Debug.LogWarning($"{side}: unknown message id {id} ignored");
+                if (handlers.TryGetValue(id, out var handler))
+                {
+                    handler(conn, reader);
+                }
+                else
+                {
+                    Debug.LogWarning($"{side}: unknown message id {id} ignored");
+                }
             }
-            catch (Exception e) { Debug.LogError($"{side}: exception while handling a message: {e}"); }
+            catch (Exception e)
+            {
+                Debug.LogError($"{side}: exception while handling a message: {e}");
+            }
         }
     }
 
@@ -58,13 +71,15 @@ namespace Mirror
         public readonly int connectionId;
         public string address;
         public bool isReady;
-        public bool isAuthenticated = true;
         Action<byte[]> send;
         Action close;
 
         protected NetworkConnection(int connectionId, string address, Action<byte[]> send, Action close)
         {
-            this.connectionId = connectionId; this.address = address; this.send = send; this.close = close;
+            this.connectionId = connectionId;
+            this.address = address;
+            this.send = send;
+            this.close = close;
         }
 
         public void Send<T>(T message) where T : struct, NetworkMessage => SendPacket(NetworkMessages.Pack(message));
@@ -72,9 +87,12 @@ namespace Mirror
         public virtual void Disconnect()
         {
             var c = close;
-            send = null; close = null; isReady = false;
+            send = null;
+            close = null;
+            isReady = false;
             c?.Invoke();
         }
+
         public override string ToString() => $"connection({connectionId})";
     }
 
@@ -104,7 +122,14 @@ namespace Mirror
         {
             for (int n = queue.Count; n > 0 && queue.TryDequeue(out var e); n--)
             {
-                if (e.toServer) NetworkServer.Handle(e); else NetworkClient.Handle(e);
+                if (e.toServer)
+                {
+                    NetworkServer.Handle(e);
+                }
+                else
+                {
+                    NetworkClient.Handle(e);
+                }
             }
         }
     }
@@ -130,11 +155,30 @@ namespace Mirror
             var frame = new byte[4 + packet.Length];
             BinaryPrimitives.WriteInt32LittleEndian(frame, packet.Length);
             packet.CopyTo(frame, 4);
-            try { lock (this) stream.Write(frame, 0, frame.Length); }
-            catch (Exception e) { Debug.LogWarning($"Mirror: send failed, closing the connection: {e.Message}"); Close(); }
+            try
+            {
+                lock (this)
+                {
+                    stream.Write(frame, 0, frame.Length);
+                }
+            }
+            catch (Exception e)
+            {
+                Debug.LogWarning($"Mirror: send failed, closing the connection: {e.Message}");
+                Close();
+            }
         }
 
-        public void Close() { try { tcp.Close(); } catch (Exception) { } }
+        public void Close()
+        {
+            try
+            {
+                tcp.Close();
+            }
+            catch (Exception)
+            {
+            }
+        }
 
         // Runs on a background thread until the socket closes, then posts the disconnect.
         public void RunReader(bool toServer, int generation, int connectionId)
@@ -184,7 +228,10 @@ namespace Mirror
                 new Thread(() => AcceptLoop(l, gen)) { IsBackground = true, Name = "Mirror accept" }.Start();
                 Debug.Log($"Mirror: server listening on 127.0.0.1:{NetworkLoop.Port}");
             }
-            catch (Exception e) { Debug.LogError($"Mirror: cannot listen on port {NetworkLoop.Port}: {e.Message}"); }
+            catch (Exception e)
+            {
+                Debug.LogError($"Mirror: cannot listen on port {NetworkLoop.Port}: {e.Message}");
+            }
         }
 
         static void AcceptLoop(TcpListener l, int gen)
@@ -214,7 +261,11 @@ namespace Mirror
 
         internal static void Handle(QueuedEvent e)
         {
-            if (e.generation != generation || !active) { e.link?.Close(); return; }
+            if (e.generation != generation || !active)
+            {
+                e.link?.Close();
+                return;
+            }
             switch (e.kind)
             {
                 case NetEvent.Connected:
@@ -244,7 +295,11 @@ namespace Mirror
 
         public static void SendToAll<T>(T message) where T : struct, NetworkMessage
         {
-            if (!active) { Debug.LogWarning("NetworkServer.SendToAll: server is not active"); return; }
+            if (!active)
+            {
+                Debug.LogWarning("NetworkServer.SendToAll: server is not active");
+                return;
+            }
             byte[] packet = NetworkMessages.Pack(message);
             foreach (var conn in connections.Values.ToList()) conn.SendPacket(packet);
         }
@@ -262,7 +317,11 @@ namespace Mirror
             localConnection = null;
         }
 
-        public static void Shutdown() { Stop(); handlers.Clear(); }
+        public static void Shutdown()
+        {
+            Stop();
+            handlers.Clear();
+        }
     }
 
     public static class NetworkClient
@@ -280,13 +339,20 @@ namespace Mirror
         // Whatever address the game gives (a Steam id, an IP), the client goes to the loopback address.
         public static void Connect(string address)
         {
-            if (active) { Debug.LogWarning("NetworkClient.Connect: already active"); return; }
+            if (active)
+            {
+                Debug.LogWarning("NetworkClient.Connect: already active");
+                return;
+            }
             state = State.Connecting;
             int gen = ++generation, port = NetworkLoop.Port;
             new Thread(() =>
             {
                 var tcp = new TcpClient();
-                try { tcp.Connect(IPAddress.Loopback, port); }
+                try
+                {
+                    tcp.Connect(IPAddress.Loopback, port);
+                }
                 catch (Exception)
                 {
                     tcp.Dispose();
@@ -311,7 +377,11 @@ namespace Mirror
 
         internal static void Handle(QueuedEvent e)
         {
-            if (e.generation != generation || state == State.Disconnected) { e.link?.Close(); return; }
+            if (e.generation != generation || state == State.Disconnected)
+            {
+                e.link?.Close();
+                return;
+            }
             switch (e.kind)
             {
                 case NetEvent.Connected:
@@ -337,7 +407,11 @@ namespace Mirror
 
         public static void Send<T>(T message, int channelId = 0) where T : struct, NetworkMessage
         {
-            if (connection == null) { Debug.LogError("NetworkClient.Send: not connected to a server"); return; }
+            if (connection == null)
+            {
+                Debug.LogError("NetworkClient.Send: not connected to a server");
+                return;
+            }
             connection.Send(message);
         }
 
@@ -352,7 +426,11 @@ namespace Mirror
             OnDisconnectedEvent?.Invoke();
         }
 
-        public static void Shutdown() { Disconnect(); handlers.Clear(); }
+        public static void Shutdown()
+        {
+            Disconnect();
+            handlers.Clear();
+        }
     }
 
     public class NetworkManager : MonoBehaviour
@@ -362,24 +440,40 @@ namespace Mirror
 
         void Awake()
         {
-            if (singleton != null && singleton != this) { Destroy(gameObject); return; }
+            if (singleton != null && singleton != this)
+            {
+                Destroy(gameObject);
+                return;
+            }
             singleton = this;
             DontDestroyOnLoad(gameObject);
         }
 
-        void OnDestroy() { if (singleton == this) singleton = null; }
+        void OnDestroy()
+        {
+            if (singleton == this) singleton = null;
+        }
 
-        public void StartServer() => NetworkServer.Listen();
         public void StartClient() => NetworkClient.Connect(networkAddress);
         public void StartHost()
         {
-            if (NetworkServer.active || NetworkClient.active) { Debug.LogWarning("NetworkManager.StartHost: already active"); return; }
+            if (NetworkServer.active || NetworkClient.active)
+            {
+                Debug.LogWarning("NetworkManager.StartHost: already active");
+                return;
+            }
             NetworkServer.Listen();
             NetworkServer.AddLocalConnection();
             NetworkClient.ConnectHost();
         }
+
         public void StopServer() => NetworkServer.Stop();
         public void StopClient() => NetworkClient.Disconnect();
-        public void StopHost() { StopClient(); StopServer(); }
+
+        public void StopHost()
+        {
+            StopClient();
+            StopServer();
+        }
     }
 }

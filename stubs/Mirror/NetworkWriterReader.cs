@@ -25,16 +25,20 @@ namespace Mirror
             Position += n;
             return span;
         }
+
         public byte[] ToArray() => buffer.AsSpan(0, Position).ToArray();
-        public ArraySegment<byte> ToArraySegment() => new ArraySegment<byte>(buffer, 0, Position);
-        public void Reset() => Position = 0;
 
         public void Write<T>(T value)
         {
             var w = Writer<T>.write ?? throw new InvalidOperationException($"Mirror: no writer registered for {typeof(T)}");
             w(this, value);
         }
-        void Nullable<T>(T? v, Action<T> write) where T : struct { WriteBool(v.HasValue); if (v.HasValue) write(v.Value); }
+
+        void Nullable<T>(T? v, Action<T> write) where T : struct
+        {
+            WriteBool(v.HasValue);
+            if (v.HasValue) write(v.Value);
+        }
 
         public void WriteBytes(byte[] bytes, int offset, int count) => bytes.AsSpan(offset, count).CopyTo(Take(count));
         public void WriteByte(byte v) => Take(1)[0] = v;
@@ -49,7 +53,12 @@ namespace Mirror
         public void WriteULong(ulong v) => BinaryPrimitives.WriteUInt64LittleEndian(Take(8), v);
         public void WriteFloat(float v) => BinaryPrimitives.WriteSingleLittleEndian(Take(4), v);
         public void WriteDouble(double v) => BinaryPrimitives.WriteDoubleLittleEndian(Take(8), v);
-        public void WriteDecimal(decimal v) { foreach (int part in decimal.GetBits(v)) WriteInt(part); }
+
+        public void WriteDecimal(decimal v)
+        {
+            foreach (int part in decimal.GetBits(v)) WriteInt(part);
+        }
+
         public void WriteByteNullable(byte? v) => Nullable(v, WriteByte);
         public void WriteSByteNullable(sbyte? v) => Nullable(v, WriteSByte);
         public void WriteCharNullable(char? v) => Nullable(v, WriteChar);
@@ -67,40 +76,121 @@ namespace Mirror
         // Strings and byte arrays: uint prefix, 0 for null, else length + 1.
         public void WriteString(string v)
         {
-            if (v == null) { WriteUInt(0); return; }
+            if (v == null)
+            {
+                WriteUInt(0);
+                return;
+            }
             byte[] bytes = Encoding.UTF8.GetBytes(v);
             WriteUInt((uint)bytes.Length + 1);
             WriteBytes(bytes, 0, bytes.Length);
         }
+
         public void WriteBytesAndSize(byte[] v) => WriteArraySegmentAndSize(v == null ? default : new ArraySegment<byte>(v));
         public void WriteArraySegmentAndSize(ArraySegment<byte> v)
         {
-            if (v.Array == null) { WriteUInt(0); return; }
+            if (v.Array == null)
+            {
+                WriteUInt(0);
+                return;
+            }
             WriteUInt((uint)v.Count + 1);
             WriteBytes(v.Array, v.Offset, v.Count);
         }
+
         public void WriteList<T>(List<T> list)
         {
             WriteInt(list == null ? -1 : list.Count);
-            if (list != null) foreach (T item in list) Write(item);
+            if (list != null)
+            {
+                foreach (T item in list) Write(item);
+            }
         }
 
-        public void WriteVector2(Vector2 v) { WriteFloat(v.x); WriteFloat(v.y); }
-        public void WriteVector3(Vector3 v) { WriteFloat(v.x); WriteFloat(v.y); WriteFloat(v.z); }
-        public void WriteVector4(Vector4 v) { WriteFloat(v.x); WriteFloat(v.y); WriteFloat(v.z); WriteFloat(v.w); }
-        public void WriteVector2Int(Vector2Int v) { WriteInt(v.x); WriteInt(v.y); }
-        public void WriteVector3Int(Vector3Int v) { WriteInt(v.x); WriteInt(v.y); WriteInt(v.z); }
-        public void WriteColor(Color v) { WriteFloat(v.r); WriteFloat(v.g); WriteFloat(v.b); WriteFloat(v.a); }
-        public void WriteColor32(Color32 v) { WriteByte(v.r); WriteByte(v.g); WriteByte(v.b); WriteByte(v.a); }
-        public void WriteQuaternion(Quaternion v) { WriteFloat(v.x); WriteFloat(v.y); WriteFloat(v.z); WriteFloat(v.w); }
-        public void WriteRect(Rect v) { WriteFloat(v.x); WriteFloat(v.y); WriteFloat(v.width); WriteFloat(v.height); }
-        public void WritePlane(Plane v) { WriteVector3(v.normal); WriteFloat(v.distance); }
-        public void WriteRay(Ray v) { WriteVector3(v.origin); WriteVector3(v.direction); }
+        public void WriteVector2(Vector2 v)
+        {
+            WriteFloat(v.x);
+            WriteFloat(v.y);
+        }
+
+        public void WriteVector3(Vector3 v)
+        {
+            WriteFloat(v.x);
+            WriteFloat(v.y);
+            WriteFloat(v.z);
+        }
+
+        public void WriteVector4(Vector4 v)
+        {
+            WriteFloat(v.x);
+            WriteFloat(v.y);
+            WriteFloat(v.z);
+            WriteFloat(v.w);
+        }
+
+        public void WriteVector2Int(Vector2Int v)
+        {
+            WriteInt(v.x);
+            WriteInt(v.y);
+        }
+
+        public void WriteVector3Int(Vector3Int v)
+        {
+            WriteInt(v.x);
+            WriteInt(v.y);
+            WriteInt(v.z);
+        }
+
+        public void WriteColor(Color v)
+        {
+            WriteFloat(v.r);
+            WriteFloat(v.g);
+            WriteFloat(v.b);
+            WriteFloat(v.a);
+        }
+
+        public void WriteColor32(Color32 v)
+        {
+            WriteByte(v.r);
+            WriteByte(v.g);
+            WriteByte(v.b);
+            WriteByte(v.a);
+        }
+
+        public void WriteQuaternion(Quaternion v)
+        {
+            WriteFloat(v.x);
+            WriteFloat(v.y);
+            WriteFloat(v.z);
+            WriteFloat(v.w);
+        }
+
+        public void WriteRect(Rect v)
+        {
+            WriteFloat(v.x);
+            WriteFloat(v.y);
+            WriteFloat(v.width);
+            WriteFloat(v.height);
+        }
+
+        public void WritePlane(Plane v)
+        {
+            WriteVector3(v.normal);
+            WriteFloat(v.distance);
+        }
+
+        public void WriteRay(Ray v)
+        {
+            WriteVector3(v.origin);
+            WriteVector3(v.direction);
+        }
+
         public void WriteLayerMask(LayerMask v) => WriteInt(v.value);
         public void WriteMatrix4x4(Matrix4x4 v)
         {
             foreach (float f in new[] { v.m00, v.m10, v.m20, v.m30, v.m01, v.m11, v.m21, v.m31, v.m02, v.m12, v.m22, v.m32, v.m03, v.m13, v.m23, v.m33 }) WriteFloat(f);
         }
+
         public void WriteVector2Nullable(Vector2? v) => Nullable(v, WriteVector2);
         public void WriteVector3Nullable(Vector3? v) => Nullable(v, WriteVector3);
         public void WriteVector4Nullable(Vector4? v) => Nullable(v, WriteVector4);
@@ -128,6 +218,7 @@ namespace Mirror
             WriteUInt(id);
             if (id != 0) WriteByte(v.ComponentIndex);
         }
+
         public void WriteTransform(Transform v) => WriteNetworkIdentity(v == null ? null : v.GetComponent<NetworkIdentity>());
         public void WriteGameObject(GameObject v) => WriteNetworkIdentity(v == null ? null : v.GetComponent<NetworkIdentity>());
         public void WriteTexture2D(Texture2D v) => WriteBytesAndSize(v == null ? null : v.EncodeToPNG());
@@ -140,7 +231,12 @@ namespace Mirror
         public int Position;
 
         public NetworkReader(byte[] bytes) : this(new ArraySegment<byte>(bytes)) { }
-        public NetworkReader(ArraySegment<byte> bytes) { buffer = bytes; }
+
+        public NetworkReader(ArraySegment<byte> bytes)
+        {
+            buffer = bytes;
+        }
+
         public int Remaining => buffer.Count - Position;
 
         ReadOnlySpan<byte> Take(int n)
@@ -150,13 +246,19 @@ namespace Mirror
             Position += n;
             return span;
         }
-        public ArraySegment<byte> ReadBytesSegment(int n) { Take(n); return new ArraySegment<byte>(buffer.Array, buffer.Offset + Position - n, n); }
+
+        public ArraySegment<byte> ReadBytesSegment(int n)
+        {
+            Take(n);
+            return new ArraySegment<byte>(buffer.Array, buffer.Offset + Position - n, n);
+        }
 
         public T Read<T>()
         {
             var r = Reader<T>.read ?? throw new InvalidOperationException($"Mirror: no reader registered for {typeof(T)}");
             return r(this);
         }
+
         T? Nullable<T>(Func<T> read) where T : struct => ReadBool() ? read() : null;
 
         public byte ReadByte() => Take(1)[0];
@@ -186,10 +288,30 @@ namespace Mirror
         public double? ReadDoubleNullable() => Nullable(ReadDouble);
         public decimal? ReadDecimalNullable() => Nullable(ReadDecimal);
 
-        int ReadSize() { uint n = ReadUInt(); return n == 0 ? -1 : (int)Math.Min(n - 1, int.MaxValue); }
-        public string ReadString() { int n = ReadSize(); return n < 0 ? null : Encoding.UTF8.GetString(Take(n)); }
-        public byte[] ReadBytesAndSize() { int n = ReadSize(); return n < 0 ? null : Take(n).ToArray(); }
-        public ArraySegment<byte> ReadArraySegmentAndSize() { int n = ReadSize(); return n < 0 ? default : ReadBytesSegment(n); }
+        int ReadSize()
+        {
+            uint n = ReadUInt();
+            return n == 0 ? -1 : (int)Math.Min(n - 1, int.MaxValue);
+        }
+
+        public string ReadString()
+        {
+            int n = ReadSize();
+            return n < 0 ? null : Encoding.UTF8.GetString(Take(n));
+        }
+
+        public byte[] ReadBytesAndSize()
+        {
+            int n = ReadSize();
+            return n < 0 ? null : Take(n).ToArray();
+        }
+
+        public ArraySegment<byte> ReadArraySegmentAndSize()
+        {
+            int n = ReadSize();
+            return n < 0 ? default : ReadBytesSegment(n);
+        }
+
         public List<T> ReadList<T>()
         {
             int count = ReadInt();
@@ -210,7 +332,14 @@ namespace Mirror
         public Rect ReadRect() => new Rect(ReadFloat(), ReadFloat(), ReadFloat(), ReadFloat());
         public Plane ReadPlane() => new Plane(ReadVector3(), ReadFloat());
         public Ray ReadRay() => new Ray(ReadVector3(), ReadVector3());
-        public LayerMask ReadLayerMask() { LayerMask m = default; m.value = ReadInt(); return m; }
+
+        public LayerMask ReadLayerMask()
+        {
+            LayerMask m = default;
+            m.value = ReadInt();
+            return m;
+        }
+
         public Matrix4x4 ReadMatrix4x4() => new Matrix4x4
         {
             m00 = ReadFloat(), m10 = ReadFloat(), m20 = ReadFloat(), m30 = ReadFloat(), m01 = ReadFloat(), m11 = ReadFloat(), m21 = ReadFloat(), m31 = ReadFloat(),
@@ -233,18 +362,25 @@ namespace Mirror
         public Guid? ReadGuidNullable() => Nullable(ReadGuid);
         public DateTime ReadDateTime() => DateTime.FromBinary(ReadLong());
         public DateTime? ReadDateTimeNullable() => Nullable(ReadDateTime);
-        public Uri ReadUri() { string s = ReadString(); return string.IsNullOrEmpty(s) ? null : new Uri(s); }
+
+        public Uri ReadUri()
+        {
+            string s = ReadString();
+            return string.IsNullOrEmpty(s) ? null : new Uri(s);
+        }
 
         public NetworkIdentity ReadNetworkIdentity()
         {
             uint id = ReadUInt();
             return id != 0 && NetworkIdentity.spawned.TryGetValue(id, out var identity) ? identity : null;
         }
+
         public NetworkBehaviourSyncVar ReadNetworkBehaviourSyncVar()
         {
             uint id = ReadUInt();
             return new NetworkBehaviourSyncVar(id, id == 0 ? (byte)0 : ReadByte());
         }
+
         public NetworkBehaviour ReadNetworkBehaviour()
         {
             var v = ReadNetworkBehaviourSyncVar();
@@ -252,8 +388,19 @@ namespace Mirror
             var behaviours = identity.NetworkBehaviours;
             return v.componentIndex < behaviours.Length ? behaviours[v.componentIndex] : null;
         }
-        public Transform ReadTransform() { var i = ReadNetworkIdentity(); return i == null ? null : i.transform; }
-        public GameObject ReadGameObject() { var i = ReadNetworkIdentity(); return i == null ? null : i.gameObject; }
+
+        public Transform ReadTransform()
+        {
+            var i = ReadNetworkIdentity();
+            return i == null ? null : i.transform;
+        }
+
+        public GameObject ReadGameObject()
+        {
+            var i = ReadNetworkIdentity();
+            return i == null ? null : i.gameObject;
+        }
+
         public Texture2D ReadTexture2D()
         {
             byte[] png = ReadBytesAndSize();
@@ -262,6 +409,7 @@ namespace Mirror
             texture.LoadImage(png);
             return texture;
         }
+
         public Sprite ReadSprite()
         {
             var t = ReadTexture2D();

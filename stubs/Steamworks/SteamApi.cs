@@ -9,9 +9,18 @@ namespace Steamworks
 {
     public static class SteamAPI
     {
-        public static bool Init() { Shared.Start(); return true; }
-        public static void RunCallbacks() { Shared.Start(); Shared.Poll(); Dispatcher.Run(); }
-        public static void Shutdown() => Shared.Stop();
+        public static bool Init()
+        {
+            Shared.Start();
+            return true;
+        }
+
+        public static void RunCallbacks()
+        {
+            Shared.Start();
+            Shared.Poll();
+            Dispatcher.Run();
+        }
     }
 
     public static class SteamUser
@@ -24,12 +33,19 @@ namespace Steamworks
         private const int AvatarHandle = 1;
         private static List<ulong> friends;
         public static string GetPersonaName() => Shared.Name;
-        public static int GetFriendCount(EFriendFlags iFriendFlags) { friends = Shared.Friends(); return friends.Count; }
+
+        public static int GetFriendCount(EFriendFlags iFriendFlags)
+        {
+            friends = Shared.Friends();
+            return friends.Count;
+        }
+
         public static CSteamID GetFriendByIndex(int iFriend, EFriendFlags iFriendFlags)
         {
             friends ??= Shared.Friends();
             return iFriend >= 0 && iFriend < friends.Count ? new CSteamID(friends[iFriend]) : CSteamID.Nil;
         }
+
         public static string GetFriendPersonaName(CSteamID steamIDFriend) => Shared.UserName(steamIDFriend.m_SteamID);
         public static EPersonaState GetFriendPersonaState(CSteamID steamIDFriend) =>
             Shared.Seen(steamIDFriend.m_SteamID) ? EPersonaState.k_EPersonaStateOnline : EPersonaState.k_EPersonaStateOffline;
@@ -44,6 +60,7 @@ namespace Steamworks
             pnWidth = pnHeight = iImage > 0 ? Side : 0;
             return iImage > 0;
         }
+
         public static bool GetImageRGBA(int iImage, byte[] pubDest, int nDestBufferSize)
         {
             int size = (int)(Side * Side * 4);
@@ -60,7 +77,11 @@ namespace Steamworks
         public static SteamAPICall_t CreateLobby(ELobbyType eLobbyType, int cMaxMembers)
         {
             ulong me = Shared.Me, id;
-            do id = 109775240000000000UL + (ulong)Random.Shared.NextInt64(1, 1_000_000_000_000); while (File.Exists(Shared.LobbyPath(id)));
+            do
+            {
+                id = 109775240000000000UL + (ulong)Random.Shared.NextInt64(1, 1_000_000_000_000);
+            }
+            while (File.Exists(Shared.LobbyPath(id)));
             Shared.PutLobby(new Lobby { Id = id, Owner = me, Type = (int)eLobbyType, Max = cMaxMembers, Members = { me } });
             Shared.Joined[id] = new List<ulong> { me };
             var call = Dispatcher.Post(new LobbyCreated_t { m_eResult = EResult.k_EResultOK, m_ulSteamIDLobby = id });
@@ -138,7 +159,15 @@ namespace Steamworks
             {
                 var l = Shared.GetLobby(Shared.IdOf(f));
                 if (l == null) continue;
-                if (!Shared.Live(l)) { Shared.ChangeLobby(l.Id, x => { if (!Shared.Live(x)) Shared.Delete(f); return 0; }, 0); continue; }
+                if (!Shared.Live(l))
+                {
+                    Shared.ChangeLobby(l.Id, x =>
+                    {
+                        if (!Shared.Live(x)) Shared.Delete(f);
+                        return 0;
+                    }, 0);
+                    continue;
+                }
                 if (l.Type == (int)ELobbyType.k_ELobbyTypePublic && l.Members.Count < l.Max && !l.Members.Contains(me)) found.Add(l.Id);
             }
             return Dispatcher.Post(new LobbyMatchList_t { m_nLobbiesMatching = (uint)found.Count });
@@ -153,12 +182,40 @@ namespace Steamworks
         private static readonly Dictionary<ulong, List<LeaderboardEntry_t>> downloads = new Dictionary<ulong, List<LeaderboardEntry_t>>();
         private static ulong nextDownload = 1;
 
-        public static bool SetStat(string pchName, int nData) { Shared.Start(); Shared.Stats["stat:" + pchName] = nData.ToString(CultureInfo.InvariantCulture); return true; }
-        public static bool SetStat(string pchName, float fData) { Shared.Start(); Shared.Stats["stat:" + pchName] = Shared.F(fData); return true; }
-        public static bool GetStat(string pchName, out int pData) { Shared.Start(); pData = 0; return Shared.Stats.TryGetValue("stat:" + pchName, out var v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out pData); }
-        public static bool GetAchievement(string pchName, out bool pbAchieved) { Shared.Start(); pbAchieved = Shared.Stats.ContainsKey("ach:" + pchName); return true; }
-        public static bool SetAchievement(string pchName) { Shared.Start(); Shared.Stats["ach:" + pchName] = "1"; return true; }
-        public static bool StoreStats() { Shared.Start(); Shared.StoreStats(); return true; }
+        public static bool SetStat(string pchName, int nData)
+        {
+            Shared.Start();
+            Shared.Stats["stat:" + pchName] = nData.ToString(CultureInfo.InvariantCulture);
+            return true;
+        }
+
+        public static bool GetStat(string pchName, out int pData)
+        {
+            Shared.Start();
+            pData = 0;
+            return Shared.Stats.TryGetValue("stat:" + pchName, out var v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out pData);
+        }
+
+        public static bool GetAchievement(string pchName, out bool pbAchieved)
+        {
+            Shared.Start();
+            pbAchieved = Shared.Stats.ContainsKey("ach:" + pchName);
+            return true;
+        }
+
+        public static bool SetAchievement(string pchName)
+        {
+            Shared.Start();
+            Shared.Stats["ach:" + pchName] = "1";
+            return true;
+        }
+
+        public static bool StoreStats()
+        {
+            Shared.Start();
+            Shared.StoreStats();
+            return true;
+        }
 
         private static string Board(SteamLeaderboard_t h)
         {
@@ -169,7 +226,11 @@ namespace Steamworks
         public static SteamAPICall_t FindLeaderboard(string pchLeaderboardName)
         {
             int i = boards.IndexOf(pchLeaderboardName);
-            if (i < 0) { boards.Add(pchLeaderboardName); i = boards.Count - 1; }
+            if (i < 0)
+            {
+                boards.Add(pchLeaderboardName);
+                i = boards.Count - 1;
+            }
             Directory.CreateDirectory(Shared.BoardDir(pchLeaderboardName));
             return Dispatcher.Post(new LeaderboardFindResult_t { m_hSteamLeaderboard = new SteamLeaderboard_t((ulong)i + 1), m_bLeaderboardFound = 1 });
         }

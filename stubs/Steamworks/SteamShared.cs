@@ -1,7 +1,6 @@
 // Stand-in for Steamworks.NET (plumbing): callback dispatch and the folder shared by local runs (users, lobbies, invites, stats, scores).
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
@@ -13,7 +12,13 @@ namespace Steamworks
     // A result nobody listens for yet is kept a few seconds (the latency of the real service), then dropped.
     internal static class Dispatcher
     {
-        private sealed class Item { public object Data; public ulong Call; public long Until; }
+        private sealed class Item
+        {
+            public object Data;
+            public ulong Call;
+            public long Until;
+        }
+
         private static readonly Dictionary<Type, List<IFire>> listeners = new Dictionary<Type, List<IFire>>();
         private static readonly Dictionary<ulong, IFire> awaiting = new Dictionary<ulong, IFire>();
         private static readonly List<Item> queue = new List<Item>();
@@ -25,8 +30,21 @@ namespace Steamworks
             l.Remove(f);
             if (on) l.Add(f);
         }
+
         public static bool Listening(Type t) => listeners.TryGetValue(t, out var l) && l.Count > 0;
-        public static void Await(ulong call, IFire f) { if (call == 0) return; if (f == null) awaiting.Remove(call); else awaiting[call] = f; }
+
+        public static void Await(ulong call, IFire f)
+        {
+            if (call == 0) return;
+            if (f == null)
+            {
+                awaiting.Remove(call);
+            }
+            else
+            {
+                awaiting[call] = f;
+            }
+        }
 
         public static SteamAPICall_t Post(object data, bool asCall = true)
         {
@@ -45,11 +63,21 @@ namespace Steamworks
                 var targets = new List<IFire>();
                 if (it.Call != 0 && awaiting.Remove(it.Call, out var r)) targets.Add(r);
                 if (listeners.TryGetValue(it.Data.GetType(), out var l)) targets.AddRange(l);
-                if (targets.Count == 0) { if (Environment.TickCount64 < it.Until) keep.Add(it); continue; }
+                if (targets.Count == 0)
+                {
+                    if (Environment.TickCount64 < it.Until) keep.Add(it);
+                    continue;
+                }
                 foreach (var t in targets)
                 {
-                    try { t.Fire(it.Data); }
-                    catch (Exception e) { UnityEngine.Debug.LogError(e.ToString()); }
+                    try
+                    {
+                        t.Fire(it.Data);
+                    }
+                    catch (Exception e)
+                    {
+                        UnityEngine.Debug.LogError(e.ToString());
+                    }
                 }
             }
             queue.InsertRange(0, keep);
@@ -77,9 +105,32 @@ namespace Steamworks
         public static readonly Dictionary<ulong, List<ulong>> Joined = new Dictionary<ulong, List<ulong>>();
         public static readonly Dictionary<string, string> Stats = new Dictionary<string, string>();
 
-        public static ulong Me { get { Start(); return me; } }
-        public static string Name { get { Start(); return name; } }
-        public static string Dir { get { Start(); return dir; } }
+        public static ulong Me
+        {
+            get
+            {
+                Start();
+                return me;
+            }
+        }
+
+        public static string Name
+        {
+            get
+            {
+                Start();
+                return name;
+            }
+        }
+
+        public static string Dir
+        {
+            get
+            {
+                Start();
+                return dir;
+            }
+        }
 
         public static void Start()
         {
@@ -98,8 +149,21 @@ namespace Steamworks
                 if (eq > 0) Stats[line.Substring(0, eq)] = line.Substring(eq + 1);
             }
             Beat(true);
-            beat = new Timer(_ => { try { Beat(true); } catch (Exception) { } }, null, 2000, 2000);
-            if (!hooked) { hooked = true; AppDomain.CurrentDomain.ProcessExit += (s, e) => Stop(); }
+            beat = new Timer(_ =>
+            {
+                try
+                {
+                    Beat(true);
+                }
+                catch (Exception)
+                {
+                }
+            }, null, 2000, 2000);
+            if (!hooked)
+            {
+                hooked = true;
+                AppDomain.CurrentDomain.ProcessExit += (s, e) => Stop();
+            }
         }
 
         public static void Stop()
@@ -116,10 +180,17 @@ namespace Steamworks
         {
             for (int i = 0; ; i++)
             {
-                try { return f(); }
-                catch (Exception e) when ((e is IOException || e is UnauthorizedAccessException) && i < 50) { Thread.Sleep(10); }
+                try
+                {
+                    return f();
+                }
+                catch (Exception e) when ((e is IOException || e is UnauthorizedAccessException) && i < 50)
+                {
+                    Thread.Sleep(10);
+                }
             }
         }
+
         public static string Read(string path) => Retry(() => File.Exists(path) ? File.ReadAllText(path) : null);
         public static void Write(string path, string text) => Retry(() =>
         {
@@ -128,12 +199,25 @@ namespace Steamworks
             File.Move(tmp, path, true);
             return 0;
         });
-        public static void Delete(string path) => Retry(() => { File.Delete(path); return 0; });
+
+        public static void Delete(string path) => Retry(() =>
+        {
+            File.Delete(path);
+            return 0;
+        });
+
         public static string[] Files(string sub, string pattern)
         {
-            try { return Directory.GetFiles(Path.Combine(Dir, sub), pattern).OrderBy(f => f, StringComparer.Ordinal).ToArray(); }
-            catch (IOException) { return new string[0]; }
+            try
+            {
+                return Directory.GetFiles(Path.Combine(Dir, sub), pattern).OrderBy(f => f, StringComparer.Ordinal).ToArray();
+            }
+            catch (IOException)
+            {
+                return new string[0];
+            }
         }
+
         public static ulong IdOf(string file) => ulong.TryParse(Path.GetFileNameWithoutExtension(file), out var id) ? id : 0;
 
         // Read-modify-write of shared files happens under one lock file, held exclusively by one process at a time.
@@ -142,9 +226,20 @@ namespace Steamworks
             for (int i = 0; ; i++)
             {
                 FileStream fs;
-                try { fs = new FileStream(Path.Combine(Dir, "lock"), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None); }
-                catch (IOException) { if (i >= 300) return f(); Thread.Sleep(10); continue; }
-                using (fs) return f();
+                try
+                {
+                    fs = new FileStream(Path.Combine(Dir, "lock"), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None);
+                }
+                catch (IOException)
+                {
+                    if (i >= 300) return f();
+                    Thread.Sleep(10);
+                    continue;
+                }
+                using (fs)
+                {
+                    return f();
+                }
             }
         }
 
@@ -157,12 +252,14 @@ namespace Steamworks
             var t = Read(UserPath(id));
             return t == null ? "" : t.Split('\n')[0];
         }
+
         public static bool Seen(ulong id)
         {
             if (id == Me) return true;
             var p = (Read(UserPath(id)) ?? "").Split('\n');
             return p.Length > 1 && long.TryParse(p[1], out var ms) && DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - ms < 15000;
         }
+
         public static List<ulong> Friends() => Files("users", "*.txt").Select(IdOf).Where(id => id != 0 && id != Me).OrderBy(id => id).ToList();
 
         // ---- lobbies: one JSON file each; gone once its owner leaves, it empties, or its owner's run stops ----
@@ -171,24 +268,49 @@ namespace Steamworks
         {
             if (id == 0) return null;
             var t = Read(LobbyPath(id));
-            try { return t == null ? null : JsonSerializer.Deserialize<Lobby>(t); }
-            catch (JsonException) { return null; }
+            try
+            {
+                return t == null ? null : JsonSerializer.Deserialize<Lobby>(t);
+            }
+            catch (JsonException)
+            {
+                return null;
+            }
         }
+
         public static bool Live(Lobby l) => l != null && l.Members.Count > 0 && l.Members.Contains(l.Owner) && Seen(l.Owner);
-        public static Lobby LiveLobby(ulong id) { var l = GetLobby(id); return Live(l) ? l : null; }
+
+        public static Lobby LiveLobby(ulong id)
+        {
+            var l = GetLobby(id);
+            return Live(l) ? l : null;
+        }
+
         public static void PutLobby(Lobby l) => Write(LobbyPath(l.Id), JsonSerializer.Serialize(l));
         public static T ChangeLobby<T>(ulong id, Func<Lobby, T> f, T none)
         {
             if (id == 0 || !File.Exists(LobbyPath(id))) return none;
-            return Locked(() => { var l = GetLobby(id); return l == null ? none : f(l); });
+            return Locked(() =>
+            {
+                var l = GetLobby(id);
+                return l == null ? none : f(l);
+            });
         }
+
         public static void LeaveLobby(ulong id)
         {
             Joined.Remove(id);
             ChangeLobby(id, l =>
             {
                 if (!l.Members.Remove(Me) && l.Owner != Me) return 0;
-                if (l.Owner == Me || l.Members.Count == 0) Delete(LobbyPath(id)); else PutLobby(l);
+                if (l.Owner == Me || l.Members.Count == 0)
+                {
+                    Delete(LobbyPath(id));
+                }
+                else
+                {
+                    PutLobby(l);
+                }
                 return 0;
             }, 0);
         }
@@ -220,16 +342,23 @@ namespace Steamworks
                 var now = l?.Members ?? new List<ulong>();
                 foreach (var m in now.Except(before)) Chat(id, m, EChatMemberStateChange.k_EChatMemberStateChangeEntered);
                 foreach (var m in before.Except(now).Where(m => m != Me)) Chat(id, m, EChatMemberStateChange.k_EChatMemberStateChangeLeft);
-                if (now.Contains(Me)) Joined[id] = now; else Joined.Remove(id);
+                if (now.Contains(Me))
+                {
+                    Joined[id] = now;
+                }
+                else
+                {
+                    Joined.Remove(id);
+                }
             }
         }
+
         private static void Chat(ulong lobby, ulong user, EChatMemberStateChange change) =>
             Dispatcher.Post(new LobbyChatUpdate_t { m_ulSteamIDLobby = lobby, m_ulSteamIDUserChanged = user, m_ulSteamIDMakingChange = user, m_rgfChatMemberStateChange = (uint)change }, false);
 
         // ---- stats and achievements of the local user ----
         public static string StatsPath => Path.Combine(dir, "stats", me + ".txt");
         public static void StoreStats() => Write(StatsPath, string.Join("\n", Stats.Select(kv => kv.Key + "=" + kv.Value)));
-        public static string F(float v) => v.ToString("R", CultureInfo.InvariantCulture);
 
         // ---- leaderboards: a folder per board, a file per user holding the score; ranks from the stored scores ----
         public static string BoardDir(string board) => Path.Combine(Dir, "leaderboards", string.Concat(board.Select(c => char.IsLetterOrDigit(c) ? c : '_')));

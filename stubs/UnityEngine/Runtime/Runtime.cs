@@ -15,10 +15,8 @@ namespace UnityEngine
         public static float time => (float)t;
         public static float deltaTime => dt;
         public static float unscaledTime => (float)ut;
-        public static float unscaledDeltaTime => udt;
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float realtimeSinceStartup => (float)ut;
         public static int frameCount { get; internal set; }
     }
 
@@ -32,21 +30,26 @@ namespace UnityEngine
             Console.WriteLine(prefix + text);
             Application.RaiseLog(text, type);
         }
+
         public static void Log(object message) => Write(LogType.Log, "", message);
-        public static void Log(object message, Object context) => Log(message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogWarning(object message) => Write(LogType.Warning, "Warning: ", message);
-        public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => Write(LogType.Error, "Error: ", message);
-        public static void LogError(object message, Object context) => LogError(message);
         public static void LogException(Exception exception) => Write(LogType.Exception, "Error: ", exception);
-        public static void LogException(Exception exception, Object context) => LogException(exception);
     }
 
     public class YieldInstruction { }
-    public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal float seconds;
+
+        public WaitForSeconds(float seconds)
+        {
+            this.seconds = seconds;
+        }
+    }
+
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -54,24 +57,19 @@ namespace UnityEngine
         public bool MoveNext() => keepWaiting;
         public virtual void Reset() { }
     }
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float until;
-        public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting => Time.realtimeSinceStartup < until;
-    }
+
     public sealed class WaitUntil : CustomYieldInstruction
     {
         readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
+
+        public WaitUntil(Func<bool> predicate)
+        {
+            this.predicate = predicate;
+        }
+
         public override bool keepWaiting => !predicate();
     }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => predicate();
-    }
+
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
@@ -82,6 +80,7 @@ namespace UnityEngine
         internal int lastStep = -1;
         internal bool done;
     }
+
     public class AsyncOperation : YieldInstruction
     {
         internal int scene = -1;
@@ -89,36 +88,37 @@ namespace UnityEngine
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
         public event Action<AsyncOperation> completed;
-        internal void Complete() { progress = 1f; isDone = true; try { completed?.Invoke(this); } catch (Exception e) { Debug.LogException(e); } }
+
+        internal void Complete()
+        {
+            progress = 1f;
+            isDone = true;
+            try
+            {
+                completed?.Invoke(this);
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
+        }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)] public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute
-    {
-        public Type m_Type0, m_Type1, m_Type2;
-        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
-    }
-    public enum RuntimeInitializeLoadType { AfterSceneLoad, BeforeSceneLoad, AfterAssembliesLoaded, BeforeSplashScreen, SubsystemRegistration }
+    public enum RuntimeInitializeLoadType { AfterSceneLoad, BeforeSceneLoad }
     [AttributeUsage(AttributeTargets.Method)]
     public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute
     {
         public RuntimeInitializeLoadType loadType { get; }
-        public RuntimeInitializeOnLoadMethodAttribute() : this(RuntimeInitializeLoadType.AfterSceneLoad) { }
-        public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType) { this.loadType = loadType; }
+
+        public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType)
+        {
+            this.loadType = loadType;
+        }
     }
 
     public enum SystemLanguage { English = 10, French = 14, German = 15, Italian = 21, Portuguese = 28, Spanish = 34, Unknown = 42 }
@@ -142,8 +142,8 @@ namespace UnityEngine
                 return p;
             }
         }
+
         public static string version { get; set; } = "1.0.0";
-        public static bool isPlaying => true;
         public static SystemLanguage systemLanguage { get; set; } = SystemDefault();
         public static NetworkReachability internetReachability { get; set; } = Reachability();
         // The setting UNITY_OFFLINE=1 plays a machine without a connection.
@@ -155,8 +155,11 @@ namespace UnityEngine
         };
         internal static void ResetSettings()
         {
-            systemLanguage = SystemDefault(); internetReachability = Reachability(); quitRequested = false;
+            systemLanguage = SystemDefault();
+            internetReachability = Reachability();
+            quitRequested = false;
         }
+
         public static bool quitRequested { get; internal set; }
         public static void Quit() => quitRequested = true;
     }
@@ -172,20 +175,33 @@ namespace UnityEngine
             {
                 var file = FilePath;
                 if (values != null && loadedFrom == file) return values;
-                values = new Dictionary<string, object>(); loadedFrom = file;
+                values = new Dictionary<string, object>();
+                loadedFrom = file;
                 if (File.Exists(file))
                     foreach (var line in File.ReadAllLines(file))
                     {
                         var p = line.Split('\t');
                         if (p.Length != 3) continue;
-                        var key = Uri.UnescapeDataString(p[1]); var v = Uri.UnescapeDataString(p[2]);
+                        var key = Uri.UnescapeDataString(p[1]);
+                        var v = Uri.UnescapeDataString(p[2]);
                         values[key] = p[0] == "i" ? int.Parse(v, CultureInfo.InvariantCulture) : p[0] == "f" ? float.Parse(v, CultureInfo.InvariantCulture) : v;
                     }
                 return values;
             }
         }
-        internal static void Forget() { values = null; loadedFrom = null; }
-        static void Set(string key, object v) { Values[key] = v; Save(); }
+
+        internal static void Forget()
+        {
+            values = null;
+            loadedFrom = null;
+        }
+
+        static void Set(string key, object v)
+        {
+            Values[key] = v;
+            Save();
+        }
+
         static T Get<T>(string key, T defaultValue) => Values.TryGetValue(key, out var v) && v is T t ? t : defaultValue;
         public static void SetInt(string key, int value) => Set(key, value);
         public static void SetFloat(string key, float value) => Set(key, value);
@@ -194,8 +210,12 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue = 0f) => Get(key, defaultValue);
         public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
         public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
+
+        public static void DeleteKey(string key)
+        {
+            if (Values.Remove(key)) Save();
+        }
+
         public static void Save()
         {
             var lines = Values.Select(kv => (kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + "\t" + Uri.EscapeDataString(kv.Key) + "\t" +
@@ -209,13 +229,13 @@ namespace UnityEngine
         static readonly Dictionary<(string, Type), Object> cache = new Dictionary<(string, Type), Object>();
         internal static void Clear() => cache.Clear();
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
-        public static Object Load(string path) => Load(path, typeof(Object));
         public static Object Load(string path, Type systemTypeInstance)
         {
             if (!cache.TryGetValue((path, systemTypeInstance), out var o) || !Object.Alive(o))
                 cache[(path, systemTypeInstance)] = o = EngineLoop.Placeholder(systemTypeInstance, path.Split('/').Last(), null);
             return o;
         }
+
         public static T[] LoadAll<T>(string path) where T : Object
         {
             var dir = Path.Combine(AppContext.BaseDirectory, "Data", "Resources", path);
@@ -239,45 +259,55 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; set; }
         public static GameObject objectUnderMouse { get; set; }
         public static void PressKey(KeyCode key) => keysNext.Add(key);
-        public static void SetKeyHeld(KeyCode key, bool held) { if (held) hostKeys.Add(key); else hostKeys.Remove(key); }
         public static void PressMouseButton(int button) => mouseNext.Add(button);
-        public static void SetMouseButtonHeld(int button, bool held) { if (held) hostMouse.Add(button); else hostMouse.Remove(button); }
-        public static void SetAxis(string axisName, float value) => axesNext[axisName] = value;
 
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
-        public static bool GetKey(KeyCode key) => keysHeld.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => keysUp.Contains(key);
         public static bool GetMouseButtonDown(int button) => mouseDown.Contains(button);
         public static bool GetMouseButton(int button) => mouseHeld.Contains(button);
         public static bool GetMouseButtonUp(int button) => mouseUp.Contains(button);
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0f;
-        public static bool anyKeyDown => keysDown.Count > 0 || mouseDown.Count > 0;
 
         static void Step<T>(ref HashSet<T> next, ref HashSet<T> down, ref HashSet<T> held, ref HashSet<T> up, HashSet<T> host)
         {
             var before = held;
-            down = next; next = new HashSet<T>();
-            var now = new HashSet<T>(host); now.UnionWith(down);
-            held = now; up = new HashSet<T>(before.Where(k => !now.Contains(k)));
+            down = next;
+            next = new HashSet<T>();
+            var now = new HashSet<T>(host);
+            now.UnionWith(down);
+            held = now;
+            up = new HashSet<T>(before.Where(k => !now.Contains(k)));
         }
+
         internal static void BeginFrame()
         {
             Step(ref keysNext, ref keysDown, ref keysHeld, ref keysUp, hostKeys);
             Step(ref mouseNext, ref mouseDown, ref mouseHeld, ref mouseUp, hostMouse);
-            axes = axesNext; axesNext = new Dictionary<string, float>();
+            axes = axesNext;
+            axesNext = new Dictionary<string, float>();
         }
+
         internal static void Clear()
         {
-            keysNext.Clear(); keysDown.Clear(); keysHeld.Clear(); keysUp.Clear(); hostKeys.Clear();
-            mouseNext.Clear(); mouseDown.Clear(); mouseHeld.Clear(); mouseUp.Clear(); hostMouse.Clear();
-            axes.Clear(); axesNext.Clear(); mousePosition = default; objectUnderMouse = null;
+            keysNext.Clear();
+            keysDown.Clear();
+            keysHeld.Clear();
+            keysUp.Clear();
+            hostKeys.Clear();
+            mouseNext.Clear();
+            mouseDown.Clear();
+            mouseHeld.Clear();
+            mouseUp.Clear();
+            hostMouse.Clear();
+            axes.Clear();
+            axesNext.Clear();
+            mousePosition = default;
+            objectUnderMouse = null;
         }
     }
 
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Transform transform => collider != null ? collider.transform : null;
         public Vector3 point { get; internal set; }
         public float distance { get; internal set; }
     }
@@ -292,7 +322,8 @@ namespace UnityEngine
             if (go == null || !go.activeInHierarchy) return false;
             var col = go.GetComponent<Collider>();
             if (col == null || !col.enabled) return false;
-            hitInfo.collider = col; hitInfo.point = go.transform.position;
+            hitInfo.collider = col;
+            hitInfo.point = go.transform.position;
             hitInfo.distance = (go.transform.position - ray.origin).magnitude;
             return true;
         }

@@ -18,6 +18,7 @@ namespace UnityEngine
             WriteObject(sb, obj, 0);
             return sb.ToString();
         }
+
         static void WriteObject(StringBuilder sb, object obj, int depth)
         {
             sb.Append('{');
@@ -35,22 +36,38 @@ namespace UnityEngine
             }
             sb.Append('}');
         }
+
         static bool WriteValue(StringBuilder sb, object v, int depth)
         {
             switch (v)
             {
-                case null: return false;
-                case string s: sb.Append('"').Append(s.Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\n", "\\n")).Append('"'); return true;
-                case bool b: sb.Append(b ? "true" : "false"); return true;
-                case Enum e: sb.Append(Convert.ToInt64(e, CultureInfo.InvariantCulture)); return true;
-                case Object o: sb.Append("{\"instanceID\":").Append(o.GetInstanceID()).Append('}'); return true;
-                case IConvertible c when v.GetType().IsPrimitive: sb.Append(Convert.ToString(c, CultureInfo.InvariantCulture)); return true;
+                case null:
+                    return false;
+                case string s:
+                    sb.Append('"').Append(s.Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\n", "\\n")).Append('"');
+                    return true;
+                case bool b:
+                    sb.Append(b ? "true" : "false");
+                    return true;
+                case Enum e:
+                    sb.Append(Convert.ToInt64(e, CultureInfo.InvariantCulture));
+                    return true;
+                case Object o:
+                    sb.Append("{\"instanceID\":").Append(o.GetInstanceID()).Append('}');
+                    return true;
+                case IConvertible c when v.GetType().IsPrimitive:
+                    sb.Append(Convert.ToString(c, CultureInfo.InvariantCulture));
+                    return true;
             }
             var t = v.GetType();
             if (v is IList list && (t.IsArray || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>)))
             {
                 sb.Append('[');
-                for (int i = 0; i < list.Count; i++) { if (i > 0) sb.Append(','); if (!WriteValue(sb, list[i], depth + 1)) sb.Append("{}"); }
+                for (int i = 0; i < list.Count; i++)
+                {
+                    if (i > 0) sb.Append(',');
+                    if (!WriteValue(sb, list[i], depth + 1)) sb.Append("{}");
+                }
                 sb.Append(']');
                 return true;
             }
@@ -66,10 +83,12 @@ namespace UnityEngine
         {
             localPoint = default;
             if (rect == null) return false;
-            var p = rect.position; var s = rect.lossyScale;
+            var p = rect.position;
+            var s = rect.lossyScale;
             localPoint = new Vector2((screenPoint.x - p.x) / (s.x == 0 ? 1 : s.x), (screenPoint.y - p.y) / (s.y == 0 ? 1 : s.y));
             return true;
         }
+
         public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint) => RectangleContainsScreenPoint(rect, screenPoint, null);
         public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam) =>
             ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out var local) && rect.rect.Contains(local);

@@ -15,11 +15,16 @@ namespace UnityEngine.EventSystems
         static EventSystem active;
         public static EventSystem current
         {
-            get { if (active == null) active = FindFirstObjectByType<EventSystem>(); return active; }
-            set { active = value; }
+            get
+            {
+                if (active == null) active = FindFirstObjectByType<EventSystem>();
+                return active;
+            }
+            set
+            {
+                active = value;
+            }
         }
-        public GameObject currentSelectedGameObject { get; private set; }
-        public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
     }
 
     public class BaseEventData
@@ -29,7 +34,7 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+        public enum InputButton { Left = 0, Right = 1 }
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public InputButton button { get; set; }
         public Vector2 position { get; set; }
@@ -66,7 +71,16 @@ namespace UnityEngine.EventSystems
             if (target == null || !target.activeInHierarchy) return false;
             var handlers = Array.FindAll(target.GetComponents<T>(), h => !(h is Behaviour b) || b.isActiveAndEnabled);
             foreach (var h in handlers)
-                try { functor(h, eventData); } catch (Exception e) { Debug.LogException(e); }
+            {
+                try
+                {
+                    functor(h, eventData);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+            }
             return handlers.Length > 0;
         }
 

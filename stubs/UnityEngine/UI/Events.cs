@@ -7,12 +7,8 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    // Persistent listeners are the ones a scene file wires; there are no scene files here, so there are none.
     [Serializable]
-    public abstract class UnityEventBase
-    {
-        public int GetPersistentEventCount() => 0;
-    }
+    public abstract class UnityEventBase { }
 
     // Listeners added at run time are not serialized: a copied event starts with none, as in Unity.
     [Serializable]
@@ -20,10 +16,19 @@ namespace UnityEngine.Events
     {
         [NonSerialized] List<UnityAction> calls;
         List<UnityAction> Calls => calls ??= new List<UnityAction>();
-        public void AddListener(UnityAction call) { if (call != null) Calls.Add(call); }
+
+        public void AddListener(UnityAction call)
+        {
+            if (call != null) Calls.Add(call);
+        }
+
         public void RemoveListener(UnityAction call) => Calls.RemoveAll(c => c.Equals(call));
         public void RemoveAllListeners() => Calls.Clear();
-        public void Invoke() { foreach (var c in Calls.ToArray()) c(); }
+
+        public void Invoke()
+        {
+            foreach (var c in Calls.ToArray()) c();
+        }
     }
 
     [Serializable]
@@ -31,9 +36,18 @@ namespace UnityEngine.Events
     {
         [NonSerialized] List<UnityAction<T0>> calls;
         List<UnityAction<T0>> Calls => calls ??= new List<UnityAction<T0>>();
-        public void AddListener(UnityAction<T0> call) { if (call != null) Calls.Add(call); }
+
+        public void AddListener(UnityAction<T0> call)
+        {
+            if (call != null) Calls.Add(call);
+        }
+
         public void RemoveListener(UnityAction<T0> call) => Calls.RemoveAll(c => c.Equals(call));
         public void RemoveAllListeners() => Calls.Clear();
-        public void Invoke(T0 arg0) { foreach (var c in Calls.ToArray()) c(arg0); }
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (var c in Calls.ToArray()) c(arg0);
+        }
     }
 }

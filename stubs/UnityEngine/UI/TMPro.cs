@@ -11,11 +11,9 @@ namespace TMPro
     {
         [SerializeField] string m_text = "";
         public virtual string text { get => m_text; set => m_text = value; }
-        public void SetText(string sourceText) => text = sourceText;
     }
 
     public class TextMeshProUGUI : TMP_Text { }
-    public class TextMeshPro : TMP_Text { }
 
     public class TMP_Dropdown : Selectable
     {
@@ -23,12 +21,14 @@ namespace TMPro
         public class OptionData
         {
             [SerializeField] string m_Text;
-            [SerializeField] Sprite m_Image;
             public OptionData() { }
-            public OptionData(string text) { m_Text = text; }
-            public OptionData(string text, Sprite image) { m_Text = text; m_Image = image; }
+
+            public OptionData(string text)
+            {
+                m_Text = text;
+            }
+
             public string text { get => m_Text; set => m_Text = value; }
-            public Sprite image { get => m_Image; set => m_Image = value; }
         }
 
         [Serializable] public class DropdownEvent : UnityEvent<int> { }
@@ -87,7 +87,6 @@ namespace TMPro
         [SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
         public SubmitEvent onEndEdit { get => m_OnEndEdit ??= new SubmitEvent(); set => m_OnEndEdit = value; }
         public OnChangeEvent onValueChanged { get => m_OnValueChanged ??= new OnChangeEvent(); set => m_OnValueChanged = value; }
-        public int characterLimit { get => m_CharacterLimit; set => m_CharacterLimit = Math.Max(0, value); }
 
         public string text
         {

@@ -42,7 +42,11 @@ namespace UnityEngine.UI
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
         [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
         public ButtonClickedEvent onClick { get => m_OnClick ??= new ButtonClickedEvent(); set => m_OnClick = value; }
-        public virtual void OnPointerClick(PointerEventData eventData) { if (Clickable(eventData)) onClick.Invoke(); }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (Clickable(eventData)) onClick.Invoke();
+        }
     }
 
     public class Toggle : Selectable, IPointerClickHandler
@@ -58,7 +62,11 @@ namespace UnityEngine.UI
             m_IsOn = value;
             if (notify) onValueChanged.Invoke(value);
         }
-        public virtual void OnPointerClick(PointerEventData eventData) { if (Clickable(eventData)) isOn = !isOn; }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (Clickable(eventData)) isOn = !isOn;
+        }
     }
 
     public class Slider : Selectable
@@ -68,9 +76,33 @@ namespace UnityEngine.UI
         [SerializeField] bool m_WholeNumbers;
         [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
         public SliderEvent onValueChanged { get => m_OnValueChanged ??= new SliderEvent(); set => m_OnValueChanged = value; }
-        public float minValue { get => m_MinValue; set { if (m_MinValue != value) { m_MinValue = value; Set(m_Value); } } }
-        public float maxValue { get => m_MaxValue; set { if (m_MaxValue != value) { m_MaxValue = value; Set(m_Value); } } }
-        public bool wholeNumbers { get => m_WholeNumbers; set { if (m_WholeNumbers != value) { m_WholeNumbers = value; Set(m_Value); } } }
+
+        public float minValue
+        {
+            get => m_MinValue;
+            set
+            {
+                if (m_MinValue != value)
+                {
+                    m_MinValue = value;
+                    Set(m_Value);
+                }
+            }
+        }
+
+        public float maxValue
+        {
+            get => m_MaxValue;
+            set
+            {
+                if (m_MaxValue != value)
+                {
+                    m_MaxValue = value;
+                    Set(m_Value);
+                }
+            }
+        }
+
         public float value { get => m_WholeNumbers ? MathF.Round(m_Value) : m_Value; set => Set(value); }
         void Set(float input)
         {
@@ -84,9 +116,7 @@ namespace UnityEngine.UI
 
     public class ScrollRect : UIBehaviour
     {
-        public RectTransform content { get; set; }
         public float verticalNormalizedPosition { get; set; }
-        public float horizontalNormalizedPosition { get; set; }
     }
 
     public class CanvasScaler : UIBehaviour

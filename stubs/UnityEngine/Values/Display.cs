@@ -1,8 +1,8 @@
 // Stand-in for UnityEngine (display settings): Screen, Resolution, QualitySettings, Cursor and their enums; they keep values.
 namespace UnityEngine
 {
-    public enum FullScreenMode { ExclusiveFullScreen = 0, FullScreenWindow = 1, MaximizedWindow = 2, Windowed = 3 }
-    public enum CursorMode { Auto = 0, ForceSoftware = 1 }
+    public enum FullScreenMode { ExclusiveFullScreen = 0, FullScreenWindow = 1, Windowed = 3 }
+    public enum CursorMode { Auto = 0 }
 
     public struct Resolution
     {
@@ -20,27 +20,41 @@ namespace UnityEngine
         public static bool fullScreen
         {
             get => mode != FullScreenMode.Windowed;
-            set { if (value != fullScreen) mode = value ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed; }
+            set
+            {
+                if (value != fullScreen) mode = value ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed;
+            }
         }
+
         public static FullScreenMode fullScreenMode { get => mode; set => mode = value; }
         public static void SetResolution(int width, int height, bool fullscreen)
         {
-            Screen.width = width; Screen.height = height; fullScreen = fullscreen;
+            Screen.width = width;
+            Screen.height = height;
+            fullScreen = fullscreen;
         }
     }
 
     public static class QualitySettings
     {
-        public static string[] names { get; } = { "Low", "Medium", "High" };
         static int level = 1;
         public static int GetQualityLevel() => level;
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) { if (index >= 0) level = index; }
+
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges = true)
+        {
+            if (index >= 0) level = index;
+        }
     }
 
     public static class Cursor
     {
         public static Texture2D texture { get; private set; }
         public static Vector2 hotspot { get; private set; }
-        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { Cursor.texture = texture; Cursor.hotspot = hotspot; }
+
+        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode)
+        {
+            Cursor.texture = texture;
+            Cursor.hotspot = hotspot;
+        }
     }
 }

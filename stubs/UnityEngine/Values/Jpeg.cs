@@ -18,7 +18,9 @@ namespace UnityEngine
                 for (int x = 0; x < w; x++)
                 {
                     Color32 c = tex.pixels[(h - 1 - y) * w + x];
-                    line[3 * x] = c.r; line[3 * x + 1] = c.g; line[3 * x + 2] = c.b;
+                    line[3 * x] = c.r;
+                    line[3 * x + 1] = c.g;
+                    line[3 * x + 2] = c.b;
                 }
                 rows[y] = new SampleRow(line, w, 8, 3);
             }
@@ -46,10 +48,14 @@ namespace UnityEngine
                         px[(h - 1 - y) * w + x] = new Color32(r, g, b, 255);
                     }
                 }
-                tex.Allocate(w, h); tex.pixels = px;
+                tex.Allocate(w, h);
+                tex.pixels = px;
                 return true;
             }
-            catch (Exception) { return false; }
+            catch (Exception)
+            {
+                return false;
+            }
         }
     }
 }

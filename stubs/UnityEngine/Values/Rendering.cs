@@ -4,33 +4,27 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Shader : Object
-    {
-        public static Shader Find(string name) => new Shader { name = name };
-    }
+    public class Shader : Object { }
 
     // The project's shaders (URP) name the main colour "_BaseColor" and the main texture "_BaseMap".
     public class Material : Object
     {
         readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
         public Shader shader { get; set; }
         public Material() { }
-        public Material(Shader shader) { this.shader = shader; }
         public Material(Material source)
         {
-            name = source.name; shader = source.shader;
+            name = source.name;
+            shader = source.shader;
             colors = new Dictionary<string, Color>(source.colors);
-            floats = new Dictionary<string, float>(source.floats);
             textures = new Dictionary<string, Texture>(source.textures);
         }
+
         public Color color { get => GetColor("_BaseColor"); set => SetColor("_BaseColor", value); }
         public Texture mainTexture { get => GetTexture("_BaseMap"); set => SetTexture("_BaseMap", value); }
         public Color GetColor(string name) => colors.TryGetValue(name, out var c) ? c : Color.white;
         public void SetColor(string name, Color value) => colors[name] = value;
-        public float GetFloat(string name) => floats.TryGetValue(name, out var f) ? f : 0f;
-        public void SetFloat(string name, float value) => floats[name] = value;
         public Texture GetTexture(string name) => textures.TryGetValue(name, out var t) ? t : null;
         public void SetTexture(string name, Texture value) => textures[name] = value;
     }
@@ -42,23 +36,46 @@ namespace UnityEngine
     {
         Material[] shared = { new Material { name = "Default-Material" }, new Material { name = "Default-Material" } };
         [NonSerialized] HashSet<Material> owned = new HashSet<Material>();
-        public bool enabled { get; set; } = true;
 
         Material[] Instanced()
         {
             var m = (Material[])shared.Clone();
             for (int i = 0; i < m.Length; i++)
-                if (m[i] != null && !owned.Contains(m[i])) { m[i] = new Material(m[i]) { name = m[i].name + " (Instance)" }; owned.Add(m[i]); }
+            {
+                if (m[i] != null && !owned.Contains(m[i]))
+                {
+                    m[i] = new Material(m[i]) { name = m[i].name + " (Instance)" };
+                    owned.Add(m[i]);
+                }
+            }
             return shared = m;
         }
-        public Material sharedMaterial { get => shared.Length > 0 ? shared[0] : null; set => SetFirst(value); }
-        public Material[] sharedMaterials { get => (Material[])shared.Clone(); set => shared = (Material[])value.Clone(); }
-        public Material material { get => shared.Length == 0 ? null : Instanced()[0]; set { SetFirst(value); owned.Add(value); } }
-        public Material[] materials { get => (Material[])Instanced().Clone(); set { shared = (Material[])value.Clone(); owned.UnionWith(shared); } }
+
+        public Material material
+        {
+            get => shared.Length == 0 ? null : Instanced()[0];
+            set
+            {
+                SetFirst(value);
+                owned.Add(value);
+            }
+        }
+
+        public Material[] materials
+        {
+            get => (Material[])Instanced().Clone();
+            set
+            {
+                shared = (Material[])value.Clone();
+                owned.UnionWith(shared);
+            }
+        }
+
         void SetFirst(Material m)
         {
             var s = shared.Length > 0 ? (Material[])shared.Clone() : new Material[1];
-            s[0] = m; shared = s;
+            s[0] = m;
+            shared = s;
         }
     }
 
@@ -67,8 +84,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView { get; set; } = 60f;
-        public float orthographicSize { get; set; } = 5f;
-        public float aspect => (float)Screen.width / Screen.height;
 
         // The first active camera tagged MainCamera, else any active camera.
         public static Camera main
@@ -93,8 +108,6 @@ namespace UnityEngine
     public class Light : Behaviour
     {
         public float intensity { get; set; } = 1f;
-        public Color color { get; set; } = Color.white;
-        public float range { get; set; } = 10f;
     }
 
     public class Canvas : Behaviour { }

@@ -6,10 +6,10 @@ using BigGustave;
 namespace UnityEngine
 {
     public enum TextureFormat { RGBA32 = 4 }
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
+    public enum FilterMode { Point = 0, Bilinear = 1 }
     public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
     public enum RenderTextureFormat { ARGB32 = 0 }
-    public enum RenderTextureReadWrite { Default = 0, Linear = 1, sRGB = 2 }
+    public enum RenderTextureReadWrite { Default = 0, sRGB = 2 }
 
     public class Texture : Object
     {
@@ -22,7 +22,9 @@ namespace UnityEngine
         internal void Allocate(int width, int height)
         {
             if (width <= 0 || height <= 0) throw new ArgumentException($"Texture size must be positive, got {width}x{height}");
-            w = width; h = height; pixels = new Color32[width * height];
+            w = width;
+            h = height;
+            pixels = new Color32[width * height];
         }
     }
 
@@ -31,20 +33,42 @@ namespace UnityEngine
     {
         public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
         public Texture2D() : this(2, 2) { }
-        public Texture2D(int width, int height) { Allocate(width, height); }
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height) { format = textureFormat; }
+
+        public Texture2D(int width, int height)
+        {
+            Allocate(width, height);
+        }
+
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height)
+        {
+            format = textureFormat;
+        }
+
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear) : this(width, height, textureFormat, mipChain) { }
 
         int Index(int x, int y)
         {
-            if (wrapMode == TextureWrapMode.Clamp) { x = Math.Clamp(x, 0, w - 1); y = Math.Clamp(y, 0, h - 1); }
-            else { x = ((x % w) + w) % w; y = ((y % h) + h) % h; }
+            if (wrapMode == TextureWrapMode.Clamp)
+            {
+                x = Math.Clamp(x, 0, w - 1);
+                y = Math.Clamp(y, 0, h - 1);
+            }
+            else
+            {
+                x = ((x % w) + w) % w;
+                y = ((y % h) + h) % h;
+            }
             return y * w + x;
         }
+
         public Color GetPixel(int x, int y) => pixels[Index(x, y)];
-        public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < w && y < h) pixels[y * w + x] = color; }
+
+        public void SetPixel(int x, int y, Color color)
+        {
+            if (x >= 0 && y >= 0 && x < w && y < h) pixels[y * w + x] = color;
+        }
+
         public void Apply() { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false) { }
 
         // RGBA32 bytes, four per pixel, first row at the bottom.
         public void LoadRawTextureData(byte[] data)
@@ -72,9 +96,18 @@ namespace UnityEngine
     public class RenderTexture : Texture
     {
         public static RenderTexture active { get; set; }
-        public RenderTexture(int width, int height, int depth) { Allocate(width, height); }
+
+        public RenderTexture(int width, int height, int depth)
+        {
+            Allocate(width, height);
+        }
+
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format, RenderTextureReadWrite readWrite) => new RenderTexture(width, height, depthBuffer);
-        public static void ReleaseTemporary(RenderTexture temp) { if (temp != null) temp.pixels = new Color32[temp.w * temp.h]; }
+
+        public static void ReleaseTemporary(RenderTexture temp)
+        {
+            if (temp != null) temp.pixels = new Color32[temp.w * temp.h];
+        }
     }
 
     public static class Graphics
@@ -95,7 +128,14 @@ namespace UnityEngine
         public Rect rect { get; private set; }
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; } = 100f;
-        public Sprite() { texture = new Texture2D(); rect = new Rect(0, 0, 2, 2); pivot = new Vector2(1, 1); }
+
+        public Sprite()
+        {
+            texture = new Texture2D();
+            rect = new Rect(0, 0, 2, 2);
+            pivot = new Vector2(1, 1);
+        }
+
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
         {
             if (texture == null) throw new ArgumentNullException(nameof(texture));
@@ -127,7 +167,14 @@ namespace UnityEngine
             if (tex == null || data == null || data.Length < 8) return false;
             if (data[0] != 0x89 || data[1] != (byte)'P' || data[2] != (byte)'N' || data[3] != (byte)'G') return JpegCodec.Decode(tex, data);
             Png png;
-            try { png = Png.Open(data, new PngOpenerSettings()); } catch (Exception) { return false; }
+            try
+            {
+                png = Png.Open(data, new PngOpenerSettings());
+            }
+            catch (Exception)
+            {
+                return false;
+            }
             tex.Allocate(png.Width, png.Height);
             for (int y = 0; y < png.Height; y++)
                 for (int x = 0; x < png.Width; x++)
