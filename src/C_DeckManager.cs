@@ -116,9 +116,10 @@ public class C_DeckManager : MonoBehaviour
             }
 
             selectedDeckText.text = string.Format(LeanLocalization.GetTranslationText("Selected Deck"), selectedDeck);
+            deckDropdown.onValueChanged.RemoveListener(OnDeckSelected);
             UpdateDeckDropdown();
-            // This adds another OnDeckSelected listener each time an initial deck is chosen.
-            // Choosing more than once makes one later change run the handler several times.
+            // The OnDeckSelected listener is detached while the list is refilled and attached
+            // once afterwards, so choosing again keeps a single listener.
             deckDropdown.onValueChanged.AddListener(OnDeckSelected);
             RestoreLastSelectedDeck();
         }
