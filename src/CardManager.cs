@@ -36,7 +36,7 @@ public class CardManager : MonoBehaviour
     public int permanentBonusConcertPoints;
     /// <summary>
     /// Points to restore when the card is reactivated. Entering the hand resets it to the printed
-    /// value, and every deactivation overwrites it with the current points before they are zeroed.
+    /// value, and every deactivation of an active card overwrites it with the current points before they are zeroed.
     /// </summary>
     public int beforeDesactiveConcertPoints;
     public bool appliedBonus = false;
@@ -575,6 +575,7 @@ public class CardManager : MonoBehaviour
             // Any tempo lock held by this card is released before its points drop to zero.
             tempoManager.UnlockTempoIfNeeded(cardId);
             DesactivateCardSfx();
+            bool wasDesactive = currentInGameState == InGameState.Desactive;
             currentInGameState = InGameState.Desactive;
 
             if (isDeepDeactivation)
@@ -589,7 +590,12 @@ public class CardManager : MonoBehaviour
 
             // Bonuses are recalculated before the state refresh saves the points and zeroes them.
             cardsManager.RecalculateBonuses();
+            int savedConcertPoints = beforeDesactiveConcertPoints;
             UpdateCardInGameState();
+            if (wasDesactive)
+            {
+                beforeDesactiveConcertPoints = savedConcertPoints;
+            }
 
             if (gameManager.tutorial && !gameManager.gameOver)
             {
