@@ -152,11 +152,10 @@ private void ApplyInstrumentsBonus(CardManager instrumentCard)
     
     if (instrumentCard.cardNameKey == "117" && instrumentCard.currentInGameState == CardManager.InGameState.Active)
     {
-        // Both counts are fixed to Player.one and Player.two, not to this card's owner or
-        // opponent, and neither applies a subtype filter; the total is the sum of the two counts
-        // whatever the local names suggest.
+        // The first count is the opponent's instruments and the second is this card's owner's
+        // Woodwind instruments; the total is the sum of the two counts.
         int opponentInstruments = CountCardsByCondition(
-            CardManager.Player.one,
+            instrumentCard.currentPlayer == CardManager.Player.one ? CardManager.Player.two : CardManager.Player.one,
             CardManager.CardType.Instrument,
             null,
             null,
@@ -167,9 +166,9 @@ private void ApplyInstrumentsBonus(CardManager instrumentCard)
         );
 
         int ownWoodwind = CountCardsByCondition(
-            CardManager.Player.two,
+            instrumentCard.currentPlayer,
             CardManager.CardType.Instrument,
-            null,
+            CardManager.CardSubtype.Woodwind,
             null,
             null,
             null,
