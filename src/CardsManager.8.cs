@@ -611,7 +611,15 @@ public partial class CardsManager : MonoBehaviour
             if (eligibleCards.Count > 0)
             {
                 // Sélectionner une carte aléatoire parmi les cartes passives
-                int randomIndex = UnityEngine.Random.Range(0, eligibleCards.Count);
+                int randomIndex;
+                if (gameManager.aiPlayer.player2IsAI)
+                {
+                    randomIndex = UnityEngine.Random.Range(0, eligibleCards.Count);
+                }
+                else
+                {
+                    randomIndex = multiplayerManager.GetRandomValue(0, eligibleCards.Count);
+                }
                 CardManager randomCard = cardManagers[eligibleCards[randomIndex]];
 
                 if (randomCard != null)
