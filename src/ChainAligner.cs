@@ -18,13 +18,13 @@ public class ChainAligner : MonoBehaviour
 
         // Coloca y alinea el primer plano con la dirección del segundo plano
         planes[0].transform.position = startPoint.position;
-        // The end planes aim at their neighbours' positions before the loop moves them. A second
-        // call can therefore change their rotation.
-        planes[0].transform.rotation = Quaternion.LookRotation((planes[1].transform.position - planes[0].transform.position).normalized, Vector3.up);
+        // The end planes aim at their neighbours' computed positions, so a second
+        // call gives the same rotation.
+        planes[0].transform.rotation = Quaternion.LookRotation((PlanePosition(1) - planes[0].transform.position).normalized, Vector3.up);
 
         // Coloca y alinea el último plano con la dirección del penúltimo plano
         planes[planes.Length - 1].transform.position = endPoint.position;
-        planes[planes.Length - 1].transform.rotation = Quaternion.LookRotation((planes[planes.Length - 1].transform.position - planes[planes.Length - 2].transform.position).normalized, Vector3.up);
+        planes[planes.Length - 1].transform.rotation = Quaternion.LookRotation((planes[planes.Length - 1].transform.position - PlanePosition(planes.Length - 2)).normalized, Vector3.up);
 
         // Coloca y alinea los planos intermedios con base tanto en algunos superiores como inferiores
         for (int i = 1; i < planes.Length - 1; i++)
@@ -38,12 +38,27 @@ public class ChainAligner : MonoBehaviour
 
             // Calcula la rotación basada en la dirección al plano anterior y al siguiente
             Vector3 previousPlanePosition = planes[i - 1].transform.position;
-            // planes[i-1] has already been moved in this pass, but planes[i+1] still holds its old
-            // position, except for the last plane.
-            Vector3 nextPlanePosition = planes[i + 1].transform.position;
+            // planes[i-1] has already been moved in this pass; planes[i+1] may not have been, so
+            // its computed position is used.
+            Vector3 nextPlanePosition = PlanePosition(i + 1);
             Vector3 directionToNext = (nextPlanePosition - previousPlanePosition).normalized;
             planes[i].transform.rotation = Quaternion.LookRotation(directionToNext, Vector3.up);
         }
+    }
+
+    private Vector3 PlanePosition(int index)
+    {
+        if (index == 0)
+        {
+            return startPoint.position;
+        }
+        if (index == planes.Length - 1)
+        {
+            return endPoint.position;
+        }
+        Vector3 position = SShapeCurve(startPoint.position, endPoint.position, index, planes.Length, curveIntensity);
+        position.y = startPoint.position.y;
+        return position;
     }
 
     private Vector3 SShapeCurve(Vector3 start, Vector3 end, int index, int total, float intensity)
