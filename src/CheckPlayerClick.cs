@@ -19,6 +19,16 @@ public class CheckPlayerClick : MonoBehaviour
     public bool click;
     public CardManager cardManager;
 
+    void Update()
+    {
+        // OnMouseDown only fires for the left button, so the right button is polled while hovered.
+        if (check && Input.GetMouseButtonDown(1))
+        {
+            cardManager.HandleMouseDown(playerClick, false);
+            click = true;
+        }
+    }
+
     void OnMouseEnter()
     {
         check = true;

@@ -525,7 +525,7 @@ namespace UnityEngine
                 if (h != null) SendAll(h, "OnMouseEnter");
             }
             if (h != null) SendAll(h, "OnMouseOver");
-            if (Input.GetMouseButtonDown(0) || Input.GetMouseButtonDown(1))
+            if (Input.GetMouseButtonDown(0))
             {
                 pressed = h;
                 if (h != null) SendAll(h, "OnMouseDown");
