@@ -110,12 +110,15 @@ public class InspirationPointsManager : MonoBehaviour
         // Lose points
         for (int i = inspirationPointsObjects.Length - 1; i >= 0; i--)
         {
-            if (i < inspirationLights.Length && i < currentPoints && i >= points)
+            if (i < currentPoints && i >= points)
             {
-                // Play inspiration bulb off SFX
-                InspirationBulbOffSfx(inspirationPointsObjects[i]);
+                if (i < inspirationLights.Length)
+                {
+                    // Play inspiration bulb off SFX
+                    InspirationBulbOffSfx(inspirationPointsObjects[i]);
 
-                yield return StartCoroutine(FlashLightOff(inspirationLights[i]));
+                    yield return StartCoroutine(FlashLightOff(inspirationLights[i]));
+                }
 
                 // The empty material is applied only after the off flash finishes.
                 MeshRenderer meshRenderer = inspirationPointsObjects[i].GetComponent<MeshRenderer>();
