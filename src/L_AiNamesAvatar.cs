@@ -345,7 +345,9 @@ public class L_AiNamesAvatar : MonoBehaviour
         // array.
         Texture2D avatar = avatars[UnityEngine.Random.Range(0, avatars.Length)];
         Texture2D flippedAvatar = FlipTexture(avatar);
-        return flippedAvatar.EncodeToJPG(); // Encode texture into JPG format
+        byte[] encodedAvatar = flippedAvatar.EncodeToJPG(); // Encode texture into JPG format
+        Destroy(flippedAvatar);
+        return encodedAvatar;
     }
     /// <summary>
     /// Mirrors vertically: row y goes to height-1-y, so with a height of 4, row 0 lands on row 3.
@@ -380,6 +382,7 @@ public class L_AiNamesAvatar : MonoBehaviour
         {
             Texture2D flippedAvatar = FlipTexture(avatar);
             avatarsList.Add(flippedAvatar.EncodeToJPG());
+            Destroy(flippedAvatar);
         }
         return avatarsList;
     }
