@@ -37,6 +37,8 @@ public class L_MatchMaking : MonoBehaviour
     private bool isClientDataReceived = false; // Set to true when data is received on the server
     public bool isReadyOk = false; // Final check before starting the game
 
+    private Coroutine searchCoroutine; // Running search coroutine, so a restart can replace it
+
     private int reconnectAttempts = 0;
     private const int maxReconnectAttempts = 3;
 
@@ -135,7 +137,7 @@ public class L_MatchMaking : MonoBehaviour
         // Inicializar el CallResult
         callResult = CallResult<LobbyMatchList_t>.Create(OnLobbyMatchList);
 
-        StartCoroutine(SearchForMatch()); // Start the matchmaking process
+        searchCoroutine = StartCoroutine(SearchForMatch()); // Start the matchmaking process
     }
 
     IEnumerator SearchForMatch()
@@ -506,7 +508,11 @@ public class L_MatchMaking : MonoBehaviour
         isReadyOk = false;
 
         // Iniciar de nuevo el proceso de búsqueda
-        StartCoroutine(SearchForMatch());
+        if (searchCoroutine != null)
+        {
+            StopCoroutine(searchCoroutine);
+        }
+        searchCoroutine = StartCoroutine(SearchForMatch());
     }
 
     private void SendClientData()
