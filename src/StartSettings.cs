@@ -47,7 +47,7 @@ public class StartSettings : MonoBehaviour
         LoadInitialAudioValues();
         // Set initial resolution and screen mode to fullscreen window
         SetInitialResolution();
-        SetScreenMode(1); // Fullscreen Window
+        SetScreenMode(PlayerPrefs.GetInt("ScreenModeIndex", 1)); // Fullscreen Window unless a mode is saved
     }
 
     private void SetInitialResolution()
@@ -88,29 +88,26 @@ public class StartSettings : MonoBehaviour
 
     /// <summary>
     /// 0 is exclusive fullscreen, 1 fullscreen window, 2 windowed; any other index falls back to
-    /// windowed but is still saved as given. Acts only while no "ResolutionIndex" is saved.
+    /// windowed but is still saved as given.
     /// </summary>
     public void SetScreenMode(int index)
     {
-        if (!PlayerPrefs.HasKey("ResolutionIndex"))
+        FullScreenMode screenMode = FullScreenMode.Windowed;
+        switch (index)
         {
-            FullScreenMode screenMode = FullScreenMode.Windowed;
-            switch (index)
-            {
-                case 0:
-                    screenMode = FullScreenMode.ExclusiveFullScreen;
-                    break;
-                case 1:
-                    screenMode = FullScreenMode.FullScreenWindow;
-                    break;
-                case 2:
-                    screenMode = FullScreenMode.Windowed;
-                    break;
-            }
-            Screen.fullScreenMode = screenMode;
-            PlayerPrefs.SetInt("ScreenModeIndex", index);
-            PlayerPrefs.Save();
+            case 0:
+                screenMode = FullScreenMode.ExclusiveFullScreen;
+                break;
+            case 1:
+                screenMode = FullScreenMode.FullScreenWindow;
+                break;
+            case 2:
+                screenMode = FullScreenMode.Windowed;
+                break;
         }
+        Screen.fullScreenMode = screenMode;
+        PlayerPrefs.SetInt("ScreenModeIndex", index);
+        PlayerPrefs.Save();
     }
 
     private void LoadInitialAudioValues()
