@@ -106,7 +106,10 @@ public class UI_LoadScene : MonoBehaviour
     void OnDestroy()
     {
         // Cleaning up listeners to avoid memory leaks
-        playNowButton.onClick.RemoveListener(LoadGameScene);
+        if (playNowButton != null)
+        {
+            playNowButton.onClick.RemoveListener(LoadGameScene);
+        }
         if (playWithFriendsButton != null)
         {
             playWithFriendsButton.onClick.RemoveListener(LoadPlayWithFriendsScene);
