@@ -30,6 +30,7 @@ public static class StatsSaveLoadManager
         if (File.Exists(path))
         {
             BinaryFormatter formatter = new BinaryFormatter();
+            formatter.Binder = new CampaignSaveLoadManager.SaveFileBinder();
             FileStream stream = new FileStream(path, FileMode.Open);
 
             // Deserializing the player stats object
