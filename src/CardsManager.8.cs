@@ -339,7 +339,6 @@ public partial class CardsManager : MonoBehaviour
             if (card != null)
             {
                 card.DesactivateCard(true);
-                card.UpdateCardInGameState();
             }
         }
         // Médiatique
@@ -438,7 +437,6 @@ public partial class CardsManager : MonoBehaviour
                     if (cardManager.currentSubtype == CardManager.CardSubtype.Brass && cardManager.currentState == CardManager.CardState.InGame)
                     {
                         cardManager.DesactivateCard(true);
-                        cardManager.UpdateCardInGameState();
                     }
                 }
             }
@@ -506,7 +504,6 @@ public partial class CardsManager : MonoBehaviour
                     }
                     GameObject randomCard = brassCards[randomIndex];
                     cardManagers[randomCard].DesactivateCard(true);
-                    cardManagers[randomCard].UpdateCardInGameState();
                 }
             }
         }
@@ -535,7 +532,6 @@ public partial class CardsManager : MonoBehaviour
                 }
                 CardManager randomCard = eligibleCards[randomIndex];
                 randomCard.DesactivateCard(true);
-                randomCard.UpdateCardInGameState();
             }
         }
 
@@ -575,7 +571,6 @@ public partial class CardsManager : MonoBehaviour
                     if (cardManager.currentSubtype == CardManager.CardSubtype.Keyboard && cardManager.currentState == CardManager.CardState.InGame)
                     {
                         cardManager.DesactivateCard(true);
-                        cardManager.UpdateCardInGameState();
                     }
                 }
             }
