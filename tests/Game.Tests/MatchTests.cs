@@ -258,6 +258,36 @@ namespace Game.Tests
             Assert.All(music.metronomeManager.pendulumAnimator, a => Assert.Equal(0, a.GetInteger("Tempo")));
         }
 
+        // Job 24: card 117 adds the opponent's deactivated instruments and its owner's deactivated Woodwinds, not its owner's String.
+        [Fact]
+        public void Card117CountsTheOpponentsInstrumentsAndItsOwnWoodwinds()
+        {
+            StartMatch(new[] { "109", "117", "118" }, new[] { "002", "016" });
+            gm.UpdateInspirationPoints(20, 1);
+            Play(InHand("109"));
+            var keyboard = InHand("117");
+            Play(keyboard);
+            NextTurn();
+            gm.UpdateInspirationPoints(20, 1);
+            var violin = InHand("118");
+            Play(violin);
+            int points = keyboard.concertPoints;
+            violin.DesactivateCard();
+            Assert.Equal(points, keyboard.concertPoints);
+        }
+
+        // Job 24: a card deactivated a second time still gets its points back when it is activated.
+        [Fact]
+        public void ACardDeactivatedTwiceGetsItsPointsBack()
+        {
+            StartMatch(new[] { "118", "109" }, new[] { "002", "016" });
+            var violin = InHand("118");
+            Play(violin);                                                // no sheet music: deactivated
+            violin.DesactivateCard(true);
+            violin.ActivateCard(true);
+            Assert.Equal(1, violin.concertPoints);
+        }
+
         // Job 24: a passive action locks the tempo while a Choir instrument is in play; discarding it unlocks.
         [Fact]
         public void PassiveActionLocksTheTempoUntilDiscarded()
