@@ -65,7 +65,7 @@ public partial class CardsManager : MonoBehaviour
     private bool isEffectApplying545 = false;
 
     #region Tempo Bonus System
-#if OLD_KEY_SCHEME // kept out of the build: CardsManager.10.cs holds these maps in the catalogue's keys
+#if OLD_KEY_SCHEME // kept out of the build: CardsManager.CardMaps.cs holds these maps in the catalogue's keys
     /// <summary>
     /// Maps card keys to the tempo condition under which they activate. "any" means every tempo
     /// state.
@@ -391,7 +391,7 @@ public partial class CardsManager : MonoBehaviour
         }
     };
 
-#if OLD_KEY_SCHEME // kept out of the build: CardsManager.10.cs holds these maps in the catalogue's keys
+#if OLD_KEY_SCHEME // kept out of the build: CardsManager.CardMaps.cs holds these maps in the catalogue's keys
     private static readonly HashSet<string> instantActionCardsRequireTarget = new()
         {
             "1050453", // Autotune

@@ -1,294 +1,126 @@
-using UnityEngine;
-using System.Runtime.Serialization.Formatters.Binary;
 using System;
-using System.Collections.Generic;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+using UnityEngine;
 
-[Serializable]
-public class PlayerStats
+public static class StatsSaveLoadManager
 {
-    // Player name
-    public string playerName;
+    private static string path = Application.persistentDataPath + "/PlayerStats.sav";
 
-    // Player avatar
-    public byte[] playerAvatar; 
-    
-    // Player claps
-    public int claps;
-    
-    // Player cards
-    public Dictionary<string, int> playerCards;
-    
-    // Player items
-    public Dictionary<int, int> playerItems;
-    
-    // Player basic packs
-    public int basicPack;
-    
-    // Player Equipped Items
-    public Dictionary<string, int> equippedItems;
-
-    public Dictionary<string, List<string>> playerDecks;
-
-    public Dictionary<string, Dictionary<string, int>> playerDeckCards;
-
-    public string lastSelectedDeckName;
-
-    public const int MaxCardsPerType = 10;
-
-    // Variables for stats
-    public int rank; // Player's rank based in claps
-    public int clapsRecived; // How many claps has the player
-    public int matchesWon; // How many matches has the player won
-    public int imminentvictory; // How many times the Imminentvictory card has been used
-    public int matchesLost; // How many matches the player has lost
-    public int matchesPlayed; // How many matches the player has played
-    public int winRate;
-    public List<int> timePerMatch; // How many seconds the player has spent in the match
-    public int timePlayed;
-    public int cardCollection; // How many cards the player has
-    public int totalCards;
-    public int itemCollection; // How many items the player has
-    public int cardPacksOpened; // How many cards packs the player has opened
-    public int campaignFinished; // How many campaigns the player has finished
-    
-    // Player primary and secondary colors
-    public string primaryColor;
-    public string secondaryColor;
-    
-    // Variables for the AI opponents
-    public List<string> usedNames; // List to store used names
-    public List<byte[]> usedAvatars; // List to store used avatars
-    public List<int> usedDecks; // List to store used decks
-
-    
-    public PlayerStats()
+    // Saving stats information
+    public static void SaveStats(PlayerStats stats)
     {
-        // Initialize the array of cards
-        playerCards = new Dictionary<string, int>();
-        
-        // Initialize the array of items
-        playerItems = new Dictionary<int, int>();
+        // Creating a binary formatter
+        BinaryFormatter formatter = new BinaryFormatter();
 
-        // Initialize EquippedItems
-        equippedItems = new Dictionary<string, int>();
+        // Opening a file stream to write to the file path
+        FileStream stream = new FileStream(path, FileMode.Create);
 
-        // Initialize the array of decks
-        playerDecks = new Dictionary<string, List<string>>();
+        // Serializing the player stats object
+        formatter.Serialize(stream, stats);
 
-        // Initialize the array of cards in decks
-        playerDeckCards = new Dictionary<string, Dictionary<string, int>>();
-
-        // Initialize the last selected deck
-        lastSelectedDeckName = "";
-        
-        // Initialize the time per match
-        timePerMatch = new List<int>();
-
-        // Initialize primary and secondary colors
-        primaryColor = "#B18928"; // Gold
-        secondaryColor = "#2874B1"; // Blue
-        
-        // Initialize playerName and playerAvatar
-        playerName = "";
-        playerAvatar = null;
-        usedNames = new List<string>();
-        usedAvatars = new List<byte[]>();
-        usedDecks = new List<int>();
+        // Closing the file stream
+        stream.Close();
     }
 
-    // Method to add cards to playerCards
-    public void AddCard(string cardId, int quantity)
-    {
-        if (playerCards.ContainsKey(cardId))
-        {
-            playerCards[cardId] += quantity;
 
-            if(playerCards[cardId] > MaxCardsPerType)
+    // Loading Stats information
+    public static PlayerStats LoadStats()
+    {
+        if (File.Exists(path))
+        {
+            BinaryFormatter formatter = new BinaryFormatter();
+            formatter.Binder = new CampaignSaveLoadManager.SaveFileBinder();
+            FileStream stream = new FileStream(path, FileMode.Open);
+
+            // Deserializing the player stats object
+            PlayerStats data = formatter.Deserialize(stream) as PlayerStats;
+            stream.Close();
+
+            if (data.playerDecks == null)
             {
-                playerCards[cardId] = MaxCardsPerType;
+                data.playerDecks = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>>();
             }
-        }
-        else
-        {
-            playerCards[cardId] = Mathf.Min(quantity, MaxCardsPerType);
-        }
-    }
-
-    // Method to add items to playerItems
-    public void AddItem(int itemId, int quantity)
-    {
-        if(itemId == 0)
-        {
-            basicPack += quantity;
-        }
-        else
-        {
-            if (playerItems.ContainsKey(itemId))
+            
+            // Initialize the array of cards if it's null
+            if (data.playerCards == null)
             {
-                playerItems[itemId] += quantity;
-                itemCollection += quantity;
+                data.playerCards = new System.Collections.Generic.Dictionary<string, int>();
+            }
+
+            // Initialize the array of cards in decks if it's null
+            if (data.playerDeckCards == null)
+            {
+                data.playerDeckCards = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.Dictionary<string, int>>();
+            }
+
+            // Initialize playerName and playerAvatar
+            if (string.IsNullOrEmpty(data.playerName))
+            {
+                data.playerName = "";
+            }
+
+            if (data.playerAvatar == null)
+            {
+                data.playerAvatar = null;
+            }
+
+            if (data.timePerMatch == null)
+            {
+                data.timePerMatch = new System.Collections.Generic.List<int>();
+            }
+
+            // Initialize EquippedItems if null
+            if (data.equippedItems == null)
+            {
+                data.equippedItems = new System.Collections.Generic.Dictionary<string, int>();
+            }
+
+            // Initialize AI opponents
+            if (data.usedNames == null)
+            {
+                data.usedNames = new System.Collections.Generic.List<string>();
+            }
+
+            if (data.usedAvatars == null)
+            {
+                data.usedAvatars = new System.Collections.Generic.List<byte[]>();
+            }
+            
+            if (data.usedDecks == null)
+            {
+                data.usedDecks = new System.Collections.Generic.List<int>();
+            }
+
+            return data;
+        }
+        else
+        {
+            Debug.Log("Save file not found in " + path + ", creating a new one with default values.");
+            
+            // Creating default stats
+            PlayerStats stats = new PlayerStats();
+            
+            // Save default stats to file
+            SaveStats(stats);
+            
+            // Get the reference to UI_MenuController
+            UI_MenuController menuController = UnityEngine.Object.FindFirstObjectByType<UI_MenuController>();
+            
+            if (menuController != null)
+            {
+                // Call the method to deactivate all panels and then activate NameMenuPanel
+                menuController.DeactivateAllPanels();
+                menuController.ActivateStartingPanel();
+                
+                return stats;
             }
             else
             {
-                playerItems.Add(itemId, quantity);
-                itemCollection += quantity;
-            }   
-        }   
-    }
-    
-    // Method to equip an item to a category
-    public void EquipItem(string category, int itemId)
-    {
-        if (equippedItems == null)
-        {
-            equippedItems = new Dictionary<string, int>();
+                Debug.LogError("UI_MenuController not found in the scene.");
+            }
+            
+            return stats;
         }
-        
-        if (equippedItems.ContainsKey(category))
-        {
-            equippedItems[category] = itemId;
-        }
-        else
-        {
-            equippedItems.Add(category, itemId);
-        }
-    }
-    
-    // Method to add claps
-    public void AddClaps(int amount)
-    {
-        claps += amount;
-        clapsRecived += amount;
-    }
-    
-    // Method to remove claps
-    public void RemoveClaps(int amount)
-    {
-        claps -= amount;
-
-        // Ensure claps do not go below 0
-        if (claps < 0)
-        {
-            claps = 0;
-        }
-    }
-    
-    // Method to win match
-    public void MatchWon(int amount)
-    {
-        matchesWon += amount;
-        matchesPlayed += amount; // Match count
-    }
-    
-    
-    // Method to check if IMMINENTVICTORY was played
-    public void Imminentvictory(int amount)
-    {
-        imminentvictory += amount;
-    }
-    
-    // Method to loss match
-    public void MatchesLost(int amount)
-    {
-        matchesLost += amount;
-        matchesPlayed += amount; // Match count
-    }
-    
-    // Method to open card pack
-    public void CardPacksOpened(int amount)
-    {
-        cardPacksOpened += amount;
-    }
-    
-    // Method to close campaign
-    public void CampaignFinished(int amount)
-    {
-        campaignFinished += amount;
-    }
-    
-    // Methods for ai opponents
-    public string GetNextAIName(List<string> availableNames)
-    {
-        // If all names have been used, reset the usedNames list
-        if (usedNames.Count >= availableNames.Count)
-        {
-            usedNames.Clear();
-        }
-
-        string nextAIName;
-        do
-        {
-            // Choose a random name
-            nextAIName = availableNames[UnityEngine.Random.Range(0, availableNames.Count)];
-        } while (usedNames.Contains(nextAIName));
-        // Add the selected name to the list of used names
-        usedNames.Add(nextAIName);
-
-        return nextAIName;
-    }
-
-    public byte[] GetNextAIAvatar(List<byte[]> availableAvatars)
-    {
-        if (usedAvatars.Count >= availableAvatars.Count)
-        {
-            usedAvatars.Clear();
-        }
-        
-        byte[] nextAIAvatar;
-        do
-        {
-            // Choose a random avatar from the list
-            nextAIAvatar = availableAvatars[UnityEngine.Random.Range(0, availableAvatars.Count)];
-        } while (usedAvatars.Contains(nextAIAvatar));
-        // Add the selected avatar to the list of used avatars
-        usedAvatars.Add(nextAIAvatar);
-        
-        return nextAIAvatar;
-    }
-
-    
-    public int GetNextAIDeck(int deckCount)
-    {
-        if (usedDecks.Count >= deckCount)
-        {
-            usedDecks.Clear();
-        }
-        
-        int nextAIDeck;
-        do
-        {
-            nextAIDeck = UnityEngine.Random.Range(0, deckCount);
-        } while (usedDecks.Contains(nextAIDeck));
-        
-        // Add the selected deck to the list of used decks
-        usedDecks.Add(nextAIDeck);
-        
-        return nextAIDeck;
-    }
-}
-
-// Avatar extension methods
-public static class Texture2DExtensions
-{
-    // Method to convert Texture2D to byte array using Unity's PNG encoding
-    public static byte[] ToByteArray(this Texture2D texture)
-    {
-        return texture.EncodeToPNG();
-    }
-
-    // Method to convert byte array back to Texture2D using Unity's PNG decoding
-    public static Texture2D FromByteArray(this byte[] data)
-    {
-        if (data == null || data.Length == 0)
-        {
-            return null; // Return null for empty or invalid data
-        }
-
-        Texture2D texture = new Texture2D(2, 2); // Create texture with default size
-
-        // LoadImage automatically handles resizing to fit the data's dimensions
-        texture.LoadImage(data);
-
-        return texture;
     }
 }
