@@ -701,7 +701,7 @@ public class AIPlayer : MonoBehaviour
                     return false;
                 break;
             case CardManager.CardType.Instrument:
-                var cardsInInstrumentPlayer2Synch = cardsManager.GetCardsInGame(2);
+                var cardsInGamePlayer2 = cardsManager.GetCardsInGame(2);
 
                 // With 10 instruments in game, this check is not pure: it discards the weakest own
                 // instrument when the new card has strictly more concert points. On a tie, nothing
@@ -709,7 +709,7 @@ public class AIPlayer : MonoBehaviour
                 if (cardsManager.cardsInInstrumentPlayer2 >= 10)
                 {
                     CardManager lowestConcertPointCard = null;
-                    foreach (var card1 in cardsInInstrumentPlayer2Synch)
+                    foreach (var card1 in cardsInGamePlayer2)
                     {
                         if (card1.currentType == CardManager.CardType.Instrument)
                         {
@@ -751,12 +751,12 @@ public class AIPlayer : MonoBehaviour
         return true; // Si no se cumple ninguna de las condiciones anteriores, se puede jugar la carta
     }
 
-    private IEnumerator DiscardUnnecessaryCards(int rev)
+    private IEnumerator DiscardUnnecessaryCards(int round)
     {
         // Si hay 7 o más cartas en mano, intenta liberar espacio
         if (cardsManager.cardsInHandPlayer2 >= 7)
         {
-            // A snapshot taken before any replacement or discard. The rev 2 pick below is made
+            // A snapshot taken before any replacement or discard. The round 2 pick below is made
             // from this list, not from the current hand.
             var handCards = cardsManager.currentHandPlayer2.Select(c => cardManagers[c]).ToList();
 
@@ -799,7 +799,7 @@ public class AIPlayer : MonoBehaviour
                 }
             }
 
-            if (rev == 2)
+            if (round == 2)
             {
                 if (cardsManager.cardsInHandPlayer2 >= 7)
                 {
@@ -885,7 +885,7 @@ public class AIPlayer : MonoBehaviour
 
         // In round 2, with 7 or more cards still in hand, one more card of any type is discarded:
         // the one with the fewest concert points.
-        if (rev == 2) {
+        if (round == 2) {
 
             // Descartar una carta adicional si el conteo de cartas es igual o mayor que 7
             if (cardsManager.cardsInHandPlayer2 >= 7)

@@ -221,9 +221,9 @@ public class C_LevelSetup : MonoBehaviour, IPointerEnterHandler, IPointerExitHan
 
                     // Loaded from a Resources folder by path. Renaming or moving the asset makes
                     // this return null, and only the error log below reports it.
-                    Material playerSatApp = Resources.Load<Material>("Materials/PlayerFrameCampaign");
+                    Material playerFrameMaterial = Resources.Load<Material>("Materials/PlayerFrameCampaign");
 
-                    if (playerSatApp != null)
+                    if (playerFrameMaterial != null)
                     {
                         // The frame goes into material slot 1, so the renderer needs at least two
                         // materials.
@@ -232,13 +232,13 @@ public class C_LevelSetup : MonoBehaviour, IPointerEnterHandler, IPointerExitHan
                             // The materials array is a copy. The change only applies once it is
                             // assigned back.
                             Material[] materials = meshRenderer.materials;
-                            materials[1] = playerSatApp;
+                            materials[1] = playerFrameMaterial;
                             meshRenderer.materials = materials;
                             if (ColorUtility.TryParseHtmlString(StatsSaveLoadManager.LoadStats().primaryColor, out Color colorPrimary))
                             {
                                 // The color is set on the loaded asset itself, so every renderer
                                 // using PlayerFrameCampaign gets the player's primary color.
-                                playerSatApp.SetColor("_BaseColor", colorPrimary);
+                                playerFrameMaterial.SetColor("_BaseColor", colorPrimary);
                             }
                             else
                             {

@@ -1143,8 +1143,8 @@ public partial class CardsManager : MonoBehaviour
 
                 // The discard pile sits at a fixed height. Player one's pile is at z = 0.1 and
                 // player two's at z = -0.1.
-                Vector3 discardPosition = new Vector3(0, this.discardPosition, selectedCard.currentPlayer == CardManager.Player.one ? 0.1f : -0.1f);
-                StartCoroutine(MoveCardToDiscard(selectedCard.gameObject, discardPosition, 0.8f));
+                Vector3 targetLocalPosition = new Vector3(0, this.discardPosition, selectedCard.currentPlayer == CardManager.Player.one ? 0.1f : -0.1f);
+                StartCoroutine(MoveCardToDiscard(selectedCard.gameObject, targetLocalPosition, 0.8f));
 
                 selectedCard.ActivateCard(true, false);
                 selectedCard.ChangeState(CardManager.CardState.InDiscard);

@@ -31,7 +31,7 @@ public class L_AiDeck : MonoBehaviour
         // The count is passed so the stats side knows the current range, which grows or shrinks
         // whenever a deck is added or removed. Stats are loaded fresh on every call, so nothing
         // about the choice is cached on this component.
-        var val = StatsSaveLoadManager.LoadStats().GetNextAIDeck(aiDecks.Count);
+        var deckIndex = StatsSaveLoadManager.LoadStats().GetNextAIDeck(aiDecks.Count);
         // A new list is built on every call, so the caller can reorder, remove or draw from it
         // without touching the stored deck lists.
         var allCards = new List<string>();
@@ -39,7 +39,7 @@ public class L_AiDeck : MonoBehaviour
         // Walks the chosen deck in Dictionary enumeration order. .NET does not promise that order,
         // and nothing here shuffles. The result keeps all copies of one code together, for example
         // "003","003","004","004","010". Shuffle it before use if draw order matters.
-        foreach (var card in aiDecks[val])
+        foreach (var card in aiDecks[deckIndex])
         {
             // A count of zero or a negative count adds no copies, so that code is simply missing
             // from the result. Nothing throws in that case. A count of 10, like "421" in the list

@@ -253,10 +253,10 @@ public class UI_AudioManager : MonoBehaviour
 
             // This is a global Studio parameter, so it affects every event that reads MainTheme,
             // not only this instance.
-            FMOD.RESULT setgameLevelResult = studioSystem.setParameterByName("MainTheme", playlistInstance);
-            if (setgameLevelResult != FMOD.RESULT.OK)
+            FMOD.RESULT setMainThemeResult = studioSystem.setParameterByName("MainTheme", playlistInstance);
+            if (setMainThemeResult != FMOD.RESULT.OK)
             {
-                Debug.LogError($"Error al establecer 'MainTheme' en la instancia: {setgameLevelResult}");
+                Debug.LogError($"Error al establecer 'MainTheme' en la instancia: {setMainThemeResult}");
                 return;
             }
 
@@ -267,10 +267,10 @@ public class UI_AudioManager : MonoBehaviour
             // Outside campaign mode the parameter is always 0.
             FMOD.Studio.System studioSystem = RuntimeManager.StudioSystem;
 
-            FMOD.RESULT setgameLevelResult = studioSystem.setParameterByName("MainTheme", 0);
-            if (setgameLevelResult != FMOD.RESULT.OK)
+            FMOD.RESULT setMainThemeResult = studioSystem.setParameterByName("MainTheme", 0);
+            if (setMainThemeResult != FMOD.RESULT.OK)
             {
-                Debug.LogError($"Error al establecer 'MainTheme' en la instancia: {setgameLevelResult}");
+                Debug.LogError($"Error al establecer 'MainTheme' en la instancia: {setMainThemeResult}");
                 return;
             }
 
