@@ -47,21 +47,21 @@ public class L_CardDeckAssignmentManager : MonoBehaviour
                 if (cardUI != null && card != null)
                 {
                     // Cargar información de la carta
-                    ((TMP_Text)cardUI.cardName).text = card.cardName;
-                    ((TMP_Text)cardUI.cardType).text = card.cardType;
+                    cardUI.cardName.text = card.cardName;
+                    cardUI.cardType.text = card.cardType;
 
                     // Action cards (type 3) show no concert points.
                     if (card.cardTypeN == 3)
                     {
-                        ((TMP_Text)cardUI.cardConcertPoints).text = "";
+                        cardUI.cardConcertPoints.text = "";
                     }
                     else
                     {
-                        ((TMP_Text)cardUI.cardConcertPoints).text = card.cardConcertPoints.ToString();
+                        cardUI.cardConcertPoints.text = card.cardConcertPoints.ToString();
                     }
-                    ((TMP_Text)cardUI.cardSubtype).text = card.cardSubtype;
-                    ((TMP_Text)cardUI.cardInspirationPoints).text = card.cardInspirationPoints.ToString();
-                    ((TMP_Text)cardUI.cardDescription).text = card.cardDescription;
+                    cardUI.cardSubtype.text = card.cardSubtype;
+                    cardUI.cardInspirationPoints.text = card.cardInspirationPoints.ToString();
+                    cardUI.cardDescription.text = card.cardDescription;
 
                     // Cargar los recursos de imagen desde Resources
                     try
@@ -101,7 +101,7 @@ public class L_CardDeckAssignmentManager : MonoBehaviour
     {
         if (deckNameText != null)
         {
-            ((TMP_Text)deckNameText).text = deckName;
+            deckNameText.text = deckName;
         }
     }
 
