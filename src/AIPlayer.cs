@@ -693,11 +693,11 @@ public class AIPlayer : MonoBehaviour
             case CardManager.CardType.SheetMusic:
                 // Slot limits for player 2: 1 sheet music, 4 composers, 10 instruments, 4 passive
                 // actions and 1 instant action.
-                if (cardsManager.cardsInSheetMusicPlayer2 >= 1)
+                if (cardsManager.cardsInSheetMusicPlayer2 >= CardsManager.MaxSheetMusic)
                     return false;
                 break;
             case CardManager.CardType.Composer:
-                if (cardsManager.cardsInComposerPlayer2 >= 4)
+                if (cardsManager.cardsInComposerPlayer2 >= CardsManager.MaxComposers)
                     return false;
                 break;
             case CardManager.CardType.Instrument:
@@ -706,7 +706,7 @@ public class AIPlayer : MonoBehaviour
                 // With 10 instruments in game, this check is not pure: it discards the weakest own
                 // instrument when the new card has strictly more concert points. On a tie, nothing
                 // is discarded and the card is refused.
-                if (cardsManager.cardsInInstrumentPlayer2 >= 10)
+                if (cardsManager.cardsInInstrumentPlayer2 >= CardsManager.MaxInstruments)
                 {
                     CardManager lowestConcertPointCard = null;
                     foreach (var card1 in cardsInGamePlayer2)
@@ -736,12 +736,12 @@ public class AIPlayer : MonoBehaviour
                 break;
             case CardManager.CardType.Action:
                 if (card.currentSubtype == CardManager.CardSubtype.Passive &&
-                    cardsManager.cardsInActionPassivePlayer2 >= 4)
+                    cardsManager.cardsInActionPassivePlayer2 >= CardsManager.MaxActionPassive)
                 {
                     return false;
                 }
                 if (card.currentSubtype == CardManager.CardSubtype.Instant &&
-                    cardsManager.cardsInActionInstantPlayer2 >= 1)
+                    cardsManager.cardsInActionInstantPlayer2 >= CardsManager.MaxActionInstant)
                 {
                     return false;
                 }
@@ -761,7 +761,7 @@ public class AIPlayer : MonoBehaviour
             var handCards = cardsManager.currentHandPlayer2.Select(c => cardManagers[c]).ToList();
 
             // Sustituye instrumentos en juego por instrumentos en mano con más puntos de concierto
-            if (cardsManager.cardsInInstrumentPlayer2 >= 10)
+            if (cardsManager.cardsInInstrumentPlayer2 >= CardsManager.MaxInstruments)
             {
                 var handInstruments = cardsManager.currentHandPlayer2
                 .Select(c => cardManagers[c])
@@ -823,7 +823,7 @@ public class AIPlayer : MonoBehaviour
         }
 
         // Descartar partituras desactivadas si hay en mano partituras con puntos de inspiración válidos
-        if (cardsManager.cardsInSheetMusicPlayer2 >= 1)
+        if (cardsManager.cardsInSheetMusicPlayer2 >= CardsManager.MaxSheetMusic)
         {
             // Holds only the sheet music in hand that can be paid for with the current
             // inspiration.
@@ -849,7 +849,7 @@ public class AIPlayer : MonoBehaviour
         }
 
         // Descartar instrumentos inactivos por desactivación profunda si es necesario.
-        if (cardsManager.cardsInInstrumentPlayer2 >= 10)
+        if (cardsManager.cardsInInstrumentPlayer2 >= CardsManager.MaxInstruments)
         {
             var cardsInGame = cardsManager.GetCardsInGame(2).Where(c => c.currentType == CardManager.CardType.Instrument && 
             c.currentInGameState == CardManager.InGameState.Desactive && c.deepDeactivated).ToList();
@@ -861,7 +861,7 @@ public class AIPlayer : MonoBehaviour
         }
 
         // Descartar cartas de acción pasiva con desactivación profunda si se ha alcanzado el límite
-        if (cardsManager.cardsInActionPassivePlayer2 >= 4) {
+        if (cardsManager.cardsInActionPassivePlayer2 >= CardsManager.MaxActionPassive) {
             var cardsInGame = cardsManager.GetCardsInGame(2).Where(c => c.currentType == CardManager.CardType.Action &&
             c.currentSubtype == CardManager.CardSubtype.Passive && c.currentInGameState == CardManager.InGameState.Desactive && 
             c.deepDeactivated).ToList();
@@ -872,7 +872,7 @@ public class AIPlayer : MonoBehaviour
             }
         }
 
-        if (cardsManager.cardsInComposerPlayer2 >= 4)
+        if (cardsManager.cardsInComposerPlayer2 >= CardsManager.MaxComposers)
         {
             var cardsInGame = cardsManager.GetCardsInGame(2).Where(c => c.currentType == CardManager.CardType.Composer && 
             c.currentInGameState == CardManager.InGameState.Desactive && c.deepDeactivated).ToList();

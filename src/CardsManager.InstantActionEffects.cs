@@ -1358,9 +1358,9 @@ public partial class CardsManager : MonoBehaviour
                         if (selectedCard.currentPlayer == CardManager.Player.one)
                         {
                             if ((targetCard.currentType == CardManager.CardType.Instrument && cardsInInstrumentPlayer1 >= MaxInstruments) ||
-                                (targetCard.currentType == CardManager.CardType.SheetMusic && cardsInSheetMusicPlayer1 >= 1) ||
-                                (targetCard.currentType == CardManager.CardType.Composer && cardsInComposerPlayer1 >= 4) ||
-                                (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Passive && cardsInActionPassivePlayer1 >= 4) ||
+                                (targetCard.currentType == CardManager.CardType.SheetMusic && cardsInSheetMusicPlayer1 >= MaxSheetMusic) ||
+                                (targetCard.currentType == CardManager.CardType.Composer && cardsInComposerPlayer1 >= MaxComposers) ||
+                                (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Passive && cardsInActionPassivePlayer1 >= MaxActionPassive) ||
                                 (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Instant))
                             {
                                 targetCard.HighlightCardForSelection(false);
@@ -1371,9 +1371,9 @@ public partial class CardsManager : MonoBehaviour
                         if (selectedCard.currentPlayer == CardManager.Player.two)
                         {
                             if ((targetCard.currentType == CardManager.CardType.Instrument && cardsInInstrumentPlayer2 >= MaxInstruments) ||
-                                (targetCard.currentType == CardManager.CardType.SheetMusic && cardsInSheetMusicPlayer2 >= 1) ||
-                                (targetCard.currentType == CardManager.CardType.Composer && cardsInComposerPlayer2 >= 4) ||
-                                (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Passive && cardsInActionPassivePlayer2 >= 4) ||
+                                (targetCard.currentType == CardManager.CardType.SheetMusic && cardsInSheetMusicPlayer2 >= MaxSheetMusic) ||
+                                (targetCard.currentType == CardManager.CardType.Composer && cardsInComposerPlayer2 >= MaxComposers) ||
+                                (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Passive && cardsInActionPassivePlayer2 >= MaxActionPassive) ||
                                 (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Instant))
                             {
                                 targetCard.HighlightCardForSelection(false);
@@ -1417,9 +1417,9 @@ public partial class CardsManager : MonoBehaviour
                 if (selectedCard.currentPlayer == CardManager.Player.one)
                 {
                     if ((targetCard.currentType == CardManager.CardType.Instrument && cardsInInstrumentPlayer1 >= MaxInstruments) ||
-                        (targetCard.currentType == CardManager.CardType.SheetMusic && cardsInSheetMusicPlayer1 >= 1) ||
-                        (targetCard.currentType == CardManager.CardType.Composer && cardsInComposerPlayer1 >= 4) ||
-                        (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Passive && cardsInActionPassivePlayer1 >= 4) ||
+                        (targetCard.currentType == CardManager.CardType.SheetMusic && cardsInSheetMusicPlayer1 >= MaxSheetMusic) ||
+                        (targetCard.currentType == CardManager.CardType.Composer && cardsInComposerPlayer1 >= MaxComposers) ||
+                        (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Passive && cardsInActionPassivePlayer1 >= MaxActionPassive) ||
                         (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Instant))
                     {
                         targetCard.HighlightCardForSelection(false);
@@ -1430,9 +1430,9 @@ public partial class CardsManager : MonoBehaviour
                 if (selectedCard.currentPlayer == CardManager.Player.two)
                 {
                     if ((targetCard.currentType == CardManager.CardType.Instrument && cardsInInstrumentPlayer2 >= MaxInstruments) ||
-                        (targetCard.currentType == CardManager.CardType.SheetMusic && cardsInSheetMusicPlayer2 >= 1) ||
-                        (targetCard.currentType == CardManager.CardType.Composer && cardsInComposerPlayer2 >= 4) ||
-                        (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Passive && cardsInActionPassivePlayer2 >= 4) ||
+                        (targetCard.currentType == CardManager.CardType.SheetMusic && cardsInSheetMusicPlayer2 >= MaxSheetMusic) ||
+                        (targetCard.currentType == CardManager.CardType.Composer && cardsInComposerPlayer2 >= MaxComposers) ||
+                        (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Passive && cardsInActionPassivePlayer2 >= MaxActionPassive) ||
                         (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Instant))
                     {
                         targetCard.HighlightCardForSelection(false);
@@ -1474,9 +1474,9 @@ public partial class CardsManager : MonoBehaviour
                 if (selectedCard.currentPlayer == CardManager.Player.one)
                 {
                     if ((targetCard.currentType == CardManager.CardType.Instrument && cardsInInstrumentPlayer1 >= MaxInstruments) ||
-                        (targetCard.currentType == CardManager.CardType.SheetMusic && cardsInSheetMusicPlayer1 >= 1) ||
-                        (targetCard.currentType == CardManager.CardType.Composer && cardsInComposerPlayer1 >= 4) ||
-                        (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Passive && cardsInActionPassivePlayer1 >= 4) ||
+                        (targetCard.currentType == CardManager.CardType.SheetMusic && cardsInSheetMusicPlayer1 >= MaxSheetMusic) ||
+                        (targetCard.currentType == CardManager.CardType.Composer && cardsInComposerPlayer1 >= MaxComposers) ||
+                        (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Passive && cardsInActionPassivePlayer1 >= MaxActionPassive) ||
                         (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Instant))
                     {
                         targetCard.HighlightCardForSelection(false);
@@ -1487,9 +1487,9 @@ public partial class CardsManager : MonoBehaviour
                 if (selectedCard.currentPlayer == CardManager.Player.two)
                 {
                     if ((targetCard.currentType == CardManager.CardType.Instrument && cardsInInstrumentPlayer2 >= MaxInstruments) ||
-                        (targetCard.currentType == CardManager.CardType.SheetMusic && cardsInSheetMusicPlayer2 >= 1) ||
-                        (targetCard.currentType == CardManager.CardType.Composer && cardsInComposerPlayer2 >= 4) ||
-                        (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Passive && cardsInActionPassivePlayer2 >= 4) ||
+                        (targetCard.currentType == CardManager.CardType.SheetMusic && cardsInSheetMusicPlayer2 >= MaxSheetMusic) ||
+                        (targetCard.currentType == CardManager.CardType.Composer && cardsInComposerPlayer2 >= MaxComposers) ||
+                        (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Passive && cardsInActionPassivePlayer2 >= MaxActionPassive) ||
                         (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Instant))
                     {
                         targetCard.HighlightCardForSelection(false);
@@ -1531,9 +1531,9 @@ public partial class CardsManager : MonoBehaviour
                 if (selectedCard.currentPlayer == CardManager.Player.one)
                 {
                     if ((targetCard.currentType == CardManager.CardType.Instrument && cardsInInstrumentPlayer1 >= MaxInstruments) ||
-                        (targetCard.currentType == CardManager.CardType.SheetMusic && cardsInSheetMusicPlayer1 >= 1) ||
-                        (targetCard.currentType == CardManager.CardType.Composer && cardsInComposerPlayer1 >= 4) ||
-                        (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Passive && cardsInActionPassivePlayer1 >= 4) ||
+                        (targetCard.currentType == CardManager.CardType.SheetMusic && cardsInSheetMusicPlayer1 >= MaxSheetMusic) ||
+                        (targetCard.currentType == CardManager.CardType.Composer && cardsInComposerPlayer1 >= MaxComposers) ||
+                        (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Passive && cardsInActionPassivePlayer1 >= MaxActionPassive) ||
                         (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Instant))
                     {
                         targetCard.HighlightCardForSelection(false);
@@ -1544,9 +1544,9 @@ public partial class CardsManager : MonoBehaviour
                 if (selectedCard.currentPlayer == CardManager.Player.two)
                 {
                     if ((targetCard.currentType == CardManager.CardType.Instrument && cardsInInstrumentPlayer2 >= MaxInstruments) ||
-                        (targetCard.currentType == CardManager.CardType.SheetMusic && cardsInSheetMusicPlayer2 >= 1) ||
-                        (targetCard.currentType == CardManager.CardType.Composer && cardsInComposerPlayer2 >= 4) ||
-                        (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Passive && cardsInActionPassivePlayer2 >= 4) ||
+                        (targetCard.currentType == CardManager.CardType.SheetMusic && cardsInSheetMusicPlayer2 >= MaxSheetMusic) ||
+                        (targetCard.currentType == CardManager.CardType.Composer && cardsInComposerPlayer2 >= MaxComposers) ||
+                        (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Passive && cardsInActionPassivePlayer2 >= MaxActionPassive) ||
                         (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Instant))
                     {
                         targetCard.HighlightCardForSelection(false);
@@ -1588,9 +1588,9 @@ public partial class CardsManager : MonoBehaviour
                 if (selectedCard.currentPlayer == CardManager.Player.one)
                 {
                     if ((targetCard.currentType == CardManager.CardType.Instrument && cardsInInstrumentPlayer1 >= MaxInstruments) ||
-                        (targetCard.currentType == CardManager.CardType.SheetMusic && cardsInSheetMusicPlayer1 >= 1) ||
-                        (targetCard.currentType == CardManager.CardType.Composer && cardsInComposerPlayer1 >= 4) ||
-                        (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Passive && cardsInActionPassivePlayer1 >= 4) ||
+                        (targetCard.currentType == CardManager.CardType.SheetMusic && cardsInSheetMusicPlayer1 >= MaxSheetMusic) ||
+                        (targetCard.currentType == CardManager.CardType.Composer && cardsInComposerPlayer1 >= MaxComposers) ||
+                        (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Passive && cardsInActionPassivePlayer1 >= MaxActionPassive) ||
                         (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Instant))
                     {
                         targetCard.HighlightCardForSelection(false);
@@ -1601,9 +1601,9 @@ public partial class CardsManager : MonoBehaviour
                 if (selectedCard.currentPlayer == CardManager.Player.two)
                 {
                     if ((targetCard.currentType == CardManager.CardType.Instrument && cardsInInstrumentPlayer2 >= MaxInstruments) ||
-                        (targetCard.currentType == CardManager.CardType.SheetMusic && cardsInSheetMusicPlayer2 >= 1) ||
-                        (targetCard.currentType == CardManager.CardType.Composer && cardsInComposerPlayer2 >= 4) ||
-                        (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Passive && cardsInActionPassivePlayer2 >= 4) ||
+                        (targetCard.currentType == CardManager.CardType.SheetMusic && cardsInSheetMusicPlayer2 >= MaxSheetMusic) ||
+                        (targetCard.currentType == CardManager.CardType.Composer && cardsInComposerPlayer2 >= MaxComposers) ||
+                        (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Passive && cardsInActionPassivePlayer2 >= MaxActionPassive) ||
                         (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Instant))
                     {
                         targetCard.HighlightCardForSelection(false);
@@ -1645,9 +1645,9 @@ public partial class CardsManager : MonoBehaviour
                 if (selectedCard.currentPlayer == CardManager.Player.one)
                 {
                     if ((targetCard.currentType == CardManager.CardType.Instrument && cardsInInstrumentPlayer1 >= MaxInstruments) ||
-                        (targetCard.currentType == CardManager.CardType.SheetMusic && cardsInSheetMusicPlayer1 >= 1) ||
-                        (targetCard.currentType == CardManager.CardType.Composer && cardsInComposerPlayer1 >= 4) ||
-                        (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Passive && cardsInActionPassivePlayer1 >= 4) ||
+                        (targetCard.currentType == CardManager.CardType.SheetMusic && cardsInSheetMusicPlayer1 >= MaxSheetMusic) ||
+                        (targetCard.currentType == CardManager.CardType.Composer && cardsInComposerPlayer1 >= MaxComposers) ||
+                        (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Passive && cardsInActionPassivePlayer1 >= MaxActionPassive) ||
                         (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Instant))
                     {
                         targetCard.HighlightCardForSelection(false);
@@ -1658,9 +1658,9 @@ public partial class CardsManager : MonoBehaviour
                 if (selectedCard.currentPlayer == CardManager.Player.two)
                 {
                     if ((targetCard.currentType == CardManager.CardType.Instrument && cardsInInstrumentPlayer2 >= MaxInstruments) ||
-                        (targetCard.currentType == CardManager.CardType.SheetMusic && cardsInSheetMusicPlayer2 >= 1) ||
-                        (targetCard.currentType == CardManager.CardType.Composer && cardsInComposerPlayer2 >= 4) ||
-                        (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Passive && cardsInActionPassivePlayer2 >= 4) ||
+                        (targetCard.currentType == CardManager.CardType.SheetMusic && cardsInSheetMusicPlayer2 >= MaxSheetMusic) ||
+                        (targetCard.currentType == CardManager.CardType.Composer && cardsInComposerPlayer2 >= MaxComposers) ||
+                        (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Passive && cardsInActionPassivePlayer2 >= MaxActionPassive) ||
                         (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Instant))
                     {
                         targetCard.HighlightCardForSelection(false);
@@ -1702,9 +1702,9 @@ public partial class CardsManager : MonoBehaviour
                 if (selectedCard.currentPlayer == CardManager.Player.one)
                 {
                     if ((targetCard.currentType == CardManager.CardType.Instrument && cardsInInstrumentPlayer1 >= MaxInstruments) ||
-                        (targetCard.currentType == CardManager.CardType.SheetMusic && cardsInSheetMusicPlayer1 >= 1) ||
-                        (targetCard.currentType == CardManager.CardType.Composer && cardsInComposerPlayer1 >= 4) ||
-                        (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Passive && cardsInActionPassivePlayer1 >= 4) ||
+                        (targetCard.currentType == CardManager.CardType.SheetMusic && cardsInSheetMusicPlayer1 >= MaxSheetMusic) ||
+                        (targetCard.currentType == CardManager.CardType.Composer && cardsInComposerPlayer1 >= MaxComposers) ||
+                        (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Passive && cardsInActionPassivePlayer1 >= MaxActionPassive) ||
                         (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Instant))
                     {
                         targetCard.HighlightCardForSelection(false);
@@ -1715,9 +1715,9 @@ public partial class CardsManager : MonoBehaviour
                 if (selectedCard.currentPlayer == CardManager.Player.two)
                 {
                     if ((targetCard.currentType == CardManager.CardType.Instrument && cardsInInstrumentPlayer2 >= MaxInstruments) ||
-                        (targetCard.currentType == CardManager.CardType.SheetMusic && cardsInSheetMusicPlayer2 >= 1) ||
-                        (targetCard.currentType == CardManager.CardType.Composer && cardsInComposerPlayer2 >= 4) ||
-                        (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Passive && cardsInActionPassivePlayer2 >= 4) ||
+                        (targetCard.currentType == CardManager.CardType.SheetMusic && cardsInSheetMusicPlayer2 >= MaxSheetMusic) ||
+                        (targetCard.currentType == CardManager.CardType.Composer && cardsInComposerPlayer2 >= MaxComposers) ||
+                        (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Passive && cardsInActionPassivePlayer2 >= MaxActionPassive) ||
                         (targetCard.currentType == CardManager.CardType.Action && targetCard.currentSubtype == CardManager.CardSubtype.Instant))
                     {
                         targetCard.HighlightCardForSelection(false);
