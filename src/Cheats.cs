@@ -48,7 +48,7 @@ public class Cheats : MonoBehaviour
                 {
                     // Writing by key means a repeated key in the dictionary still gets just one
                     // grant of 10.
-                    newCards[card.cardNameKey] = 10; 
+                    newCards[card.cardNameKey] = PlayerStats.MaxCardsPerType; 
                 }
 
                 UpdatePlayerCards(stats, newCards);

@@ -360,7 +360,7 @@ public class UI_CardCollectionAssignmentManager : MonoBehaviour
         }
 
         // Calcular el valor de playerStats.totalCards como un porcentaje
-        float cardPercentage = ((float)totalCardSum / (totalAvailableCards * 10)) * 100;
+        float cardPercentage = ((float)totalCardSum / (totalAvailableCards * PlayerStats.MaxCardsPerType)) * 100;
         playerStats.totalCards = Mathf.RoundToInt(cardPercentage);
 
         // Saves the stats every time the text updates.

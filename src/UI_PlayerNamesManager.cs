@@ -299,7 +299,7 @@ public class UI_PlayerNamesManager : MonoBehaviour
         int totalPlayerCards = stats.playerCards.Values.Sum();
         // Maximum counts 10 copies per card, so a 20-card dictionary gives 200; the shown percent
         // is clamped to 0-100.
-        int maxTotalCards = cardDictionary.cards.Count * 10;
+        int maxTotalCards = cardDictionary.cards.Count * PlayerStats.MaxCardsPerType;
         float totalCardsProgress = ((float)totalPlayerCards / maxTotalCards) * 100;
         stats.totalCards = Mathf.RoundToInt(totalCardsProgress);
         totalCards.text = string.Format("{0}% ({1}/{2})", Mathf.Clamp(Mathf.RoundToInt(totalCardsProgress), 0, 100), totalPlayerCards, maxTotalCards);
