@@ -1,7 +1,5 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 
@@ -19,40 +17,6 @@ public static class CampaignSaveLoadManager
         // Serializing the campaign object
         formatter.Serialize(stream, campaign);
         stream.Close();
-    }
-
-    // Restricts the types that may be read from a save file (also the stats save)
-    internal sealed class SaveFileBinder : SerializationBinder
-    {
-        public override Type BindToType(string assemblyName, string typeName)
-        {
-            Type type = Type.GetType(typeName + ", " + assemblyName);
-            if (type == null || !IsAllowed(type))
-                throw new SerializationException("Unexpected type in save file: " + typeName);
-            return type;
-        }
-
-        private static bool IsAllowed(Type type)
-        {
-            if (type.IsArray)
-                return IsAllowed(type.GetElementType());
-            if (typeof(Delegate).IsAssignableFrom(type))
-                return false;
-            if (type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal)
-                || type == typeof(DateTime) || type == typeof(TimeSpan))
-                return true;
-            if (type.Assembly != typeof(PlayerCampaign).Assembly && type.Namespace != "System.Collections.Generic")
-                return false;
-            if (type.IsGenericType)
-            {
-                foreach (Type arg in type.GetGenericArguments())
-                {
-                    if (!IsAllowed(arg))
-                        return false;
-                }
-            }
-            return true;
-        }
     }
 
     // Loading campaign information

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.IO;
-using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Collections.Generic;
 
@@ -74,28 +73,6 @@ public static class DeckSaveLoadManager
 {
     private static string path = Application.persistentDataPath + "/Info.log";
 
-    // Only lets the types that make up PlayerDecks be read back from the save file
-    private sealed class DecksBinder : SerializationBinder
-    {
-        public override Type BindToType(string assemblyName, string typeName)
-        {
-            Type type = Type.GetType(typeName + ", " + assemblyName);
-            if (type == null || !IsAllowed(type))
-                throw new SerializationException("Unexpected type in deck data: " + typeName);
-            return type;
-        }
-
-        private static bool IsAllowed(Type type)
-        {
-            if (type.IsArray) return IsAllowed(type.GetElementType());
-            if (type == typeof(PlayerDecks) || type == typeof(string) || type == typeof(int) || type == typeof(bool) || type == typeof(byte)) return true;
-            if (type.Assembly != typeof(object).Assembly || type.Namespace != "System.Collections.Generic" || !type.IsGenericType) return false;
-            foreach (Type arg in type.GetGenericArguments())
-                if (arg != typeof(string) && arg != typeof(int)) return false;
-            return true;
-        }
-    }
-
     // Saving decks information
     public static void SaveDecks(PlayerDecks decks)
     {
@@ -114,7 +91,7 @@ public static class DeckSaveLoadManager
         if (File.Exists(path))
         {
             BinaryFormatter formatter = new BinaryFormatter();
-            formatter.Binder = new DecksBinder();
+            formatter.Binder = new SaveFileBinder();
             FileStream stream = new FileStream(path, FileMode.Open);
 
             // Deserializing the decks object

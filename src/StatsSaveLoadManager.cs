@@ -30,7 +30,7 @@ public static class StatsSaveLoadManager
         if (File.Exists(path))
         {
             BinaryFormatter formatter = new BinaryFormatter();
-            formatter.Binder = new CampaignSaveLoadManager.SaveFileBinder();
+            formatter.Binder = new SaveFileBinder();
             FileStream stream = new FileStream(path, FileMode.Open);
 
             // Deserializing the player stats object
