@@ -1199,7 +1199,9 @@ public partial class CardsManager : MonoBehaviour
 
         if (gameManager.currentState == GameManager.GameState.Player1GamePhase || gameManager.currentState == GameManager.GameState.Player2GamePhase)
         {
-            UpdateCardCounters(selectedCard);
+            // Only a card leaving the hand takes a slot; a card already on the table counts once.
+            if (selectedCard.currentState == CardManager.CardState.InHand)
+                UpdateCardCounters(selectedCard);
 
             if (selectedCard.currentPlayer == CardManager.Player.one && selectedCard.currentState == CardManager.CardState.InHand)
             {

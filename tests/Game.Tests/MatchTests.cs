@@ -231,6 +231,9 @@ namespace Game.Tests
             var violin = InHand("118");
             Play(violin);
             Assert.Equal(CardManager.InGameState.Desactive, violin.currentInGameState);
+            gm.UpdateInspirationPoints(5, 1);
+            Play(violin);                                                // clicked again on the table: nothing is played
+            Assert.Equal(1, cards.cardsInInstrumentPlayer1);
             NextTurn();
 
             var sheet = InHand("109");
