@@ -472,6 +472,9 @@ public partial class CardsManager : MonoBehaviour
     {
         InitializeHand(player1Hand, "one");
         InitializeHand(player2Hand, "two");
+        // The opening hand holds ids 1 to hand.Length, so the next card drawn is hand.Length + 1.
+        nextCardNumberPlayer1 = player1Hand.Length + 1;
+        nextCardNumberPlayer2 = player2Hand.Length + 1;
 
         // Each play line gets exactly as many slots as its type limit allows.
         currentInstrumentInGamePlayer1 = new GameObject[MaxInstruments];

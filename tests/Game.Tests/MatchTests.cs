@@ -291,6 +291,17 @@ namespace Game.Tests
             Assert.Equal(1, violin.concertPoints);
         }
 
+        // Job 24: the hand's ids follow its cards through a play, a draw and another play.
+        [Fact]
+        public void TheHandKeepsTheIdsOfItsCardsThroughPlaysAndDraws()
+        {
+            StartMatch(new[] { "002" }, new[] { "002", "016" });
+            Play(cards.currentHandPlayer1[2].GetComponent<CardManager>());
+            NextTurn();                                                  // one8 is drawn
+            Play(cards.currentHandPlayer1[0].GetComponent<CardManager>());
+            Assert.Equal(cards.currentHandPlayer1.Select(c => c.GetComponent<CardManager>().cardId), cards.player1Hand.Where(id => id != null));
+        }
+
         // Job 24: a passive action locks the tempo while a Choir instrument is in play; discarding it unlocks.
         [Fact]
         public void PassiveActionLocksTheTempoUntilDiscarded()
